@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+    /// <summary>
+    /// The int is passed through to listeners.
+    /// </summary>
+    public class ActivateBossActionSignal : Signal<int>
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+  public class AutoTestStartLevelSignal : Signal<int>
+  {
+    public AutoTestStartLevelSignal()
+      : base()
+    {
+    }
+
+  }
+}

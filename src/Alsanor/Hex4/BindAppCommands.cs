@@ -1,0 +1,31 @@
+using UnityEngine;
+using Alsanor.Signals;
+using Alsanor.Strange.Mediators;
+using Alsanor.Hex4.MonoViews;
+using Alsanor.Hex4.Subviews;
+using Alsanor.Lambda.Presenter;
+using Alsanor.Hex4.Flows;
+using Alsanor.Data;
+using strange.extensions.command.api;
+using strange.extensions.command.impl;
+using Alsanor.Lambda.Subviews;
+using Alsanor.Hex4.Model.Enums;
+using Alsanor.Lambda.Presenter.MonoViews;
+using Alsanor.QuitGameCheck;
+using Alsanor.Hex4.Shop;
+
+namespace Alsanor.Hex4 {
+        public class BindAppCommands : Command {
+            public override void Execute() {
+                // Pooled reuses command instances across dispatches, so these commands must not
+                // keep state between runs. Weak lets a later binding for the same signal replace
+                // this one.
+                commandBinder.Bind<SaveUserSignal>().To<SaveUser>().Pooled().Weak();
+                commandBinder.Bind<RefreshUserSignal>().To<RefreshUser>().Pooled().Weak();
+                commandBinder.Bind<RefreshFromConfigSignal>().To<RefreshFromConfig>().Pooled().Weak();
+                commandBinder.Bind<InitManagedViewsSignal>().To<InitManagedViews>().Pooled().Weak();
+                commandBinder.Bind<ManagedViewEventSignal>().To<HandleManagedViewEvent>().Pooled().Weak();
+                commandBinder.Bind<MediateViewSignal>().To<MediateView>().Pooled().Weak();
+            }
+        }
+    }

@@ -1,0 +1,12 @@
+using System;
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+    /// <summary>
+    /// The Int32 is passed through to the effect handler.
+    /// </summary>
+    public class BoostActivateMatchoSignal : Signal<Int32>
+    {
+    }
+}

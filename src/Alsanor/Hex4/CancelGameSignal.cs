@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+
+namespace Alsanor.Hex4
+{
+  public class CancelGameSignal: Signal
+  {
+  }
+}

@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+    /// <summary>
+    /// Carries no payload.
+    /// </summary>
+    public class CheckForCreamSpreadingSignal : Signal
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+using Alsanor.Services.LevelDistribution;
+
+
+namespace Alsanor.Hex4
+{
+  public class CheckLevelsForSanitySignal : Signal
+  {
+  }
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+  public class ClearFinishedClimbersSignal : Signal<bool>
+  {
+    public ClearFinishedClimbersSignal()
+      : base()
+    {
+    }
+  }
+}

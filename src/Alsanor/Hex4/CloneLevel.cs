@@ -1,0 +1,26 @@
+namespace Alsanor.Hex4
+{
+    using Entity;
+    using Levels;
+    using Services;
+    using Signals;
+
+    /// <summary>
+    /// Copies level levelNum into the slot given by levelNumClone.
+    /// </summary>
+    public class CloneLevel : NewLevelBase
+    {
+        [Inject]
+        public int levelNum { get; set; }
+
+        [Inject]
+        public long levelNumClone { get; set; }
+
+        public override void Execute()
+        {
+            // The long number is cast down to int and may overflow for values outside the int
+            // range.
+            levelList.Clone(levelNum, (int)levelNumClone);
+        }
+    }
+}

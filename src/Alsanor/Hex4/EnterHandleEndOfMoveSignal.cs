@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+    /// <summary>
+    /// Phase entry event with no payload.
+    /// </summary>
+    public class EnterHandleEndOfMoveSignal : Signal
+    {
+    }
+}

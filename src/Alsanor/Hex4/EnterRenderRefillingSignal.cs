@@ -1,0 +1,12 @@
+using Entitas;
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+    /// <summary>
+    /// Phase entry event with no payload.
+    /// </summary>
+    public class EnterRenderRefillingSignal : Signal
+    {
+    }
+}

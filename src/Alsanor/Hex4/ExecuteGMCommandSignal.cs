@@ -1,0 +1,12 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+  public class ExecuteGMCommandSignal : Signal
+  {
+    public ExecuteGMCommandSignal()
+      : base()
+    {
+    }
+  }
+}

@@ -1,0 +1,12 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+  public class HandleGiveUpSignal : Signal
+  {
+    public HandleGiveUpSignal()
+      : base()
+    {
+    }
+  }
+}

@@ -1,0 +1,19 @@
+using Alsanor.Foundation.Json;
+
+namespace Alsanor.Hex4
+{
+    /// <summary>
+    /// A service that loads asynchronously and reports its progress through state.
+    /// </summary>
+    public interface IAsyncService {
+
+		ServiceState state { get; set; }
+
+	}
+
+	public enum ServiceState {
+		INITIAL,LOADING,LOADED,UPDATING,PARTIAL_UPDATE_LOADED,COMPLETE_UPDATE_LOADED,UPDATE_LOCKED,RELOADING,FAILED
+	}
+
+
+}

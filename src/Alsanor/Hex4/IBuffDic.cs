@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Alsanor.Foundation.Json;
+using Alsanor.Hex4.Shop;
+
+namespace Alsanor.Hex4
+{
+	/// <summary>
+	/// Buffs keyed by id.
+	/// </summary>
+	public interface IBuffDic : IUpdateable
+	{
+		IDictionary<int, IBuff> buffs { get; }
+		IBuff getBuffById(int id);
+
+	}
+}

@@ -1,0 +1,51 @@
+using strange.extensions.command.api;
+using strange.extensions.command.impl;
+using strange.extensions.context.api;
+using strange.extensions.mediation.api;
+using strange.extensions.mediation.impl;
+using UnityEngine;
+using Alsanor.Foundation.Json;
+using Alsanor.Lambda.Api.Objects;
+using Alsanor.Lambda.Api.Objects.User;
+using Alsanor.Lambda.Api.Storage;
+using Alsanor.Signals;
+using Alsanor.Lambda;
+
+namespace Alsanor.Hex4
+{
+  /// <summary>
+  /// A dice buff whose pick weight comes from percent.
+  /// </summary>
+  public interface IDiceBuff : IUpdateable
+  {
+    int item_id
+    {
+      get;
+      set;
+    }
+
+    int percent
+    {
+      get;
+      set;
+    }
+
+    int rare_type
+    {
+      get;
+      set;
+    }
+
+    bool boss_only
+    {
+      get;
+      set;
+    }
+
+    int flag
+    {
+      get;
+      set;
+    }
+  }
+}

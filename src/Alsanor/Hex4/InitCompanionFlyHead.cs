@@ -1,0 +1,14 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+
+
+namespace Alsanor.Hex4
+{
+  public class InitCompanionFlyHead : Signal<int>
+  {
+    public InitCompanionFlyHead()
+    {
+    }
+  }
+
+}

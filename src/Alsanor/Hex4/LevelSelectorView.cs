@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Alsanor.Signals;
+
+namespace Alsanor.Hex4
+{
+    /// <summary>
+    /// Carries no members of its own.
+    /// </summary>
+    public class LevelSelectorView : MonoBehaviour
+    {
+    }
+}

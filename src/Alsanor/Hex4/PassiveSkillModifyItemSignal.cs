@@ -1,0 +1,13 @@
+using Entitas;
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+    /// <summary>
+    /// Carries no payload.
+    /// </summary>
+    public class PassiveSkillModifyItemSignal : Signal
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+  public class PlayOutMovesSignal : Signal<int>
+  {
+
+  }
+}

@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+  public class PlayUIAnimationSignal : Signal<UIAnimationID>
+  {
+
+  }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+  public class RefreshMissionSignal : Signal
+  {
+
+    public RefreshMissionSignal()
+      : base()
+    {
+    }
+
+  }
+}

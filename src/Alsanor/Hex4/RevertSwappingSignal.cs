@@ -1,0 +1,13 @@
+using Entitas;
+using strange.extensions.promise.api;
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+    /// <summary>
+    /// Carries no payload; listeners take what they need from injected state.
+    /// </summary>
+    public class RevertSwappingSignal : Signal
+    {
+    }
+}

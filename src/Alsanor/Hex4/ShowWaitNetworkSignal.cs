@@ -1,0 +1,9 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Hex4
+{
+  public class ShowWaitNetworkSignal : Signal
+  {
+  }
+}

@@ -1,0 +1,15 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+using strange.extensions.context.api;
+using Alsanor.Foundation;
+
+namespace Alsanor.Hex4
+{
+  public class TrackBoostSignalCrossContex : Signal<TrackBoosts.TrackBoostData>
+  {
+    public TrackBoostSignalCrossContex()
+      : base()
+    {
+    }
+  }
+}

@@ -1,0 +1,15 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+using strange.extensions.context.api;
+using Alsanor.Foundation;
+using Alsanor.IAP;
+
+namespace Alsanor.Hex4
+{
+  public class TrackPaymentSignal : Signal<TrackPayment.TrackPaymentData>
+  {
+    public TrackPaymentSignal()
+    {
+    }
+  }
+}

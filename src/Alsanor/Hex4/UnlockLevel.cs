@@ -1,0 +1,6 @@
+using UnityEngine;
+using Alsanor.Hex4;
+
+namespace Alsanor.Hex4
+{
+}

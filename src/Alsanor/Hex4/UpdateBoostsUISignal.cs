@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+
+namespace Alsanor.Hex4
+{
+  public class UpdateBoostsUISignal : Signal<BoostType>
+  {
+
+  }
+}

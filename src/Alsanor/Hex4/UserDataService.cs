@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Alsanor.Hex4
+{
+    public class UserDataService : KeyValueStoreService, IUserDataService
+    {
+        public const int FORMAT_VERSION = 4;
+        protected override string bucketName
+        {
+            get{ return "userData"; }
+        }
+
+        protected override string fileName
+        {
+            get{ return "userData"; }
+        }
+
+        protected override int formatVersion
+        {
+            get { return FORMAT_VERSION; }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Dradeto.Alsanor.iCloud.Utils
+{
+    public static class IcloudBackup
+    {
+        public static void Exclude(string fullPath)
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps only the arrow for the given index visible and sorts it by depth.
+/// </summary>
+public class PlungerSelector : MonoBehaviour
+{
+	public GameObject[] arrows;
+	
+	public void SetArrow(int index)
+	{
+		// The index wraps, e.g. 7 with 6 arrows shows arrow 1, but sortingOrder still gets 7.
+		int arrowIndex = index % arrows.Length;
+		
+		for(int i  = 0; i < arrows.Length; i++)
+		{
+			if(i != arrowIndex)
+			{
+				// The chosen arrow is not activated here; it stays in whatever state it had.
+				arrows[i].SetActive(false);
+			}
+		}
+
+        SpriteRenderer sprite = arrows[arrowIndex].GetComponent<SpriteRenderer>();
+		sprite.sortingOrder = index;
+	}
+	
+}

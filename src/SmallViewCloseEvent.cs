@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SmallViewCloseEvent : MonoBehaviour
+{
+    /// <summary>
+    /// Deactivates the whole GameObject this component sits on.
+    /// </summary>
+    public void SmallViewClose() {
+        gameObject.SetActive(false);
+    }
+}
