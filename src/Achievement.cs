@@ -1,7 +1,6 @@
 using UnityEngine;
 using calmefen.Base;
 using Alsanor.Foundation.Json;
-using Newtonsoft.Json;
 
 public class Achievement : IAchievement
 {
@@ -38,6 +37,13 @@ public class Achievement : IAchievement
 		Achievement_Type_Pass_Special_Level,
 		Achievement_Type_Challenge_Level,
 		Achievement_Type_Share,
+		Achievement_Type_Open_Treasure_Level,
+		Achievement_Type_Share_Android,
+		Achievement_Type_Share_IOS,
+		Achievement_Type_Open_Level,
+		Achievement_Type_Connect_Day,
+		Achievement_Type_RateGame,
+		Achievement_Type_Follow_Facebbok,
 	};
 
 	public enum Judge_Type

@@ -43,7 +43,7 @@ public class AchievementViewItem_UGUI : MonoBehaviour
 		rewardNum.text = "x" + rewardInfo.amount.ToString();
 
 		//特殊处理代码
-		if(achievementConfig.type==Achievement.Achievement_Type.Achievement_Type_Open_Treasure_Level)
+		if(achievementConfig.type==(int)Achievement.Achievement_Type.Achievement_Type_Open_Treasure_Level)
 		{
 			// For treasure-level achievements the text shows the unlock level id instead of the
 			// raw count when count is a treasure level.
@@ -75,7 +75,7 @@ public class AchievementViewItem_UGUI : MonoBehaviour
 			limitedTimeFlag.SetActive(achievementConfig.isLimitedTime);
 
 			//特殊处理
-			if(achievementConfig.type==Achievement.Achievement_Type.Achievement_Type_Open_Treasure_Level)
+			if(achievementConfig.type==(int)Achievement.Achievement_Type.Achievement_Type_Open_Treasure_Level)
 			{
 				// Treasure-level achievements show all-or-nothing progress, 0/1, whatever the
 				// stored count is.

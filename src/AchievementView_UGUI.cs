@@ -152,10 +152,10 @@ public class AchievementView_UGUI : MonoBehaviour
 				// they never take a type's slot.
 				IAchievement achieveConfigTemp = iter.Value[i];
 				//仅在Android平台显示的成就
-				if (achieveConfigTemp.type == Achievement.Achievement_Type.Achievement_Type_Share_Android && Application.platform != RuntimePlatform.Android)
+				if (achieveConfigTemp.type == (int)Achievement.Achievement_Type.Achievement_Type_Share_Android && Application.platform != RuntimePlatform.Android)
 					continue;
 				//仅在IOS平台显示的成就
-				if (achieveConfigTemp.type == Achievement.Achievement_Type.Achievement_Type_Share_IOS && Application.platform != RuntimePlatform.IPhonePlayer)
+				if (achieveConfigTemp.type == (int)Achievement.Achievement_Type.Achievement_Type_Share_IOS && Application.platform != RuntimePlatform.IPhonePlayer)
 					continue;
 
 				AchievementData achievementData = null;

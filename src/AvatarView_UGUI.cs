@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using calmefen;
 using calmefen.Base;
 using UnityEngine;
+using Canvas = UnityEngine.Canvas;
 using UnityEngine.UI;
 using Alsanor.Hex4;
 

@@ -1,6 +1,5 @@
 using calmefen;
 using calmefen.Base;
-using calmefen.Wrapper;
 using UnityEngine;
 using Alsanor.Hex4;
 

@@ -1,12 +1,11 @@
 using System;
 using UnityEngine;
+using Canvas = UnityEngine.Canvas;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using cs;
 using calmefen;
 using calmefen.Base;
 using Alsanor.Hex4;
-using Alsanor.Lambda.Storage;
 
 /// <summary>
 /// Event map screen. It builds the map prefabs, places level buttons, marks progress, scrolls to

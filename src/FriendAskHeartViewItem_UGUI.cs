@@ -2,10 +2,8 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using calmefen;
-using cs;
 using calmefen.Base;
 using Alsanor.Hex4;
-using PitayaClient;
 
 /// <summary>
 /// Friend row for asking a heart. After a request, a countdown to the next day runs until asking is

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using Pitaya.Services;
 using Alsanor.Foundation.Json;
-using strange.extensions.mediation.impl;
 using strange.extensions.signal.impl;
 using calmefen.Base;
 
@@ -498,7 +497,7 @@ public class FriendMediator_UGUI : Alsanor.Hex4.IMediator_UGUI
         {
             setProgressArg.levelIDs.Add(progress.Key);
         }
-        InvokeEvent(setProgressArg);
+        this.InvokeEvent(setProgressArg);
     }
 
     private void OnPrepareDeleteFriend(object sender, calmefen.Base.BaseEventArg arg)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Canvas = UnityEngine.Canvas;
 using System.Collections;
 using calmefen.Base;
 using UnityEngine.UI;

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using EventSystemEx;
 
 using UIEventArgs;
 using UIViewArgs;
-using EventManagerExtensionsNameSpace;
-using SpineEventArgs;
 
 using calmefen;
 using Alsanor.Hex4;

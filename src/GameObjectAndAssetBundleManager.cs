@@ -197,7 +197,7 @@ public class GameObjectAndAssetBundleManager : MonoBehaviour {
         return null;
     }
 
-    public void Despawn(Transform obj, float delay)
+    public void Despawn(Transform obj, float delay = 0)
     {
         if (puzzleEffectSpawnPool.IsSpawned(obj))
         {

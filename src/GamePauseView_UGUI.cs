@@ -2,11 +2,8 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using EventSystemEx;
 
 using UIViewArgs;
-using EventManagerExtensionsNameSpace;
-using SpineEventArgs;
 using GamingEventArgs;
 using GameDataEventArgs;
 

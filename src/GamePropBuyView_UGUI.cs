@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using EventSystemEx;
 
 using UIViewArgs;
-using EventManagerExtensionsNameSpace;
-using SpineEventArgs;
 using GameDataEventArgs;
 using GamingEventArgs;
 

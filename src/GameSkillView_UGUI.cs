@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Canvas = UnityEngine.Canvas;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Alsanor.Hex4;
-using Achievement;
+using static Achievement;
 using DG.Tweening;
 using Spine;
 using Spine.Unity;

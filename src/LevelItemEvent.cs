@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using cs;
 using calmefen;
 using Alsanor.Hex4;
 

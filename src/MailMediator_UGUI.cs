@@ -1,5 +1,3 @@
-using Neptune;
-using Pitaya.Restful;
 using Pitaya.Services;
 using calmefen.Base;
 using System;
@@ -179,7 +177,7 @@ public class MailMediator_UGUI : IMediator_UGUI {
 
                                                 saveUserSerivce.Dispatch(true);
 
-                                                this.InvokeEvent(new GameDataEventArgs.AchievementDataRefresh(Achievement.Achievement_Type.Achievement_Type_Send_Energy));
+                                                this.InvokeEvent(new GameDataEventArgs.AchievementDataRefresh(Achievement.Achievement_Type.Achievement_Type_Send_Energy, 1));
                                                 this.InvokeEvent(new GameDataEventArgs.AchievementSaveArg());
                                             }
                                         } catch (System.Exception ex) {

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Hex4;
 using calmefen;
+using calmefen.Base;
 using DG.Tweening;
 
 public class MailView_UGUI : MonoBehaviour {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using DG;
 using DG.Tweening;
-using DG.Tweening.Core;
 using calmefen;
 using calmefen.Base;
-using GlobalDefine;
 using Alsanor.Hex4;
 using System;
 
@@ -149,7 +147,7 @@ public class MapLevelStartView_UGUI : MonoBehaviour {
         // Energy deduction is requested here, before the level actually starts in EnterMap.
         this.InvokeEvent(new UIEventArgs.CheckEnergyDeduct());
         BlockInput.Instance.LockUI(delayEnterLv);
-        ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, delayVal: 0.26f);
+        ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, volume: 0.26f);
     }
 
     private int GetRequiredEnergy()
@@ -308,7 +306,7 @@ public class MapLevelStartView_UGUI : MonoBehaviour {
     {
         //音效：按钮
        
-        ModelInstance.Instance.audioService.Play(AudioId.PositiveButton, delayVal: 0.26f);
+        ModelInstance.Instance.audioService.Play(AudioId.PositiveButton, volume: 0.26f);
         // The close animation is queued through the close-button path. SmallViewClose hides the
         // view afterwards.
         Loom.QueueOnMainThreadForCloseButton(()=> { GlobalGameFunction.PlaySmallViewCloseAnimation(this.gameObject); }
@@ -348,7 +346,7 @@ public class MapLevelStartView_UGUI : MonoBehaviour {
     public void ChangeAvatar()
     {
         //音效：按钮
-        ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, delayVal: 0.26f);
+        ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, volume: 0.26f);
         calmefen.UIManager.OpenUI<AvatarView_UGUI>(new UIEventArgs.OpenAvartViewArg() { openType = UIEventArgs.OpenAvartViewArg.OpenType.LevelStart });
         TrackEvent();
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Canvas = UnityEngine.Canvas;
 using UnityEngine.UI;
 using calmefen;
 using calmefen.Base;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using calmefen.Base;
 using LocalNotification = UnionAssets.FLE.LocalNotification;
-using EasyMobile;
 using System;
 using Alsanor.Hex4;
 

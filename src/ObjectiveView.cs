@@ -1,5 +1,4 @@
 using UnityEngine;
-using Objectives;
 using System.Collections.Generic;
 using Alsanor.Hex4;
 

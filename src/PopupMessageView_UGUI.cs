@@ -3,7 +3,6 @@ using System;
 using UnityEngine.UI;
 using calmefen;
 using calmefen.Base;
-using HighlightingSystem;
 using Alsanor.Hex4;
 
 [UILayer(true)]

@@ -1,4 +1,3 @@
-using Newtonsoft.Json.Linq;
 using calmefen;
 using calmefen.Base;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using Entitas;
 using calmefen;
 using calmefen.Base;
-using calmefen.GameHex;
 using Spine.Unity;
 using System;
 using System.Collections;

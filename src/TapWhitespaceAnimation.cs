@@ -1,4 +1,5 @@
 using UnityEngine;
+using Canvas = UnityEngine.Canvas;
 using System.Collections.Generic;
 using Spine.Unity;
 using Alsanor;

@@ -4,7 +4,6 @@ using Spine.Unity;
 using Spine;
 using calmefen;
 using calmefen.Base;
-using ShortcutExtensions;
 using Alsanor.Hex4;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Canvas = UnityEngine.Canvas;
 using UnityEngine.UI;
 using calmefen;
 using System;
@@ -7,7 +8,6 @@ using UnityEngine.Networking;
 using System.Collections.Generic;
 using DG.Tweening;
 using calmefen.Base;
-using UnityEngine.Scripting;
 using Spine.Unity;
 
 [UILayer((int)strUILayer.Tutorial)]

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using calmefen;
 using Alsanor.Hex4;
 using Spine;
-using ShortcutExtensions;
 using calmefen.Base;
 using DG.Tweening;
 

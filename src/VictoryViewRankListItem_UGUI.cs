@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Hex4;
 using calmefen;
-using ShortcutExtensions;
 
 public class VictoryViewRankListItem_UGUI : MonoBehaviour
 {

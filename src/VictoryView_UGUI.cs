@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Hex4;
-using Hex4 = Alsanor.Hex4;
 using UnityEngine.Events;
 
 using EventArgs = GamingEventArgs;
@@ -36,7 +35,7 @@ public class VictoryView_UGUI : MonoBehaviour
     {
         // Music is stopped only on open, so resuming the view leaves the current audio state
         // alone.
-        Hex4.ModelInstance.Instance.audioService.StopMusic();
+        Alsanor.Hex4.ModelInstance.Instance.audioService.StopMusic();
 
         RefreshView(arg as UIViewArgs.OpenVictoryViewArg);
     }
@@ -66,14 +65,14 @@ public class VictoryView_UGUI : MonoBehaviour
     {
         // Reports only when the current level is the highest cleared main level, so replaying an
         // earlier level sends nothing.
-        if (Hex4.ModelInstance.Instance.user.GetMaxClearedMainLevel() != Hex4.ModelInstance.Instance.levelListService.currentLevelIndex)
+        if (Alsanor.Hex4.ModelInstance.Instance.user.GetMaxClearedMainLevel() != Alsanor.Hex4.ModelInstance.Instance.levelListService.currentLevelIndex)
         {
             return;
         }
         int lessionNum;
         // Only milestones 1, 5, 10, 20, 40 and 60 are tracked; level 10 sends
         // "af_level_10_victory". Any other level returns without an event.
-        switch (Hex4.ModelInstance.Instance.user.GetMaxClearedMainLevel())
+        switch (Alsanor.Hex4.ModelInstance.Instance.user.GetMaxClearedMainLevel())
         {
             case 1:
                 lessionNum = 1;
@@ -104,14 +103,14 @@ public class VictoryView_UGUI : MonoBehaviour
     void FunnelTrack()
     {
         // Same first-clear rule as AppsFlyerTrackEvent: replays are not logged.
-        if (Hex4.ModelInstance.Instance.user.GetMaxClearedMainLevel() != Hex4.ModelInstance.Instance.levelListService.currentLevelIndex)
+        if (Alsanor.Hex4.ModelInstance.Instance.user.GetMaxClearedMainLevel() != Alsanor.Hex4.ModelInstance.Instance.levelListService.currentLevelIndex)
         {
             return;
         }
         var arg = new List<object>();
         // Levels 1 to 20 each map to one fixed funnel value, sent as the only log argument; level
         // 21 and above send nothing.
-        switch (Hex4.ModelInstance.Instance.user.GetMaxClearedMainLevel())
+        switch (Alsanor.Hex4.ModelInstance.Instance.user.GetMaxClearedMainLevel())
         {
             case 1:
                 arg.Add(12);
@@ -176,13 +175,13 @@ public class VictoryView_UGUI : MonoBehaviour
             default:
                 return;
         }
-        Hex4.ModelInstance.Instance.pitayaService.SendLogInfo("funnel_track", arg, null, false);
+        Alsanor.Hex4.ModelInstance.Instance.pitayaService.SendLogInfo("funnel_track", arg, null, false);
     }
 
     public void OnClickNextStage()
     {
         System.GC.Collect();
-        Hex4.ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, 0.26f);
+        Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, 0.26f);
         // Runs after the global tap animation ends if it is showing, otherwise at once.
         OnDelayCloseOrHideView(() =>
         {
@@ -197,7 +196,7 @@ public class VictoryView_UGUI : MonoBehaviour
     public void OnClickRetry()
     {
         System.GC.Collect();
-        Hex4.ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, 0.26f);
+        Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, 0.26f);
         OnDelayCloseOrHideView(() =>
         {
             calmefen.UIManager.HideUI<VictoryView_UGUI>();
@@ -208,7 +207,7 @@ public class VictoryView_UGUI : MonoBehaviour
 
     public void OnClickEnsure()
     {
-        Hex4.ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, 0.26f);
+        Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, 0.26f);
         // Unlike close, this path raises no FirstUIAutoPopupArg and does no GC.Collect.
         OnDelayCloseOrHideView(() =>
         {
@@ -219,7 +218,7 @@ public class VictoryView_UGUI : MonoBehaviour
     public void OnClickClose()
     {
         System.GC.Collect();
-        Hex4.ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, 0.26f);
+        Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, 0.26f);
         OnDelayCloseOrHideView(() =>
         {
             // Raised before the view is hidden and the level is quit.
@@ -243,8 +242,8 @@ public class VictoryView_UGUI : MonoBehaviour
     void RefreshView(UIViewArgs.OpenVictoryViewArg arg)
     {
         avatarSpineView.PlayAvatarAnimation(arg.starCount);
-        Hex4.ModelInstance.Instance.audioService.PlayVoice(VoiceId.victory, 0.7f, true);
-        Hex4.ModelInstance.Instance.saveUser.Dispatch(false);
+        Alsanor.Hex4.ModelInstance.Instance.audioService.PlayVoice(VoiceId.victory, 0.7f, true);
+        Alsanor.Hex4.ModelInstance.Instance.saveUser.Dispatch(false);
         
         var taskArg = new UIEventArgs.TaskRefshArg();
         taskArg.isWin = true;
@@ -256,10 +255,10 @@ public class VictoryView_UGUI : MonoBehaviour
             calmefen.UIManager.GetUIComponent<TaskGetView_UGUI>(false).SetUIActive(false);
         }
 
-        int levelId = Hex4.ModelInstance.Instance.levelListService.currentLevelIndex;
+        int levelId = Alsanor.Hex4.ModelInstance.Instance.levelListService.currentLevelIndex;
         if (LevelType.IsTreasureLevel(levelId))
         {
-            int treasureId = Hex4.ModelInstance.Instance.levelListService.currentTreasureUnlockLevelID;
+            int treasureId = Alsanor.Hex4.ModelInstance.Instance.levelListService.currentTreasureUnlockLevelID;
             int currentProgress = TreasureConfig.GetClearedProgress(treasureId);
             int maxProgress = TreasureConfig.GetCurrentProgress(treasureId);
             textTitle.text =  calmefen.Base.Localization.GetTextFormat("treasure_prestart_title2", maxProgress);
@@ -287,7 +286,7 @@ public class VictoryView_UGUI : MonoBehaviour
             else
             {
                 //activity
-                IActivity config = Hex4.ModelInstance.Instance.activityConfigService.GetActivityByEventLevelID(levelId);
+                IActivity config = Alsanor.Hex4.ModelInstance.Instance.activityConfigService.GetActivityByEventLevelID(levelId);
                 // Event levels are numbered from the activity start: startLevelID 500 and levelId
                 // 502 give 3.
                 int actLevel = levelId - config.startLevelID + 1;
@@ -327,7 +326,7 @@ public class VictoryView_UGUI : MonoBehaviour
         retryAndNextBtns.SetActive(false);
         retryOnlyButton.SetActive(false);
 
-        int levelId = Hex4.ModelInstance.Instance.levelListService.currentLevelIndex;
+        int levelId = Alsanor.Hex4.ModelInstance.Instance.levelListService.currentLevelIndex;
         if (LevelType.IsTreasureLevel(levelId))
         {
             ensureBtn.SetActive(true);
@@ -340,12 +339,12 @@ public class VictoryView_UGUI : MonoBehaviour
             }
             else
             {
-                IActivity config = Hex4.ModelInstance.Instance.activityConfigService.GetActivityByEventLevelID(levelId);
+                IActivity config = Alsanor.Hex4.ModelInstance.Instance.activityConfigService.GetActivityByEventLevelID(levelId);
                 // The first comma-separated field of config.arg is the event id. If it differs
                 // from the current event, no button group is shown.
                 var activeArgs = config.arg.Split(",");
                 var filterEventId = activeArgs[0].ToInt(0,true);
-                if (filterEventId == Hex4.ModelInstance.Instance.levelListService.currentEventID)
+                if (filterEventId == Alsanor.Hex4.ModelInstance.Instance.levelListService.currentEventID)
                 {
                     // The last level of the event gets retry only: with endLevelID 510, level 510
                     // gives 511 > 510.
@@ -360,7 +359,7 @@ public class VictoryView_UGUI : MonoBehaviour
                 }
             }
         }
-        else if (levelId + 1 > Hex4.ModelInstance.Instance.settings.maxLevel)
+        else if (levelId + 1 > Alsanor.Hex4.ModelInstance.Instance.settings.maxLevel)
         {
             retryOnlyButton.SetActive(true);
         }
@@ -430,30 +429,30 @@ public class VictoryView_UGUI : MonoBehaviour
         switch (starCount)
         {
             case 1:
-                Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar1, 0.26f);
+                Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar1, 0.26f);
                 break;
             case 2:
-                Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar1, 0.26f);
+                Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar1, 0.26f);
                 Loom.QueueOnMainThread(() =>
                 {
-                    Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar2, 0.26f);
+                    Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar2, 0.26f);
                 }, 0.5f);
                 break;
             case 3:
-                Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar1, 0.26f);
+                Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar1, 0.26f);
                 Loom.QueueOnMainThread(() =>
                 {
-                    Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar2, 0.26f);
+                    Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar2, 0.26f);
 
                     Loom.QueueOnMainThread(() =>
                     {
-                        Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar3, 0.26f);
+                        Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar3, 0.26f);
                     }, 0.5f);
                 }, 0.5f);
                 break;
             // Reached only if MAX_LEVEL_STAR_COUNT is above 3; only the first star sound plays.
             default:
-                Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar1, 0.26f);
+                Alsanor.Hex4.ModelInstance.Instance.audioService.Play(AudioId.VictoryStar1, 0.26f);
                 break;
         }
         // Animation name comes from the count, e.g. "score_star_2".

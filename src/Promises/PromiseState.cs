@@ -8,5 +8,6 @@ namespace Promises
         Unfulfilled,
         Failed,
         Fulfilled,
+        Pending = Unfulfilled,
     }
 }

@@ -261,7 +261,7 @@ namespace Alsanor.Hex4
 			ISkill skill = skillDic.getSkillByID(102);
 			int bossDamage = skill.bossDamage;
 
-			hitBoss.Execute(_hitableIndices, bossDamage);
+			hitBoss.Execute(_hitableIndices, bossDamage, false);
 			
 			showCompanionAtPositionSignal.Dispatch(CharacterPosition.middle, 0f, null);
 			setCompanionCharacterStateSignal.Dispatch(CharacterState.boost_launch, true);

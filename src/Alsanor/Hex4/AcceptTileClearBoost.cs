@@ -131,7 +131,7 @@ namespace Alsanor.Hex4
 				ISkill skill = skillDic.getSkillByID(101);
 				int bossDamage = skill.bossDamage;
 
-				hitBoss.Execute(new[] { index }, bossDamage);
+				hitBoss.Execute(new[] { index }, bossDamage, false);
 			}
 			else
 			{

@@ -4,7 +4,7 @@ using GameDataEventArgs;
 using calmefen.Base;
 using calmefen;
 using UIEventArgs;
-using Achievement;
+using static Achievement;
 
 namespace Alsanor.Hex4
 {

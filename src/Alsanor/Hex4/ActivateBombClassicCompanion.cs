@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Entitas;
-using Alsanor.Signals;
 using Alsanor.Utils;
 
 namespace Alsanor.Hex4{

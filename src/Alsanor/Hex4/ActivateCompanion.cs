@@ -1,7 +1,6 @@
 using strange.extensions.command.impl;
 using Entitas;
 using UnityEngine;
-using Alsanor.Signals;
 using System;
 using Alsanor.Utils;
 

@@ -35,10 +35,7 @@ namespace Alsanor.Hex4
 
 namespace Alsanor.Hex4
 {
-    using Entity;
-    using Levels;
     using Services;
-    using Signals;
 
     public class AddNewLevel : NewLevelBase
     {

@@ -1,5 +1,4 @@
 using System;
-using Entitas.Unity;
 using UnityEngine;
 using Alsanor.Utils;
 using System.Collections.Generic;
@@ -205,7 +204,7 @@ namespace Alsanor.Hex4
         /// </summary>
         private void CollectIndicesForTypesObjectives(IDictionary<ItemTypeId, int> types)
         {
-            Dictionary<ItemTypeId, int> conditions = level.typeWinningConditions;
+            IDictionary<ItemTypeId, int> conditions = level.typeWinningConditions;
 
             foreach (KeyValuePair<ItemTypeId, int> condition in conditions) 
             {
@@ -382,7 +381,7 @@ namespace Alsanor.Hex4
 
 			ISkill skill = skillDic.getSkillByID (companion.skillID);
 
-			hitBoss.Execute (_hitableIndices, skill.bossDamage);
+			hitBoss.Execute (_hitableIndices, skill.bossDamage, false);
 		}
 
 		void DelayActivate(Entity item, float delayTime)

@@ -1,12 +1,9 @@
 using System;
 using Alsanor.Lambda;
-using Alsanor.Lambda.Storage;
 using Alsanor.Utils;
 using System.Collections.Generic;
 using Entitas;
 using UnityEngine;
-using Alsanor.Coroutines;
-using Entitas.Unity;
 
 namespace Alsanor.Hex4
 {

@@ -1,5 +1,4 @@
 using Entitas;
-using Entitas.Unity;
 using DG.Tweening;
 using UnityEngine;
 

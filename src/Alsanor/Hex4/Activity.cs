@@ -4,7 +4,6 @@ namespace Alsanor.Hex4
 {
     using Foundation.Json;
     using Lambda;
-    using Models.Growthy;
 
     public class Activity : IActivity, IUpdateable
     {

@@ -1,7 +1,6 @@
 using System;
 using strange.extensions.context.api;
 using strange.extensions.command.api;
-using strange.extensions.implicitBind.api;
 
 namespace Alsanor.Hex4
 {

@@ -1,7 +1,5 @@
-using strange.extensions.mediation.impl;
 using Alsanor.Hex4;
 using Alsanor.Strange.Mediators;
-using Alsanor.Strange.ViewExtensions;
 
 namespace Alsanor.Hex4
 {

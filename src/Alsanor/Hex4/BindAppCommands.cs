@@ -1,18 +1,7 @@
 using UnityEngine;
-using Alsanor.Signals;
 using Alsanor.Strange.Mediators;
-using Alsanor.Hex4.MonoViews;
-using Alsanor.Hex4.Subviews;
-using Alsanor.Lambda.Presenter;
-using Alsanor.Hex4.Flows;
-using Alsanor.Data;
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
-using Alsanor.Lambda.Subviews;
-using Alsanor.Hex4.Model.Enums;
-using Alsanor.Lambda.Presenter.MonoViews;
-using Alsanor.QuitGameCheck;
-using Alsanor.Hex4.Shop;
 
 namespace Alsanor.Hex4 {
         public class BindAppCommands : Command {

@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using strange.extensions.injector.api;
-using Alsanor.Bins.Services;
 
 namespace Alsanor.Hex4
 {

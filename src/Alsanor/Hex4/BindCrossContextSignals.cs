@@ -1,7 +1,5 @@
 using strange.extensions.command.impl;
 using strange.extensions.injector.api;
-using Alsanor.Bins.Services;
-using Assets.Sources.Alsanor.Game.Commands.Init;
 
 namespace Alsanor.Hex4
 {

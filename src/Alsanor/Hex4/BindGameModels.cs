@@ -89,14 +89,14 @@ namespace Alsanor.Hex4
 			injectionBinder.Bind<HandleRefillingHelper>().ToSingleton();
 			injectionBinder.Bind<FindGemClustersHelper>().ToSingleton();
 			injectionBinder.Bind<AnimationHelper>().ToSingleton();
-			injectionBinder.Bind<Alsanor.Hex4.Prineza.HandleDroppableHelper>().ToSingleton();
+			injectionBinder.Bind<Prineza.HandleDroppableHelper>().ToSingleton();
 			injectionBinder.Bind<HitAllLayersHelper>().ToSingleton();
 			injectionBinder.Bind<FindCombosHelper>().ToSingleton();
 			injectionBinder.Bind<HitCollateralHelper>().ToSingleton();
 			injectionBinder.Bind<CheckWinningConditionsHelper>().ToSingleton();
 
 			injectionBinder.Bind<SolveColorsHelper>().ToSingleton();
-			injectionBinder.Bind<Alsanor.Hex4.Prineza.HitItemHelper>().ToSingleton();
+			injectionBinder.Bind<HitItemHelper>().ToSingleton();
 			injectionBinder.Bind<HandleWinHelper>().ToSingleton();
 			injectionBinder.Bind<RefillGemHelper>().ToSingleton();
 

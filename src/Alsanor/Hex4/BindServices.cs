@@ -1,6 +1,5 @@
 using calmefen.Base;
 using strange.extensions.command.impl;
-using Alsanor.Bins.Services;
 using UnityEngine;
 using Pitaya.Services;
 

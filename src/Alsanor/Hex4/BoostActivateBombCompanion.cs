@@ -1,6 +1,5 @@
 using UnityEngine;
 using strange.extensions.command.impl;
-using strange.extensions.pool.api;
 using Entitas;
 
 namespace Alsanor.Hex4 {

@@ -1,6 +1,4 @@
 using System;
-using Alsanor.BackendUnitySDK;
-using Alsanor.Hex4.Analytics;
 
 namespace Alsanor.Hex4
 {

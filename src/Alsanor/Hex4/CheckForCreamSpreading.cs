@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using Alsanor.Hex4;
-using Alsanor.Hex4.Core.Commands;
 using Entitas;
 
 namespace Alsanor.Hex4

@@ -1,5 +1,4 @@
 using strange.extensions.signal.impl;
-using Alsanor.Services.LevelDistribution;
 
 
 namespace Alsanor.Hex4

@@ -1,8 +1,6 @@
 using Pitaya.Services;
 using Alsanor.Hex4;
 using strange.extensions.command.impl;
-using Alsanor.Lambda.Storage;
-using Alsanor.Json;
 using UnityEngine;
 using Hex4AI;
 

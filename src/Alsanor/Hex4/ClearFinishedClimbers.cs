@@ -272,7 +272,7 @@ namespace Alsanor.Hex4 {
 			MovePath path = item.EnsureComponent<MovePath>( CId.MovePath );
 			Vector2 startPos = board.GetScreenPos( startIndex );
 			Vector2 targetPos = board.GetScreenPos( targetIndex );
-			path.AddStep( startPos, 0 );
+			path.AddStep( startPos, 0, BoardNeighbors.NONE );
 			path.AddStep( startPos + new Vector2( 0, direction ), settings.climberMoveAnimationDuration/2f, BoardNeighbors.NORTH );
 			path.AddStep( targetPos - new Vector2( 0, direction ), settings.climberMoveAnimationDuration/2f, BoardNeighbors.NONE );
 			path.AddStep( targetPos, settings.climberMoveAnimationDuration, BoardNeighbors.NORTH );

@@ -1,9 +1,6 @@
 namespace Alsanor.Hex4
 {
-    using Entity;
-    using Levels;
     using Services;
-    using Signals;
 
     /// <summary>
     /// Copies level levelNum into the slot given by levelNumClone.

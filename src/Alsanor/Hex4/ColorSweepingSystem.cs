@@ -1,5 +1,4 @@
 using Entitas;
-using dnGREP.Common;
 using calmefen.Base;
 
 namespace Alsanor.Hex4
@@ -66,7 +65,7 @@ namespace Alsanor.Hex4
 					col++;
 				}
 			}
-			hitBoss.Execute(board.allIndices, col);
+			hitBoss.Execute(board.allIndices, col, false);
 
 			AddItemEvent(item, ItemEventId.Activated);
 

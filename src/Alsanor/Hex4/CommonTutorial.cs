@@ -5,15 +5,11 @@ using calmefen;
 using UnityEngine;
 using calmefen.Base;
 using Entitas;
-using Alsanor.UserFramework;
 using Alsanor.Hex4;
 using Alsanor.Utils;
 using Alsanor.Utils.Math;
 using strange.extensions.command.api;
 using strange.extensions.context.api;
-using Alsanor.Coroutines;
-using Alsanor.Unity.Stored;
-using Alsanor.Unity;
 using UnityEngine.UI;
 
 namespace Alsanor.Hex4

@@ -1,8 +1,6 @@
 using UnityEngine;
-using AssemblyCSharp;
 using strange.extensions.signal.impl;
 using System;
-using strange.extensions.mediation.impl;
 using Alsanor.Strange.Mediators;
 
 namespace Alsanor.Hex4

@@ -1,14 +1,11 @@
 using UnityEngine;
-using AssemblyCSharp;
 using System;
 using strange.extensions.signal.impl;
 using System.Collections.Generic;
 using System.Collections;
-using strange.extensions.mediation.impl;
 using Alsanor.Strange.Mediators;
 using Alsanor.Utils;
 using Alsanor.Utils.Math;
-using Alsanor.Coroutines;
 
 namespace Alsanor.Hex4
 {

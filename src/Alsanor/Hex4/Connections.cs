@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Alsanor.Utils;
-using Entitas.Unity;
 
-using Debug = Alsanor.Unity.PlatformDebug;
 
 namespace Alsanor.Hex4
 {

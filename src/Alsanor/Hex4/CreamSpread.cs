@@ -1,5 +1,4 @@
 using Alsanor.Utils;
-using Entitas.Unity;
 using Entitas;
 
 namespace Alsanor.Hex4

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Alsanor.Services.Core.Migration;
 using Alsanor.Services.Core.Data;
 using UnityEngine;
 using Alsanor.Foundation.Json;

@@ -1,5 +1,4 @@
 using Entitas;
-using dnGREP.Common;
 
 namespace Alsanor.Hex4
 {

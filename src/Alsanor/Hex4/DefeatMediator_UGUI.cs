@@ -1,5 +1,4 @@
 using Alsanor.Foundation;
-using Alsanor.UnityFramework;
 
 namespace Alsanor.Hex4 {
 	/// <summary>

@@ -1,5 +1,4 @@
 using Entitas;
-using dnGREP.Common;
 using System.Collections.Generic;
 
 namespace Alsanor.Hex4

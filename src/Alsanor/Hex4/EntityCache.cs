@@ -1,6 +1,5 @@
 using Entitas;
 
-using Alsanor.Unity;
 
 namespace Alsanor.Hex4
 {

@@ -62,7 +62,8 @@ namespace Alsanor.Hex4
 	public enum GameMode
 	{
 		Init,
-		Running
+		Running,
+		Preparing = Init
 	}
 
 	public enum FacebookState

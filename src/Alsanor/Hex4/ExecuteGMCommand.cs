@@ -1,8 +1,6 @@
 using Pitaya.Services;
 using Alsanor.Hex4;
 using strange.extensions.command.impl;
-using Alsanor.Lambda.Storage;
-using Alsanor.Json;
 using Hex4AI;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using dnGREP.Common;
 using Entitas;
 using calmefen;
 using calmefen.Base;
@@ -96,7 +95,7 @@ namespace Alsanor.Hex4
 					}
                 }
             }
-			hitBoss.Execute(canDestroyIndex, canDestroyIndex.Count);
+			hitBoss.Execute(canDestroyIndex, canDestroyIndex.Count, false);
 
 			float baseDelay = 0;
 			if(item.HasComponent(CId.ItemEventsBaseDelay))

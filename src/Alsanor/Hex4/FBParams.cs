@@ -6,7 +6,6 @@
 
 using UnityEngine;
 using UnityEngine.UI;
-using Alsanor.Foundation.RepublicSDK;
 using Alsanor.Hex4;
 using FacebookParams = Alsanor.Hex4.FBParams;
 namespace Alsanor.Hex4

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using File = System.IO.File;
 using Facebook.MiniJSON;
 using Facebook.Unity;
 using Alsanor.Foundation.Json;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Entitas;
 using Prineza;
 using calmefen;
-using Alsanor.Hex4.Unity;
 
 namespace Alsanor.Hex4 {
     /// <summary>

@@ -25,6 +25,12 @@ namespace Alsanor.Hex4
         LoginBonus_4 = 24,
         LimitTimeAchievement = 30,
         DiamondExtraBuy = 31,
+        AvatarTrial = 32,
+        AvatarPromotion = 33,
+        AvatarReward = 34,
+        AvatarAddon = 35,
+        BuffTimes = 36,
+        ManyDiscount = 37,
         SaleShop = 208,
     }
 
@@ -231,6 +237,7 @@ namespace Alsanor.Hex4
         CI,
         Staging,
         Production,
+        Zero = Unknown,
     }
 
     public enum CharacterPosition
@@ -280,6 +287,7 @@ namespace Alsanor.Hex4
         Activated,
         Running,
         Disable,
+        Uninitialized = None,
     }
 
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using strange.extensions.injector.api;
 using strange.extensions.signal.impl;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 using Pitaya.Services;
 using Alsanor.Foundation.Json;
@@ -161,7 +160,7 @@ namespace Alsanor.Hex4
                         {
                             setProgressArg.levelIDs.Add(progress.Key);
                         }
-                        InvokeEvent(setProgressArg);
+                        this.InvokeEvent(setProgressArg);
                     }
                 }
                 catch (Exception e)

@@ -2,14 +2,8 @@ using UnityEngine;
 using System;
 using System.IO;
 using calmefen.Base;
-using strange.extensions.mediation.impl;
-using GameDefine;
 using System.Timers;
-using calmefen.Alsanor;
 using System.Collections.Generic;
-using Alsanor.Coconut;
-using Alsanor.Coconut.Lambda;
-using Alsanor.Coconut.Store;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -117,7 +111,7 @@ namespace Alsanor.Hex4
             }
             roundStats.skillUseTime++;
             companion.state = CompanionState.Activated;
-            if (companion.inputType == SkillInputType.SelectionScreen)
+            if (companion.inputType == CompanionInputType.Tap)
             {
                 if (this.phases.currentType != PhaseType.Winning && this.phases.currentType != PhaseType.AutoUseSkill)
                 {

@@ -38,7 +38,7 @@ namespace Alsanor.Hex4 {
             // With moves above zero, quitting is stored as a defeat and the defeat view opens; at
             // zero the quit event is raised straight away.
             if (round.moves > 0) {
-                uiState.levelInfo.levelState = (int)LevelInfo.LevelState.Defeat;
+                uiState.levelInfo.levelState = (int)UIState.LevelInfo.LevelState.Defeat;
                 calmefen.UIManager.OpenUI<DefeatView_UGUI>();
             } else {
                 this.InvokeEvent(new GamingEventArgs.QuitLevelArg());

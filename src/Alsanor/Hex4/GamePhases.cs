@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Alsanor.Unity;
 using Alsanor.Utils;
 using strange.extensions.injector;
 using strange.extensions.injector.api;

@@ -3,8 +3,6 @@ using strange.extensions.context.api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Alsanor.Foundation.Json;
-using Alsanor.Hex4.UI;
-using Alsanor.Hex4.UI.UGUI;
 
 namespace Alsanor.Hex4
 {

@@ -1,9 +1,7 @@
 namespace Alsanor.Hex4
 {
     using strange.extensions.command.impl;
-    using Managers;
     using Services;
-    using Signals;
 
     public class GoBackToEditor : Command
     {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Entitas;
 using strange.extensions.command.impl;
 using System.Collections.Generic;
-using FenraFen;
 
 namespace Alsanor.Hex4
 {
@@ -126,7 +125,7 @@ namespace Alsanor.Hex4
 		/// </summary>
 		private void ResetStoneBomb()
 		{
-			IList<Entity> entities = board.FindItemsWithComponent (LayerId.Items, CId.StoneBomb);
+			IList<Entity> entities = new List<Entity>(board.FindItemsWithComponent (LayerId.Items, CId.StoneBomb));
 			for(int i = 0, count = entities.Count; i < count; ++i)
 			{
 				Entity entity = entities[i];

@@ -1,6 +1,5 @@
 using Pitaya.Services;
 using Alsanor.Hex4;
-using Alsanor.Json;
 using strange.extensions.command.impl;
 using Hex4AI;
 using UnityEngine;

@@ -53,7 +53,7 @@ namespace Alsanor.Hex4
 
             // The match-end signal and the Winning phase come before the score change, so anything
             // they read still sees the unboosted score.
-            handleMatchEnd.Dispatch(global::RoundStats.Result.Won);
+            handleMatchEnd.Dispatch(RoundStats.Result.Won);
             phases.Enter(PhaseType.Winning);
             // The bonus overwrites score.amount, so everything after this point, stars included,
             // uses the boosted score.

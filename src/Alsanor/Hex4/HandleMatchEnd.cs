@@ -1,8 +1,6 @@
 using Pitaya.Services;
 using Alsanor.Hex4;
 using strange.extensions.command.impl;
-using Alsanor.Hex4.Analytics;
-using Alsanor.User;
 using Hex4AI;
 using UnityEngine;
 

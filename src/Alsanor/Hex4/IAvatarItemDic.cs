@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Alsanor.Foundation.Json;
-using Alsanor.Hex4.Localization;
 
 namespace Alsanor.Hex4
 {

@@ -1,4 +1,3 @@
-using Alsanor.Lambda.Api.Objects.User;
 using Entitas;
 using UnityEngine;
 namespace Alsanor.Hex4

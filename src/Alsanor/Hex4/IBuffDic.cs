@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Alsanor.Foundation.Json;
-using Alsanor.Hex4.Shop;
 
 namespace Alsanor.Hex4
 {

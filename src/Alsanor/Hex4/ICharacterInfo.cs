@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Alsanor.Foundation.Json;
-using Alsanor.Lambda.Api.Objects;
-using Alsanor.Hex4.Shop;
-using Alsanor.Hex4.Hud;
 
 namespace Alsanor.Hex4
 {

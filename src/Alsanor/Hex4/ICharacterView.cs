@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Alsanor.Foundation.Json;
-using Alsanor.Hex4.Localization;
-using Alsanor.Lambda.Api.Objects;
-using Alsanor.Lambda.Api.Objects.User;
-using Alsanor.Lambda.Api.Storage;
 using Alsanor.Strange.Mediators;
 
 namespace Alsanor.Hex4

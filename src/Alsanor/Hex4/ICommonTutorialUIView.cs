@@ -1,7 +1,6 @@
 using Alsanor.Strange.Mediators;
 using System;
 using UnityEngine;
-using Alsanor.Hex4.Localization;
 
 namespace Alsanor.Hex4
 {

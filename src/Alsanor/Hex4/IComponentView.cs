@@ -1,5 +1,3 @@
-using strange.extensions.mediation.impl;
-using Alsanor.Hex4.Localization;
 using Entitas;
 using Alsanor.Foundation.Json;
 using System.Collections.Generic;

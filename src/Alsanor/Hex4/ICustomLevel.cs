@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Alsanor.Foundation.Json;
-using Alsanor.Hex4.Shop;
 
 namespace Alsanor.Hex4
 {

@@ -1,5 +1,4 @@
 using Alsanor.Foundation.Json;
-using Alsanor.Hex4.Localization;
 
 namespace Alsanor.Hex4
 {

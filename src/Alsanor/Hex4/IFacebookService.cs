@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Alsanor.Hex4.Localization;
 
 namespace Alsanor.Hex4
 {

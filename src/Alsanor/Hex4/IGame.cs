@@ -1,4 +1,3 @@
-using Alsanor.Hex4.Shop;
 
 namespace Alsanor.Hex4
 {

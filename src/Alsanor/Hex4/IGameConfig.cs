@@ -1,6 +1,5 @@
 using Alsanor.Foundation.Json;
 using System.Collections.Generic;
-using Alsanor.Lambda.Api.Objects.User;
 namespace Alsanor.Hex4
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using Alsanor.Foundation.Json;
-using Alsanor.Hex4.Shop;
 namespace Alsanor.Hex4
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Alsanor.UnityFramework;
 
 namespace Alsanor.Hex4
 {

@@ -165,9 +165,9 @@ namespace Alsanor.Hex4
 		int currency_law { get; }
 		string lawA { get; }
 		string lawB { get; }
-		int isImaginerFAQ { get; }
-		string imaginerFAQUrl { get; }
-		string imaginerFeedUrl { get; }
+		int isValmetiaFAQ { get; }
+		string valmetiaFAQUrl { get; }
+		string valmetiaFeedUrl { get; }
 
 
 		/// <summary>

@@ -3,9 +3,6 @@ using strange.extensions.command.impl;
 using UnityEngine;
 using calmefen.Base;
 using Alsanor.Strange.Mediators;
-using Alsanor.AssetLibrary;
-using Alsanor.Hex4.Diagnostics;
-using Alsanor.Lambda.Storage;
 using System.Collections.Generic;
 using Alsanor.Foundation.Json;
 

@@ -1,6 +1,5 @@
 using System;
 using strange.extensions.command.impl;
-using Alsanor.Signals;
 
 namespace Alsanor.Hex4
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pitaya.Model;
 using System;
 using Alsanor.Lambda.Control.Monad;
 using Pitaya;

@@ -1,10 +1,7 @@
 using System;
 using strange.extensions.command.impl;
-using Alsanor.Bins.Services;
 using calmefen.Base;
 using System.Collections.Generic;
-using Alsanor.Hex4.Mail;
-using Assets.Sources.Game;
 using calmefen;
 using Assets.Sources.Hex4.App.Commands.Init;
 using UnityEngine;

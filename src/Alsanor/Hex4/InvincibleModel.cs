@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Alsanor.Foundation.Json;
 using Alsanor.Utils.Math;
-using Alsanor.IAP;
 
 namespace Alsanor.Hex4
 {

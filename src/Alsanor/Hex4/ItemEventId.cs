@@ -59,6 +59,10 @@ namespace Alsanor.Hex4
 
         UpdateWheelRemainColors,// for blackCatB
         Bomb_Standby,//for bomb blessing
-        DelayShowCream
+        DelayShowCream,
+        SwappingInter,
+        SwappingRevert,
+        FieldSelectedClicked,
+        FieldDeselected
 	}
 }

@@ -1,4 +1,3 @@
-using Entitas.CodeGeneration.Attributes;
 using Entitas;
 using System;
 using System.Collections.Generic;

@@ -1,12 +1,9 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Alsanor.Unity;
 using Alsanor.Utils;
 using Entitas;
-using Entitas.Unity;
 
-using Debug = Alsanor.Unity.PlatformDebug;
 
 namespace Alsanor.Hex4
 {

@@ -1,6 +1,6 @@
 using Alsanor.Foundation.Json;
 using Alsanor.Services.Core.Storage;
-using Alsanor.ThreadSafe.Unity3D;
+using static Alsanor.ThreadSafe.Unity3D;
 using Alsanor.Services.Core.Data;
 using UnityEngine;
 

@@ -14,5 +14,6 @@ namespace Alsanor.Hex4
 		/// Declared last, so it is drawn in front of every other layer.
 		/// </summary>
 		ItemIcon,
+		Background,
 	}
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Alsanor.Utils;
-using Entitas.Unity;
 
 namespace Alsanor.Hex4
 {

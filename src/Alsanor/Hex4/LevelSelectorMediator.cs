@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Alsanor.Strange.Mediators;
-using Alsanor.Signals;
 
 
 namespace Alsanor.Hex4

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Alsanor.Signals;
 
 namespace Alsanor.Hex4
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Alsanor.Signals;
 using System.Collections.Generic;
 
 namespace Alsanor.Hex4

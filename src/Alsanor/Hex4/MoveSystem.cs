@@ -1,5 +1,4 @@
 using UnityEngine;
-using Alsanor.FSM;
 using Alsanor.Utils;
 
 namespace Alsanor.Hex4
@@ -120,9 +119,9 @@ namespace Alsanor.Hex4
 			} else if (ConverterTypeId.Bomb == convertType) {
 				itemFactory.InitRoundBomb(item, boardIndex);
 			} else if (ConverterTypeId.Cannon == convertType) {
-				itemFactory.InitCannonGem(item, boardIndex, colors.GetRandColor());
+				itemFactory.InitCannonGem(item, boardIndex, colors.GetRandColor(), 7);
 			} else if (ConverterTypeId.Ice == convertType) {
-				itemFactory.InitDirtGem(item, boardIndex);
+				itemFactory.InitDirtGem(item, boardIndex, false);
 			} else if (ConverterTypeId.Question == convertType) {
 				itemFactory.InitQuestionGem(item, boardIndex, colors.GetRandomColor());
 			} else if (ConverterTypeId.Rainbow == convertType) {

@@ -11,6 +11,7 @@ namespace Alsanor.Hex4 {
 		/// <summary>
 		/// Null is an ordinary last member, not a null reference.
 		/// </summary>
-		Null
+		Null,
+		Invalid = Null
 	}
 }

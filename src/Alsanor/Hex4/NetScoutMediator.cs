@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
-using strange.extensions.mediation.impl;
-using strange.extensions.mediation.api;
 using strange.extensions.command.api;
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Alsanor.Foundation.Json;
 using Alsanor.Strange.Mediators;
 using Pitaya.Services;
-using Pitaya.VO;
 
 namespace Alsanor.Hex4
 {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 #if UNITY_WP8
 using Windows.UI.Xaml.Controls;
 #endif
-using strange.extensions.mediation.impl;
 using UnityEngine;
-using Alsanor.Coroutines;
 using UnityEngine.SceneManagement;
-using Alsanor.Num;
 using Alsanor.Strange.Mediators;
 using Alsanor.Utils;
 using Alsanor.Utils.Math;

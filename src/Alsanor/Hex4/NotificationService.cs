@@ -1,6 +1,5 @@
 using UnityEngine ;
 using Alsanor.Hex4 ;
-using Alsanor.Hex4.Guards;
 using calmefen;
 
 namespace Alsanor.Hex4 

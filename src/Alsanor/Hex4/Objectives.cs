@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Alsanor.Utils.Singleton;
 using Alsanor.Utils;
 using UnityEngine;
 using UnityEngine.UI;

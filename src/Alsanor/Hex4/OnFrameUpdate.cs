@@ -1,5 +1,4 @@
 using strange.extensions.command.impl;
-using Alsanor.Bins.Services;
 using UnityEngine;
 
 namespace Alsanor.Hex4

@@ -5,12 +5,8 @@ using System.Linq;
 using System.Text;
 using Facebook.Unity;
 using UnityEngine;
-using Alsanor.Coroutines;
-using Alsanor.Foundation.ABTesting;
 using Alsanor.Foundation.Json;
 using Alsanor.Lambda;
-using Alsanor.Lambda.Clouddata;
-using Alsanor.UnityFramework;
 using Alsanor.Utils;
 using Alsanor.Utils.Math;
 

@@ -44,6 +44,8 @@ namespace Alsanor.Hex4
 		AutoMerge,
 		AutoUseSkill,
 		AutoUseSkill_InitItem,
-		RenderMagnetBeforeLose
+		RenderMagnetBeforeLose,
+		LevelEditor,
+		Off
 	}
 }

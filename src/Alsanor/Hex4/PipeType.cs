@@ -1,4 +1,3 @@
-using Entitas.CodeGeneration.Attributes;
 
 namespace Alsanor.Hex4 {
     /// <summary>
@@ -10,5 +9,10 @@ namespace Alsanor.Hex4 {
         public int index;
         public int fromDirection = -1;
         public int toDirection = -1;
+
+        public enum Id
+        {
+            pipeEnter = 1,
+        }
     }
 }

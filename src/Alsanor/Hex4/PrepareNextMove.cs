@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Entitas;
 using calmefen.Base;
 using strange.extensions.command.impl;
-using Alsanor.Strange.Extensions;
 
 
 namespace Alsanor.Hex4
@@ -183,7 +182,7 @@ namespace Alsanor.Hex4
         private bool ShouldExecuteBossAction()
         {
             var retVal = boss.currentBossData != null &&
-                         (round.lastActionType == ActionType.Swapping) &&
+                         (round.lastActionType == LastActionType.Swap) &&
                          !boss.executedAction && !boss.isStunned;
             
             // The first qualifying turn only wakes the boss and returns false, so the first

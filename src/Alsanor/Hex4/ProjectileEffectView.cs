@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GalveTor;
 using Alsanor.Hex4;
-using Alsanor.VisualGameplay;
 
 namespace Alsanor.Hex4
 {

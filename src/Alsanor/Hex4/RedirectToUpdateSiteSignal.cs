@@ -1,6 +1,4 @@
 using strange.extensions.signal.impl;
-using Alsanor.ForceUpdate;
-using Alsanor.Services.Restoration;
 
 namespace Alsanor.Hex4
 {

@@ -1,5 +1,4 @@
 using System.Linq;
-using strange.extensions.mediation.impl;
 using strange.extensions.signal.impl;
 using Entitas;
 using System;

@@ -3,9 +3,7 @@ using strange.extensions.command.impl;
 using System;
 using UnityEngine;
 using Alsanor.Foundation.Json;
-using Alsanor.Hex4.Mail.Local;
 using calmefen.Base;
-using Alsanor.Hex4.PlayerBehaviour;
 
 namespace Alsanor.Hex4
 {

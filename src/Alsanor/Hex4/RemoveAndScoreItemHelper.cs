@@ -1,7 +1,6 @@
 using Entitas;
 using calmefen.Base;
 using Alsanor.Hex4;
-using GamingEventArgs = Alsanor.Hex4.GamingEventArgs;
 
 namespace Alsanor.Hex4
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Entitas;
-using Entitas.Unity;
 using DG.Tweening;
 using UnityEngine;
 
@@ -31,7 +30,7 @@ namespace Alsanor.Hex4
 			Entity entityCover = null;
 			int index = 0;
 			
-			IList<int> neighborsIndices = board.GetNeighborIndices (_index);
+			IList<int> neighborsIndices = new List<int>(board.GetNeighborIndices (_index));
 			
 			// The tapped tile is added unless the neighbour list already holds it, so it is
 			// handled exactly once.

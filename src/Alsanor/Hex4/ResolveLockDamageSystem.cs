@@ -53,7 +53,7 @@ namespace Alsanor.Hex4
 			item.PreventComponent(CId.Damage);
 			item.PreventComponent(CId.Bullet_Hit);
 			
-			passiveSkillDataPer_Game.UpdateItemComponent(item);
+			passiveSkillDataPer_Game.UpdateItemComponent(item, null);
 		}
 
 		private void Remove(Entitas.Entity item, bool spawnItem) {

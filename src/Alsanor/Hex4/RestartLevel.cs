@@ -22,7 +22,7 @@ namespace Alsanor.Hex4
         {
             // The unlock state is set to RESTART before the game is removed, so handlers of the
             // removal see a restart rather than a fresh unlock.
-            uiState.unlockLevel.state = UnlockLevelState.RESTART;
+            uiState.unlockLevel.state = UIState.UnlockLevel.RETRY;
             removeGame.Dispatch();
 
             // Each level type dispatches its own screen-specific cleanup event before the restart

@@ -1,5 +1,4 @@
 using Entitas;
-using strange.extensions.promise.api;
 using strange.extensions.signal.impl;
 
 namespace Alsanor.Hex4

@@ -23,7 +23,7 @@ namespace Alsanor.Hex4
 		protected override void Process(Entitas.Entity item) {
 			var rotating = item.GetComponent<Rotating>(CId.Rotating);
 			// Cannons turn only after a player move, not after other action types.
-			if (rotating.isRotating && round.lastActionType == ActionTypeId.Move) {
+			if (rotating.isRotating && round.lastActionType == LastActionType.Swap) {
 				if(settings.rotateCannonRandomly) {
 					// Chooses one of the five other directions, so a random turn never stays put.
 					List<int> directions = new List<int>{0,1,2,3,4,5};

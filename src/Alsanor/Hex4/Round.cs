@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Alsanor.Utils.Singleton;
 using Alsanor.Utils;
-using Alsanor.Foundation.StateMachine;
 using UnityEngine.UI;
 
 namespace Alsanor.Hex4

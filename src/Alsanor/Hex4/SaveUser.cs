@@ -1,4 +1,3 @@
-using Alsanor.Hex4.UI;
 using calmefen.Base;
 
 namespace Alsanor.Hex4

@@ -5,5 +5,9 @@ namespace Alsanor.Hex4
 {
   public class SaveUserSignal : Signal<bool>
   {
+    public void Dispatch()
+    {
+      Dispatch(false);
+    }
   }
 }

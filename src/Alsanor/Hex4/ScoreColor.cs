@@ -1,4 +1,3 @@
-using Entitas.CodeGeneration.Attributes;
 using UnityEngine;
 
 namespace Alsanor.Hex4 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Entitas.CodeGeneration.Attributes;
 
 namespace Alsanor.Hex4 {
     [Game]

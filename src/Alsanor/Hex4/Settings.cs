@@ -4,7 +4,6 @@ using UnityEngine;
 using Alsanor.Utils;
 using Alsanor.Foundation.Json;
 using Alsanor.Hex4;
-using Alsanor.UnityFramework;
 
 namespace Alsanor.Hex4 {
 public class Settings : ISettings, IUpdateable

@@ -1,4 +1,3 @@
-using Entitas.CodeGeneration.Attributes;
 namespace Alsanor.Hex4 {
     [Game]
     public class ShootingDirection : Hex4Component {

@@ -2,7 +2,6 @@ using strange.extensions.signal.impl;
 using UnityEngine;
 using strange.extensions.context.api;
 using Alsanor.Foundation;
-using Alsanor.IAP;
 
 namespace Alsanor.Hex4
 {

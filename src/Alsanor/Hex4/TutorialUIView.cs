@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Alsanor.Utils;
-using Alsanor.UI.ActionResolver.Data;
 using System.Collections.Generic;
-using Alsanor.Signals;
-using Alsanor.UI;
 
 namespace Alsanor.Hex4
 {

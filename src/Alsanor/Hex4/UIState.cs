@@ -419,6 +419,11 @@ namespace Alsanor.Hex4
 			/// </summary>
 			public List<int> propInfo = new List<int>{ 0, 0, 0, 0, 0, 0, 0, 0 };
 
+			public enum LevelState
+			{
+				Defeat,
+			}
+
 			public int reviveTimes = 0;
 			public int levelState = 0;
 			public int starsCount = 0;

@@ -2,10 +2,7 @@ namespace Alsanor.Hex4
 {
     using System.Collections.Generic;
     using strange.extensions.command.impl;
-    using Entity;
-    using Levels;
     using Services;
-    using Services.Configuration;
 
     public class UpdateItemObjectiveSettings : Command
     {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Alsanor.Foundation.Json;
-using Alsanor.FirebaseAnalytics;
 using System.Linq;
 
 using Alsanor.Services.Identity;

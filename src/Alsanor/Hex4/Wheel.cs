@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Entitas.CodeGeneration.Attributes;
 using Alsanor.Utils;
 namespace Alsanor.Hex4 {
 

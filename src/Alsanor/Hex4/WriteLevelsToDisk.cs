@@ -3,10 +3,6 @@ namespace Alsanor.Hex4
     using System.IO;
     using System.Collections.Generic;
     using strange.extensions.command.impl;
-    using Entity;
-    using Messages;
-    using Levels;
-    using Levels.Migration;
     using Services;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using Promises;
-using SimpleJSON;
 
 namespace Alsanor.InAppPurchase {
 	public interface IStore {

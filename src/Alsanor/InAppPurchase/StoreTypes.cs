@@ -1,5 +1,4 @@
 using Promises;
-using SimpleJSON;
 using UnityEngine;
 
 namespace Alsanor.InAppPurchase {

@@ -2,21 +2,12 @@ using System;
  using System.Collections.Generic;
  using System.Linq.Expressions;
  using Alsanor.Hex4;
- using RestfulJson = Pitaya.JsonHttp.Json;
- using Alsanor.CoreServices.Unity3D.Alsanor.Services.ConfigService.ABTesting;
  using Pitaya.Services;
  using UnityEngine;
- using Alsanor.Hex4.UI;
  using UnityEngine.UI;
- using PitayaUnity;
  using Alsanor.Foundation.Json;
  using SWorker;
- using Proto;
-using Hex4;
-using Hex4.Protobuf;
-using GameDataEnum;
 using System.CodeDom.Compiler;
-using Alsanor.Scout;
 
 namespace Pitaya.Services
 {

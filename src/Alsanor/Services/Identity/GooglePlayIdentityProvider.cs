@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using Google;
 using Alsanor.Lambda.Control.Monad;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Alsanor.Lambda.Control.Monad;
 using Promises;
 using Alsanor.Services.Core.Storage;
-using Alsanor.Services.Core.Http;
 using Alsanor.Services.Core.Network;
 using Alsanor.Services.Core.Network.SSL;
 

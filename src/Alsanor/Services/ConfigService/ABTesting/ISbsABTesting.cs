@@ -1,4 +1,3 @@
-using Newtonsoft.Json;
 
 namespace Alsanor.Services.ConfigService.ABTesting
 {

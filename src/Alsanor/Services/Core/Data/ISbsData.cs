@@ -1,5 +1,4 @@
 using Alsanor.Services.Core.Data;
-using Alsanor.Foundation.Serialization;
 
 namespace Alsanor.Services.Core.Data
 {

@@ -15,6 +15,7 @@ using System;
 
 namespace Alsanor.Services.Core.Network
 {
+	using Log = Dradeto.Alsanor.SDK.Logging.Log;
 	/// <summary>
 	/// This class is for internal use only. If you're looking to communicate via SBS, have a look at <see cref="SbsNetworkingService"/>
 	/// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AOT;
 
 namespace Alsanor.Services.InAppPurchase.Stores
 {

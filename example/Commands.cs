@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Hex4Example
+{
+    /// <summary>
+    /// The player's actions, one a line: wait S, click View.Method [args], drag A B, tap A, screen,
+    /// quit.
+    /// </summary>
+    public static class Commands
+    {
+        /// <summary>
+        /// Returns false on quit.
+        /// </summary>
+        public static bool Run(string line, TextWriter output)
+        {
+            string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return true;
+            }
+            try
+            {
+                switch (words[0])
+                {
+                    case "wait":
+                        Host.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                        return true;
+                    case "click":
+                        Click(words[1], words, output);
+                        break;
+                    case "drag":
+                        Drag(int.Parse(words[1]), int.Parse(words[2]), output);
+                        break;
+                    case "tap":
+                        Tap(int.Parse(words[1]), output);
+                        break;
+                    case "screen":
+                        Screen(output);
+                        return true;
+                    case "quit":
+                        Engine.SendMessageToAll("OnApplicationQuit");
+                        return false;
+                    default:
+                        output.WriteLine("unknown command: " + words[0]);
+                        return true;
+                }
+            }
+            catch (Exception e)
+            {
+                output.WriteLine("error: " + (e.InnerException ?? e).Message);
+            }
+            Host.Wait(Host.FrameTime);
+            return true;
+        }
+
+        /// <summary>
+        /// What a Button does: calls the method on the open view, or on a scene object, of that
+        /// type.
+        /// </summary>
+        public static void Click(string target, string[] words, TextWriter output)
+        {
+            int dot = target.LastIndexOf('.');
+            string typeName = target.Substring(0, dot);
+            string methodName = target.Substring(dot + 1);
+            Component view = FindComponent(typeName);
+            if (view == null)
+            {
+                output.WriteLine("no open " + typeName);
+                return;
+            }
+            MethodInfo method = null;
+            for (Type type = view.GetType(); type != null && method == null; type = type.BaseType)
+            {
+                foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name == methodName && m.GetParameters().Length == words.Length - 2)
+                    {
+                        method = m;
+                        break;
+                    }
+                }
+            }
+            if (method == null)
+            {
+                output.WriteLine(typeName + " has no method " + methodName);
+                return;
+            }
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] args = new object[parameters.Length];
+            for (int i = 0; i < args.Length; i++)
+            {
+                Type type = parameters[i].ParameterType;
+                string word = words[i + 2];
+                args[i] = type.IsEnum ? Enum.Parse(type, word) : Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
+            }
+            method.Invoke(view, args);
+        }
+
+        public static Component FindComponent(string typeName)
+        {
+            List<Component> open = calmefen.UIManager.GetOpenUIs();
+            for (int i = open.Count - 1; i >= 0; i--)
+            {
+                if (open[i] != null && open[i].GetType().Name == typeName)
+                {
+                    return open[i];
+                }
+            }
+            foreach (GameObject go in Engine.GetAllObjects())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
+                {
+                    if (behaviour.GetType().Name == typeName)
+                    {
+                        return behaviour;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// What FingerGestures hands BoardView: a drag from cell a to its neighbour b.
+        /// </summary>
+        public static void Drag(int a, int b, TextWriter output)
+        {
+            BoardView board = Find<BoardView>();
+            GameObject from = TouchCollider(board, a);
+            GameObject to = TouchCollider(board, b);
+            if (from == null || to == null)
+            {
+                output.WriteLine("no board cell " + (from == null ? a : b));
+                return;
+            }
+            DragGesture gesture = new DragGesture();
+            gesture.StartSelection = from;
+            gesture.Selection = from;
+            gesture.State = GestureRecognitionState.Started;
+            board.gameObject.SendMessage("OnDrag", gesture);
+            gesture.Selection = to;
+            gesture.State = GestureRecognitionState.InProgress;
+            board.gameObject.SendMessage("OnDrag", gesture);
+            gesture.State = GestureRecognitionState.Ended;
+            board.gameObject.SendMessage("OnDrag", gesture);
+        }
+
+        public static void Tap(int a, TextWriter output)
+        {
+            BoardView board = Find<BoardView>();
+            GameObject cell = TouchCollider(board, a);
+            if (cell == null)
+            {
+                output.WriteLine("no board cell " + a);
+                return;
+            }
+            TapGesture gesture = new TapGesture();
+            gesture.Selection = cell;
+            board.gameObject.SendMessage("OnTap", gesture);
+        }
+
+        public static T Find<T>() where T : Component
+        {
+            foreach (GameObject go in Engine.GetAllObjects())
+            {
+                T component = go.activeInHierarchy ? go.GetComponent<T>() : null;
+                if (component != null)
+                {
+                    return component;
+                }
+            }
+            return null;
+        }
+
+        static GameObject TouchCollider(BoardView board, int index)
+        {
+            if (board == null)
+            {
+                return null;
+            }
+            foreach (TouchIndex touch in board.GetComponentsInChildren<TouchIndex>())
+            {
+                if (touch.index == index)
+                {
+                    return touch.gameObject;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// What the screen shows: the open views, top one last, and the texts on them.
+        /// </summary>
+        public static void Screen(TextWriter output)
+        {
+            foreach (Component view in calmefen.UIManager.GetOpenUIs())
+            {
+                if (view == null)
+                {
+                    continue;
+                }
+                output.WriteLine("[" + view.GetType().Name + "]");
+                foreach (Text text in view.GetComponentsInChildren<Text>())
+                {
+                    if (!string.IsNullOrEmpty(text.text))
+                    {
+                        output.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " / "));
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Hex4Example
+{
+    /// <summary>
+    /// dotnet run --project example [script] [--data DIR]
+    /// Starts the game at its first scene and reads the player's actions, one a line, from the
+    /// script file or from standard input.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string script = null;
+            string data = Path.Combine(Path.GetTempPath(), "hex4-example");
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--data" && i + 1 < args.Length)
+                {
+                    data = args[++i];
+                }
+                else
+                {
+                    script = args[i];
+                }
+            }
+
+            Host.Setup(data);
+            Host.Start();
+            Host.Wait(Host.FrameTime);
+
+            TextReader input = script != null ? new StreamReader(script) : Console.In;
+            string line;
+            while (!Engine.quitRequested && (line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                {
+                    continue;
+                }
+                Console.WriteLine("> " + line);
+                if (!Commands.Run(line, Console.Out))
+                {
+                    break;
+                }
+            }
+            return 0;
+        }
+    }
+}

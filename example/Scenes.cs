@@ -1,0 +1,98 @@
+using Alsanor.Hex4;
+using Alsanor.ThreadSafe;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Hex4Example
+{
+    /// <summary>
+    /// The objects each scene holds, as the Unity editor would have saved them.
+    /// </summary>
+    public static class Scenes
+    {
+        public static void Build(string sceneName)
+        {
+            switch (sceneName)
+            {
+                case "SplashLoading":
+                    new GameObject("SplashLoading").AddComponent<SplashLoading>();
+                    break;
+                case "Loading":
+                    BuildLoading();
+                    break;
+                case "Main":
+                    BuildMain();
+                    break;
+                default:
+                    Debug.LogError("HOST : no scene named " + sceneName);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The host's asset table: prefabs whose scripts matter and whose path does not name
+        /// their script.
+        /// </summary>
+        public static void RegisterPrefabs()
+        {
+        }
+
+        static void BuildLoading()
+        {
+            Camera camera = new GameObject("UICamera").AddComponent<Camera>();
+            camera.tag = "UICamera";
+            Object.DontDestroyOnLoad(camera.gameObject);
+
+            GameObject root = new GameObject("LoadingHandler");
+            root.tag = "LoadingHandler";
+            root.SetActive(false);
+            // The loading screen stays up while the main scene starts, which finds it by tag.
+            Object.DontDestroyOnLoad(root);
+            LoadingHandler handler = root.AddComponent<LoadingHandler>();
+            handler.content = Child(root, "content");
+            handler.loadingAnimation = Child(handler.content, "loadingAnimation").AddComponent<SkeletonAnimation>();
+            handler.loadingAnimation.AnimationName = "title";
+            handler.buttonSkipAnimation = Child(handler.content, "buttonSkipAnimation").AddComponent<Button>();
+            root.SetActive(true);
+
+            GameObject music = new GameObject("LoadingAudio");
+            music.tag = "LoadingAudio";
+            Object.DontDestroyOnLoad(music);
+            music.AddComponent<LoadingAudioPlayer>().audioSource = music.AddComponent<AudioSource>();
+        }
+
+        static void BuildMain()
+        {
+            Camera mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+            mainCamera.tag = "MainCamera";
+
+            GameObject gameRoot = new GameObject("GameRoot");
+            gameRoot.tag = "GameRoot";
+
+            GameObject services = new GameObject("Services");
+            services.tag = "Services";
+            services.AddComponent<TickService>();
+            services.AddComponent<LifeCycleService>();
+            services.AddComponent<ConfigService>();
+            services.AddComponent<UserDataService>();
+            services.AddComponent<LocalizationService>();
+            services.AddComponent<NotificationService>();
+            services.AddComponent<AudioService>();
+            services.AddComponent<AchievementsService>();
+            services.AddComponent<Pitaya.Services.PitayaService>();
+            services.AddComponent<MainThreadComputationQueue>();
+
+            new GameObject("IAPService").AddComponent<Prineza.IAPService>();
+            new GameObject("GameObjectAndAssetBundleManager").AddComponent<GameObjectAndAssetBundleManager>();
+            new GameObject("AppContext").AddComponent<AppContextView>();
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Alsanor.Hex4
+{
+    public enum HintMessageType
+    {
+        None,
+        Companion,
+        Cascade,
+    }
+}

@@ -1,0 +1,8 @@
+using Alsanor.Strange.Mediators;
+
+namespace Alsanor.Hex4
+{
+    public interface IDebugConnectorView : IMediatableView
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Alsanor.Strange.Mediators
+{
+    public interface IMediator
+    {
+        void OnRegister();
+        void OnRemove();
+    }
+}

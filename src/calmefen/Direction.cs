@@ -1,0 +1,11 @@
+namespace calmefen
+{
+    /// <summary>
+    /// Swipe direction reported by GestureInputController.
+    /// </summary>
+    public enum Direction
+    {
+        Left,
+        Right,
+    }
+}

@@ -1,0 +1,186 @@
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): FB signs in one local player and answers from its own profile; nothing is sent.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+
+    public delegate void HideUnityDelegate(bool isUnityShown);
+
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+
+    public enum HttpMethod
+    {
+        GET,
+        DELETE
+    }
+
+    public class AccessToken
+    {
+        internal AccessToken(string tokenString, string userId)
+        {
+            TokenString = tokenString;
+            UserId = userId;
+        }
+
+        /// <summary>
+        /// Null while nobody is logged in.
+        /// </summary>
+        public static AccessToken CurrentAccessToken { get; internal set; }
+
+        public string TokenString { get; private set; }
+
+        public string UserId { get; private set; }
+    }
+
+    /// <summary>
+    /// Every callback arrives on a later frame, as the native SDK's would.
+    /// </summary>
+    public static class FB
+    {
+        static int s_LastRequestId;
+
+        public static bool IsInitialized { get; private set; }
+
+        public static bool IsLoggedIn
+        {
+            get { return AccessToken.CurrentAccessToken != null; }
+        }
+
+        public static string AppId
+        {
+            get { return LocalGraph.AppId; }
+        }
+
+        public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
+        {
+            FacebookBridge.Post(() =>
+            {
+                IsInitialized = true;
+                if (onInitComplete != null)
+                {
+                    onInitComplete();
+                }
+            });
+        }
+
+        public static void ActivateApp()
+        {
+            Debug.Log("FB.ActivateApp: app activation recorded, nothing sent");
+        }
+
+        /// <summary>
+        /// The local player always accepts; every asked permission is granted.
+        /// </summary>
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
+        {
+            var granted = new List<object>(permissions ?? new string[0]);
+            FacebookBridge.Post(() =>
+            {
+                AccessToken.CurrentAccessToken = new AccessToken(Guid.NewGuid().ToString("N"), LocalGraph.UserId);
+                var raw = new Dictionary<string, object>
+                {
+                    { "access_token", AccessToken.CurrentAccessToken.TokenString },
+                    { "user_id", AccessToken.CurrentAccessToken.UserId },
+                    { "granted_permissions", granted }
+                };
+                Answer(callback, FacebookResult.Success(raw));
+            });
+        }
+
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+        }
+
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
+        {
+            FacebookBridge.Post(() => Answer(callback, LocalGraph.Answer(query, method)));
+        }
+
+        /// <summary>
+        /// Reports the request as made; nobody receives it.
+        /// </summary>
+        public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
+            IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "",
+            FacebookDelegate<IAppRequestResult> callback = null)
+        {
+            var recipients = new List<object>(to ?? new string[0]);
+            string requestId = (++s_LastRequestId).ToString();
+            Debug.Log("FB.AppRequest: '" + title + "' to " + recipients.Count + " recipient(s), data " + data + " - nothing sent");
+            FacebookBridge.Post(() =>
+            {
+                var raw = new Dictionary<string, object> { { "request", requestId }, { "to", recipients } };
+                Answer(callback, FacebookResult.Success(raw));
+            });
+        }
+
+        /// <summary>
+        /// Reports the share as completed without a post id; nothing is posted.
+        /// </summary>
+        public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "",
+            Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
+        {
+            Debug.Log("FB.ShareLink: " + contentURL + " - nothing posted");
+            FacebookBridge.Post(() => Answer(callback, FacebookResult.Success(new Dictionary<string, object> { { "didComplete", true } })));
+        }
+
+        public static class Mobile
+        {
+            public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null)
+            {
+                Debug.Log("FB.Mobile.AppInvite: " + appLinkUrl + " - nothing sent");
+                FacebookBridge.Post(() => Answer(callback, FacebookResult.Success(new Dictionary<string, object> { { "didComplete", true } })));
+            }
+        }
+
+        static void Answer<T>(FacebookDelegate<T> callback, FacebookResult result) where T : class, IResult
+        {
+            if (callback != null)
+            {
+                callback(result as T);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The object the native plugin would call back into: what is posted runs in a later frame's
+    /// Update; a callback that throws is logged and the others still run.
+    /// </summary>
+    internal sealed class FacebookBridge : MonoBehaviour
+    {
+        static FacebookBridge s_Instance;
+
+        readonly List<KeyValuePair<int, Action>> m_Queue = new List<KeyValuePair<int, Action>>();
+
+        internal static void Post(Action action)
+        {
+            if (s_Instance == null)
+            {
+                var go = new GameObject("UnityFacebookSDKPlugin");
+                DontDestroyOnLoad(go);
+                s_Instance = go.AddComponent<FacebookBridge>();
+            }
+            s_Instance.m_Queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
+        }
+
+        void Update()
+        {
+            List<KeyValuePair<int, Action>> due = m_Queue.FindAll(a => a.Key < Time.frameCount);
+            m_Queue.RemoveAll(a => a.Key < Time.frameCount);
+            foreach (KeyValuePair<int, Action> a in due)
+            {
+                try
+                {
+                    a.Value();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+    }
+}

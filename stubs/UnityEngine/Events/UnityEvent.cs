@@ -1,0 +1,39 @@
+// Stand-in for UnityEngine (CoreModule): UnityAction and UnityEvent, the persistent-callback event of uGUI.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> m_Calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            m_Calls.RemoveAll(c => c == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Calls.Clear();
+        }
+
+        /// <summary>
+        /// Calls the listeners in the order they were added; listeners added or removed by a call
+        /// take effect from the next Invoke.
+        /// </summary>
+        public void Invoke()
+        {
+            foreach (UnityAction call in m_Calls.ToArray())
+            {
+                call();
+            }
+        }
+    }
+}
