@@ -30,12 +30,9 @@ namespace Hex4Example
             }
         }
 
-        /// <summary>
-        /// The host's asset table: prefabs whose scripts matter and whose path does not name
-        /// their script.
-        /// </summary>
         public static void RegisterPrefabs()
         {
+            Prefabs.RegisterAll();
         }
 
         static void BuildLoading()
