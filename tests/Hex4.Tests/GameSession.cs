@@ -21,6 +21,9 @@ namespace Hex4.Tests
         {
             DataPath = Path.Combine(Path.GetTempPath(), "hex4-tests", Guid.NewGuid().ToString("N"));
             Context.firstContext = null;
+            // The app starts once per process; a test process starts it again, so statics that
+            // a start fills are emptied first.
+            ((System.Collections.IDictionary)typeof(Alsanor.Hex4.TaskMediator_UGUI).GetField("funcDic", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
             Engine.logToConsole = false;
             Host.Setup(DataPath);
         }
@@ -32,8 +35,7 @@ namespace Hex4.Tests
         {
             Setup();
             Host.Start();
-            WaitFor(() => UIManager.GetUIComponent<IntroView_UGUI>() != null && Alsanor.Hex4.ModelInstance.Instance.levelListService != null, 10f);
-            Host.Wait(1f);
+            WaitFor(() => UIManager.GetUIComponent<IntroView_UGUI>() != null && UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf, 10f);
         }
 
         public static void WaitFor(Func<bool> condition, float seconds)
