@@ -1,4 +1,6 @@
+using calmefen;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Hex4Example
 {
@@ -9,6 +11,169 @@ namespace Hex4Example
         /// </summary>
         static void RegisterMap()
         {
+            const string ugui = "Prefabs/UI/UGUI/";
+            Engine.RegisterPrefab(ugui + "MapScreenView_UGUI", MapArea.MapScreenView);
+            Engine.RegisterPrefab(ugui + "map/map_1", root => MapArea.Map(root, 1, 7));
+            Engine.RegisterPrefab(ugui + "map/Level_", MapArea.LevelNode);
+            Engine.RegisterPrefab(ugui + "MapLevelStartView_UGUI", MapArea.MapLevelStartView);
+            Engine.RegisterPrefab(ugui + "ContinousLoginBonusView_UGUI", MapArea.ContinousLoginBonusView);
+            Engine.RegisterPrefab(ugui + "OptionView_UGUI", MapArea.OptionView);
+            Engine.RegisterPrefab(ugui + "Language_UGUI", MapArea.LanguageView);
+        }
+
+        /// <summary>
+        /// The builders of RegisterMap.
+        /// </summary>
+        static class MapArea
+        {
+            internal static void MapScreenView(GameObject root)
+            {
+                MapScreenView_UGUI view = root.AddComponent<MapScreenView_UGUI>();
+                view.adWatchBtn = AdWatchButton(root);
+                view.themeName = Child(root, "themeName", typeof(RectTransform), typeof(Text), typeof(LocalizationComponent)).GetComponent<Text>();
+            }
+
+            /// <summary>
+            /// The ad button with its countdown and its mask (AdBtnController.Refresh).
+            /// </summary>
+            static GameObject AdWatchButton(GameObject parent)
+            {
+                GameObject button = Child(parent, "adWatchBtn", typeof(RectTransform), typeof(Image), typeof(Button));
+                Child(button, "DeadTimeTxt", typeof(RectTransform), typeof(Text));
+                Child(button, "Mask", typeof(RectTransform), typeof(Image));
+                return button;
+            }
+
+            /// <summary>
+            /// The pre-level pop-up: three stars, three goal slots and the four start-booster
+            /// slots of a level (CustomLevel.GetStartItems).
+            /// </summary>
+            internal static void MapLevelStartView(GameObject root)
+            {
+                MapLevelStartView_UGUI view = root.AddComponent<MapLevelStartView_UGUI>();
+                for (int i = 1; i <= 3; i++)
+                {
+                    view.starList.Add(Child(root, "star" + i, typeof(RectTransform), typeof(Image)));
+                    view.nostarList.Add(Child(root, "nostar" + i, typeof(RectTransform), typeof(Image)));
+                }
+
+                view.levelCondition = Child(root, "levelCondition", typeof(RectTransform)).AddComponent<LevelConditions>();
+                for (int i = 1; i <= 3; i++)
+                {
+                    GameObject target = Child(view.levelCondition.gameObject, "target" + i, typeof(RectTransform));
+                    ListView icons = target.AddComponent<ListView>();
+                    GameObject content = Child(target, "content", typeof(RectTransform));
+                    target.GetComponent<ScrollRectEx>().content = content.GetComponent<RectTransform>();
+                    icons.itemModel = Child(content, "icon", typeof(RectTransform), typeof(Image));
+                    view.levelCondition.targetViews.Add(icons);
+                    view.levelCondition.targetTexts.Add(Child(view.levelCondition.gameObject, "targetTx" + i, typeof(RectTransform), typeof(Text)).GetComponent<Text>());
+                }
+
+                for (int i = 1; i <= 4; i++)
+                {
+                    GameObject slot = Child(root, "prop" + i, typeof(RectTransform), typeof(Image), typeof(Button));
+                    GameObject badge = Child(slot, "badge", typeof(RectTransform), typeof(Image));
+                    ViewInnerDate.IcoTextDate prop = new ViewInnerDate.IcoTextDate();
+                    prop.icoObj = slot;
+                    prop.buttonItem = slot.GetComponent<Button>();
+                    prop.informTx = Child(badge, "num", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+                    prop.freePriceObj = Child(slot, "free", typeof(RectTransform), typeof(Image));
+                    view.propList.Add(prop);
+
+                    GameObject price = Child(slot, "price", typeof(RectTransform));
+                    MapLevelStartView_UGUI.ItemPriceInfo priceInfo = new MapLevelStartView_UGUI.ItemPriceInfo();
+                    priceInfo.textPrice = Child(price, "textPrice", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+                    priceInfo.textDiscountRate = Child(price, "textDiscountRate", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+                    view.itemsPrice.Add(priceInfo);
+                    view.coinIcons.Add(Child(price, "coin", typeof(RectTransform), typeof(Image)));
+                    view.rubyIcons.Add(Child(price, "ruby", typeof(RectTransform), typeof(Image)));
+                    view.propLockList.Add(Child(slot, "lock", typeof(RectTransform), typeof(Image)));
+                    view.propActiveList.Add(Child(slot, "active", typeof(RectTransform), typeof(Image)));
+                    view.propActivityFlagList.Add(Child(slot, "sale", typeof(RectTransform), typeof(Image)));
+                }
+
+                view.anima = Child(root, "anima", typeof(RectTransform));
+                view.anima_heart = Child(view.anima, "anima_heart", typeof(RectTransform), typeof(Image));
+                view.effect_heart = Child(view.anima, "effect_heart", typeof(RectTransform), typeof(Image));
+                view.start = Child(root, "start", typeof(RectTransform), typeof(Image), typeof(Button)).transform;
+                view.start_light = Child(view.start.gameObject, "start_light", typeof(RectTransform), typeof(Image));
+                view.adWatchBtn = AdWatchButton(root);
+            }
+
+            /// <summary>
+            /// A map piece: its background layers and the slots of its levels, named by level
+            /// number.
+            /// </summary>
+            internal static void Map(GameObject root, int firstLevel, int levelCount)
+            {
+                root.AddComponent<RectTransform>();
+                root.AddComponent<MapItemEvent>();
+                Child(root, "bg", typeof(RectTransform), typeof(Image));
+                Child(root, "Planet", typeof(RectTransform), typeof(Image));
+                GameObject levelList = Child(root, "LevelList", typeof(RectTransform));
+                for (int level = firstLevel; level < firstLevel + levelCount; level++)
+                {
+                    Child(levelList, level.ToString(), typeof(RectTransform), typeof(Image));
+                }
+                Child(root, "Chara", typeof(RectTransform), typeof(Image));
+            }
+
+            /// <summary>
+            /// The level button put into each slot: its number on the open, grey and
+            /// current-level faces, and three stars.
+            /// </summary>
+            internal static void LevelNode(GameObject root)
+            {
+                root.AddComponent<RectTransform>();
+                root.AddComponent<Image>();
+                root.AddComponent<Button>();
+                root.AddComponent<LevelItemEvent>();
+                foreach (string face in new[] { "clickBt", "clickBtHui", "hungBt" })
+                {
+                    GameObject button = Child(root, face, typeof(RectTransform), typeof(Image));
+                    Child(button, "Level", typeof(RectTransform), typeof(Text));
+                }
+                GameObject stars = Child(root, "star", typeof(RectTransform));
+                for (int i = 1; i <= 3; i++)
+                {
+                    Child(stars, "star" + i, typeof(RectTransform), typeof(Image));
+                }
+            }
+
+            /// <summary>
+            /// The seven-day login calendar the home map pops up: a scroll list of login days.
+            /// </summary>
+            internal static void ContinousLoginBonusView(GameObject root)
+            {
+                ContinousLoginBonusView_UGUI view = root.AddComponent<ContinousLoginBonusView_UGUI>();
+                view.scrollView = Child(root, "scrollView", typeof(RectTransform)).AddComponent<ScrollRect>();
+                view.scrollView.content = Child(view.scrollView.gameObject, "content", typeof(RectTransform)).GetComponent<RectTransform>();
+                view.ItemModel = Child(view.scrollView.content.gameObject, "item", typeof(RectTransform), typeof(LoginItem_UGUI));
+            }
+
+            /// <summary>
+            /// The settings screen, the way to the language picker: its Facebook button is a
+            /// button.
+            /// </summary>
+            internal static void OptionView(GameObject root)
+            {
+                OptionView_UGUI view = root.AddComponent<OptionView_UGUI>();
+                view.facebookBtn = Child(root, "facebookBtn", typeof(RectTransform), typeof(Image), typeof(Button)).AddComponent<DefaultButton_UGUI>();
+            }
+
+            /// <summary>
+            /// The language picker: its list row is a button with the language's name.
+            /// </summary>
+            internal static void LanguageView(GameObject root)
+            {
+                Language_UGUI view = root.AddComponent<Language_UGUI>();
+                GameObject list = Child(root, "listView", typeof(RectTransform));
+                view.listView = list.AddComponent<ListView>();
+                GameObject content = Child(list, "content", typeof(RectTransform));
+                list.GetComponent<ScrollRectEx>().content = content.GetComponent<RectTransform>();
+                view.listView.itemModel = Child(content, "item", typeof(RectTransform), typeof(Image), typeof(Button));
+                Child(view.listView.itemModel, "name", typeof(RectTransform), typeof(Text));
+            }
         }
     }
 }

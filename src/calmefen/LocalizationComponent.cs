@@ -5,7 +5,8 @@ namespace calmefen
 {
     /// <summary>
     /// Shows the text of languageKey in the current language on this object's Text, again each
-    /// time it is enabled so a language change shows. An empty key leaves the Text as it is.
+    /// time it is enabled and while enabled on each language change. An empty key leaves the Text
+    /// as it is.
     /// </summary>
     [RequireComponent(typeof(Text))]
     public class LocalizationComponent : MonoBehaviour
@@ -30,6 +31,23 @@ namespace calmefen
 
         void OnEnable()
         {
+            Localization.onLanguageChanged += OnLanguageChanged;
+            RefreshText();
+        }
+
+        void OnDisable()
+        {
+            Localization.onLanguageChanged -= OnLanguageChanged;
+        }
+
+        void OnLanguageChanged()
+        {
+            // A scene torn down without disabling its objects leaves its components behind here.
+            if (this == null)
+            {
+                Localization.onLanguageChanged -= OnLanguageChanged;
+                return;
+            }
             RefreshText();
         }
 

@@ -25,6 +25,11 @@ namespace calmefen.Base
         static string _languageFolder = null;
 
         /// <summary>
+        /// Raised after a language change has loaded the new texts.
+        /// </summary>
+        public static event Action onLanguageChanged;
+
+        /// <summary>
         /// The current language's name, e.g. "Japanese". Setting it saves it and reloads the
         /// texts of the loaded language folder; an unknown name is ignored.
         /// </summary>
@@ -79,6 +84,10 @@ namespace calmefen.Base
             {
                 Clear();
                 LoadWithJsonResourcesOrLocalPath(_languageFolder, true);
+            }
+            if (onLanguageChanged != null)
+            {
+                onLanguageChanged();
             }
         }
 

@@ -1,0 +1,221 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using Alsanor.Hex4;
+using calmefen;
+using calmefen.Base;
+using Hex4Example;
+using strange.extensions.context.impl;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Hex4.Tests
+{
+    /// <summary>
+    /// The program's start: title, terms and movie for a new player, the home map, the language
+    /// choice, a level node and a second start on the same data.
+    /// </summary>
+    public class StartTests : IDisposable
+    {
+        readonly List<string> errors = new List<string>();
+
+        public void Dispose()
+        {
+            Engine.logListener = null;
+        }
+
+        [Fact]
+        public void BootFromTheFirstSceneReachesTheHomeMapWithTheShippedDefaultUser()
+        {
+            Boot();
+            IntroView_UGUI intro = UIManager.GetUIComponent<IntroView_UGUI>();
+            Assert.True(intro.buttonStart.activeSelf);
+
+            GameSession.Click("IntroView_UGUI.OnClickStart");
+            Host.Wait(1f);
+            Assert.NotNull(UIManager.GetUIComponent<GameTermsView_UGUI>());
+            GameSession.Click("GameTermsView_UGUI.OnClickOk");
+            Host.Wait(1f);
+            Assert.NotNull(UIManager.GetUIComponent<ShowOpeningMovie_UGUI>());
+            GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
+            Host.Wait(3f);
+
+            Assert.Null(UIManager.GetUIComponent<IntroView_UGUI>());
+            Assert.NotNull(UIManager.GetUIComponent<MapScreenView_UGUI>());
+            MapScreenTopView_UGUI top = UIManager.GetUIComponent<MapScreenTopView_UGUI>();
+            IUser user = ModelInstance.Instance.user;
+            Assert.Equal(5, user.energy);
+            Assert.Equal("5", top.powerTx.text);
+            Assert.Equal("0", top.coinTx.text);
+            Assert.Equal("0", top.jwelTx.text);
+            Assert.False(user.isShowTerms);
+            // The next level to play is marked on its node; a new player below the login bonus
+            // level gets no pop-up.
+            Assert.True(LevelNode(1).transform.Find("hungBt").gameObject.activeSelf);
+            Assert.False(LevelNode(2).transform.Find("hungBt").gameObject.activeSelf);
+            Assert.Null(UIManager.GetUIComponent<ContinousLoginBonusView_UGUI>());
+            // InitApp handed the gem products to the store, which took them.
+            Assert.NotEmpty(Prineza.IAPService.Instance.GetAllLocalProductData());
+            Assert.Equal("", string.Join("\n", errors));
+        }
+
+        [Fact]
+        public void ReturningPlayerPastTheLoginBonusLevelGetsTheContinuousLoginBonus()
+        {
+            Boot();
+            IUser user = ModelInstance.Instance.user;
+            user.isShowTerms = false;
+            user.isFirstVisit = false;
+            for (int level = 1; level <= ModelInstance.Instance.settings.loginBonusUnlockLevel; level++)
+            {
+                user.SetLevelData(level, new LevelData(level, 1000, 1));
+            }
+
+            GameSession.Click("IntroView_UGUI.OnClickStart");
+            Host.Wait(3f);
+
+            Assert.NotNull(UIManager.GetUIComponent<MapScreenView_UGUI>());
+            Assert.NotNull(UIManager.GetUIComponent<ContinousLoginBonusView_UGUI>());
+            Assert.Equal(1, user.checkInCount);
+            Assert.Contains(user.localMail, mail => mail.StartsWith("continous_login_"));
+            Assert.Equal("", string.Join("\n", errors));
+        }
+
+        [Fact]
+        public void ChoosingALanguageChangesTheShownTexts()
+        {
+            Boot();
+            ToHomeMap();
+            GameSession.Click("MapScreenView_UGUI.OnClickMenuBt");
+            GameSession.Click("GameMenuView_UGUI.OnClickSettingsBt");
+            GameSession.Click("OptionView_UGUI.OnClickLanguage");
+            Host.Wait(1f);
+            Language_UGUI picker = UIManager.GetUIComponent<Language_UGUI>();
+            Text option = UIManager.GetUIComponent<OptionView_UGUI>().textLocalizationBindAccount.GetComponent<Text>();
+            Text theme = UIManager.GetUIComponent<MapScreenView_UGUI>().themeName;
+            Assert.Equal("Link with Google Play", option.text);
+            Assert.Equal("Sweet Town", theme.text);
+            Assert.Equal(2, picker.listView.Count);
+
+            GameSession.Click("Language_UGUI.OnClickLanguage", "Japanese");
+            Host.Wait(1f);
+
+            Assert.Null(UIManager.GetUIComponent<Language_UGUI>());
+            Assert.Equal("Google Playと連携", option.text);
+            Assert.Equal("スイートタウン", theme.text);
+            Assert.Equal("Japanese", PlayerPrefs.GetString("language"));
+            Assert.Equal("", string.Join("\n", errors));
+        }
+
+        [Fact]
+        public void LevelOneNodeOpensThePreLevelPopupWhileLevelTwoIsLocked()
+        {
+            Boot();
+            ToHomeMap();
+
+            LevelNode(2).ClickEvent();
+            Host.Wait(1f);
+            Assert.Null(UIManager.GetUIComponent<MapLevelStartView_UGUI>());
+
+            LevelNode(1).ClickEvent();
+            Host.Wait(1f);
+            MapLevelStartView_UGUI popup = UIManager.GetUIComponent<MapLevelStartView_UGUI>();
+            Assert.NotNull(popup);
+            Assert.Equal(1, ModelInstance.Instance.levelListService.currentLevelIndex);
+            Assert.Equal("Level 1", popup.levelTx.text);
+            Assert.Equal("", string.Join("\n", errors));
+        }
+
+        [Fact]
+        public void ASecondStartFindsThePlayerSavedByTheFirst()
+        {
+            Boot();
+            ToHomeMap();
+            string name = ModelInstance.Instance.user.userName;
+            Engine.SendMessageToAll("OnApplicationQuit");
+
+            // The same data folder, as a second run of the program.
+            Context.firstContext = null;
+            ForgetEarlierStarts();
+            Host.Setup(GameSession.DataPath);
+            Host.Start();
+            WaitForTitle();
+            GameSession.Click("IntroView_UGUI.OnClickStart");
+            Host.Wait(2f);
+
+            Assert.Null(UIManager.GetUIComponent<GameTermsView_UGUI>());
+            Assert.Null(UIManager.GetUIComponent<ShowOpeningMovie_UGUI>());
+            Assert.NotNull(UIManager.GetUIComponent<MapScreenView_UGUI>());
+            Assert.False(ModelInstance.Instance.user.isFirstVisit);
+            Assert.Equal(name, ModelInstance.Instance.user.userName);
+            Assert.Equal("", string.Join("\n", errors));
+        }
+
+        /// <summary>
+        /// Starts the program and waits until the title offers its start button, noting every
+        /// error and exception logged from then on.
+        /// </summary>
+        void Boot()
+        {
+            GameSession.Setup();
+            ForgetEarlierStarts();
+            Engine.logListener = (type, message) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
+                {
+                    errors.Add(message);
+                }
+            };
+            Host.Start();
+            WaitForTitle();
+        }
+
+        /// <summary>
+        /// The game starts once a process, but the tests start it again and again: handlers an
+        /// earlier start left on the static event bus (its mediators, bound to services now gone)
+        /// and the static handler table TaskMediator_UGUI fills at each start are dropped first.
+        /// </summary>
+        static void ForgetEarlierStarts()
+        {
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+            ((IDictionary)typeof(EventManager).GetField("_mapListeners", flags).GetValue(null)).Clear();
+            ((IDictionary)typeof(TaskMediator_UGUI).GetField("funcDic", flags).GetValue(null)).Clear();
+        }
+
+        static void WaitForTitle()
+        {
+            GameSession.WaitFor(() =>
+            {
+                IntroView_UGUI intro = UIManager.GetUIComponent<IntroView_UGUI>();
+                return intro != null && intro.buttonStart.activeSelf;
+            }, 10f);
+        }
+
+        /// <summary>
+        /// A new player's way from the title to the home map.
+        /// </summary>
+        static void ToHomeMap()
+        {
+            GameSession.Click("IntroView_UGUI.OnClickStart");
+            Host.Wait(1f);
+            GameSession.Click("GameTermsView_UGUI.OnClickOk");
+            Host.Wait(1f);
+            GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
+            Host.Wait(3f);
+        }
+
+        static LevelItemEvent LevelNode(int level)
+        {
+            foreach (LevelItemEvent node in UIManager.GetUIComponent<MapScreenView_UGUI>().GetComponentsInChildren<LevelItemEvent>())
+            {
+                if (node.name == level.ToString())
+                {
+                    return node;
+                }
+            }
+            return null;
+        }
+    }
+}
