@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
+using Alsanor.Hex4;
+using calmefen.Base;
 using calmefen;
 using Hex4Example;
 using strange.extensions.context.impl;
@@ -17,13 +21,19 @@ namespace Hex4.Tests
     {
         public static string DataPath { get; private set; }
 
-        public static void Setup()
+        /// <summary>
+        /// A fresh data folder, or the given one for a second run of the program.
+        /// </summary>
+        public static void Setup(string dataPath = null)
         {
-            DataPath = Path.Combine(Path.GetTempPath(), "hex4-tests", Guid.NewGuid().ToString("N"));
+            DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "hex4-tests", Guid.NewGuid().ToString("N"));
             Context.firstContext = null;
-            // The app starts once per process; a test process starts it again, so statics that
-            // a start fills are emptied first.
-            ((System.Collections.IDictionary)typeof(Alsanor.Hex4.TaskMediator_UGUI).GetField("funcDic", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
+            // The game starts once a process, but the tests start it again and again: handlers an
+            // earlier start left on the static event bus (its mediators, bound to services now gone)
+            // and the static handler table TaskMediator_UGUI fills at each start are dropped first.
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+            ((IDictionary)typeof(EventManager).GetField("_mapListeners", flags).GetValue(null)).Clear();
+            ((IDictionary)typeof(TaskMediator_UGUI).GetField("funcDic", flags).GetValue(null)).Clear();
             Engine.logToConsole = false;
             Host.Setup(DataPath);
         }
@@ -35,7 +45,11 @@ namespace Hex4.Tests
         {
             Setup();
             Host.Start();
-            WaitFor(() => UIManager.GetUIComponent<IntroView_UGUI>() != null && UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf, 10f);
+            WaitFor(() =>
+            {
+                IntroView_UGUI intro = UIManager.GetUIComponent<IntroView_UGUI>();
+                return intro != null && intro.buttonStart.activeSelf;
+            }, 10f);
         }
 
         public static void WaitFor(Func<bool> condition, float seconds)

@@ -137,9 +137,7 @@ namespace Hex4.Tests
             Engine.SendMessageToAll("OnApplicationQuit");
 
             // The same data folder, as a second run of the program.
-            Context.firstContext = null;
-            ForgetEarlierStarts();
-            Host.Setup(GameSession.DataPath);
+            GameSession.Setup(GameSession.DataPath);
             Host.Start();
             WaitForTitle();
             GameSession.Click("IntroView_UGUI.OnClickStart");
@@ -160,7 +158,6 @@ namespace Hex4.Tests
         void Boot()
         {
             GameSession.Setup();
-            ForgetEarlierStarts();
             Engine.logListener = (type, message) =>
             {
                 if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
@@ -170,18 +167,6 @@ namespace Hex4.Tests
             };
             Host.Start();
             WaitForTitle();
-        }
-
-        /// <summary>
-        /// The game starts once a process, but the tests start it again and again: handlers an
-        /// earlier start left on the static event bus (its mediators, bound to services now gone)
-        /// and the static handler table TaskMediator_UGUI fills at each start are dropped first.
-        /// </summary>
-        static void ForgetEarlierStarts()
-        {
-            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
-            ((IDictionary)typeof(EventManager).GetField("_mapListeners", flags).GetValue(null)).Clear();
-            ((IDictionary)typeof(TaskMediator_UGUI).GetField("funcDic", flags).GetValue(null)).Clear();
         }
 
         static void WaitForTitle()
