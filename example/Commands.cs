@@ -10,7 +10,7 @@ namespace Hex4Example
 {
     /// <summary>
     /// The player's actions, one a line: wait S, click View.Method [args], drag A B, tap A, screen,
-    /// quit.
+    /// pause and resume (the app going to the background and back), quit.
     /// </summary>
     public static class Commands
     {
@@ -43,6 +43,14 @@ namespace Hex4Example
                     case "screen":
                         Screen(output);
                         return true;
+                    case "pause":
+                        Engine.SendMessageToAll("OnApplicationFocus", false);
+                        Engine.SendMessageToAll("OnApplicationPause", true);
+                        break;
+                    case "resume":
+                        Engine.SendMessageToAll("OnApplicationPause", false);
+                        Engine.SendMessageToAll("OnApplicationFocus", true);
+                        break;
                     case "quit":
                         Engine.SendMessageToAll("OnApplicationQuit");
                         return false;
@@ -102,10 +110,20 @@ namespace Hex4Example
             method.Invoke(view, args);
         }
 
+        /// <summary>
+        /// "Type#N" is the N-th scene object of that type, such as a row of a list.
+        /// </summary>
         public static Component FindComponent(string typeName)
         {
+            int row = 1;
+            int hash = typeName.IndexOf('#');
+            if (hash >= 0)
+            {
+                row = int.Parse(typeName.Substring(hash + 1));
+                typeName = typeName.Substring(0, hash);
+            }
             List<Component> open = calmefen.UIManager.GetOpenUIs();
-            for (int i = open.Count - 1; i >= 0; i--)
+            for (int i = open.Count - 1; i >= 0 && hash < 0; i--)
             {
                 if (open[i] != null && open[i].GetType().Name == typeName)
                 {
@@ -120,7 +138,7 @@ namespace Hex4Example
                 }
                 foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
                 {
-                    if (behaviour.GetType().Name == typeName)
+                    if (behaviour.GetType().Name == typeName && --row == 0)
                     {
                         return behaviour;
                     }

@@ -81,6 +81,8 @@ namespace Hex4Example
             services.AddComponent<MainThreadComputationQueue>();
 
             new GameObject("IAPService").AddComponent<Prineza.IAPService>();
+            new GameObject("AdService").AddComponent<AdService>();
+            new GameObject("NotificationPush").AddComponent<NotificationPush>();
             new GameObject("GameObjectAndAssetBundleManager").AddComponent<GameObjectAndAssetBundleManager>();
             new GameObject("AppContext").AddComponent<AppContextView>();
         }

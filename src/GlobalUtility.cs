@@ -14,12 +14,26 @@ public static class GlobalUtility
 
     static readonly DateTime UNIX_EPOCH = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
+    static DateTime s_startTime;
+    static float s_lastRealtime = float.MaxValue;
+
     /// <summary>
-    /// The device's local time.
+    /// The device's local time: the clock read at start-up, moved on by the time the app has run
+    /// since (Time.realtimeSinceStartup), so timers such as energy recovery follow the frames the
+    /// engine runs. A restarted engine clock reads the device clock again.
     /// </summary>
     public static DateTime TimeNow
     {
-        get { return DateTime.Now; }
+        get
+        {
+            float realtime = UnityEngine.Time.realtimeSinceStartup;
+            if (realtime < s_lastRealtime)
+            {
+                s_startTime = DateTime.Now.AddSeconds(-realtime);
+            }
+            s_lastRealtime = realtime;
+            return s_startTime.AddSeconds(realtime);
+        }
     }
 
     /// <summary>

@@ -117,6 +117,7 @@ namespace Alsanor.Hex4
 				}
 				
 				EventManagerExtensionsClass.InvokeEvent(this,new GameDataEventArgs.RefreshMailsDataArg());
+				EventManagerExtensionsClass.InvokeEvent(this,new GameDataEventArgs.InitialSyncDataEndArg());
 
 				
 				// The context is finished before home is shown. Home opens about 200 ms later on

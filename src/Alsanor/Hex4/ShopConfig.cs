@@ -66,6 +66,7 @@ namespace Alsanor.Hex4
         }
 
         private List<IshopItem> _items = new List<IshopItem>();
+        private Dictionary<ShopType, List<IshopItem>> _shops = new Dictionary<ShopType, List<IshopItem>>();
 
         public ShopConfig()
         {
@@ -85,17 +86,17 @@ namespace Alsanor.Hex4
         }
 
         /// <summary>
-        /// A new list of the rows of one shop, in table order.
+        /// The rows of one shop, in table order. Every call returns the same list, so an order a
+        /// view gives it (the gem shop puts its first-purchase row on top) holds for the later
+        /// lookups by row index.
         /// </summary>
         public List<IshopItem> GetShopList(ShopType shopType_)
         {
-            List<IshopItem> list = new List<IshopItem>();
-            foreach (IshopItem item in _items)
+            List<IshopItem> list;
+            if (!_shops.TryGetValue(shopType_, out list))
             {
-                if (item.shop_type == shopType_)
-                {
-                    list.Add(item);
-                }
+                list = _items.FindAll(item => item.shop_type == shopType_);
+                _shops[shopType_] = list;
             }
             return list;
         }
@@ -103,6 +104,7 @@ namespace Alsanor.Hex4
         public void Update(JSONNode data)
         {
             _items.Clear();
+            _shops.Clear();
             JSONArray content = data.GetCollection("content");
             foreach (JSONNode node in content)
             {

@@ -1,0 +1,203 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using Alsanor.Hex4;
+using calmefen;
+using Hex4Example;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Hex4.Tests
+{
+    public class ShopTests
+    {
+        [Fact]
+        public void GemPricedGoodsLowerTheGemsAndRaiseWhatWasBought()
+        {
+            IUser user = BootToMap();
+            user.HandleCurrency(10);
+            GameSession.Click("MapScreenTopView_UGUI.BuyCoin");
+            Host.Wait(1f);
+
+            // The first coin row costs 10 gems for 1000 coins; the confirm pop-up buys it.
+            GameSession.Click("CoinItem.BuyGoods");
+            Host.Wait(0.5f);
+            GameSession.Click("PopupMessageView_UGUI.OnClickConfirmOK");
+            Host.Wait(2f);
+            Assert.Equal(0, user.currency);
+            Assert.Equal(1000, user.coin);
+            Assert.Equal("1000", UIManager.GetUIComponent<GameShopView_UGUI>().coinNum.text);
+            Assert.Equal("1000", UIManager.OpenUI<PurchaseHistory_UGUI>().GetComponent<PurchaseHistory_UGUI>().coin_buy_count.text);
+            UIManager.CloseUI<PurchaseHistory_UGUI>();
+
+            GameSession.Click("CoinItem.BuyGoods");
+            Host.Wait(0.5f);
+            Assert.NotNull(UIManager.GetUIComponent<NotEnoughView_UGUI>());
+            Assert.Null(UIManager.GetUIComponent<PopupMessageView_UGUI>());
+            Assert.Equal(1000, user.coin);
+        }
+
+        [Fact]
+        public void MoneyPricedGoodsFailAtTheStoreAndAtReceiptValidation()
+        {
+            IUser user = BootToMap();
+            GameSession.Click("MapScreenTopView_UGUI.BuyJewl");
+            Host.Wait(1f);
+
+            // The first-purchase row is on top; the second row is the first gem pack.
+            GameSession.Click("GemItem#2.BuyGoods");
+            Host.Wait(0.5f);
+            Assert.Equal(Localization.GetText("purchase_fail"), PopupContent());
+            ClosePopup();
+
+            // A payment the store takes is still refused by the game server, and nothing is given.
+            FakeStore.ApproveNextPurchaseForTest();
+            GameSession.Click("GemItem#2.BuyGoods");
+            Host.Wait(0.5f);
+            Assert.StartsWith(Localization.GetText("receipt_error").Split('{')[0], PopupContent());
+            ClosePopup();
+            Assert.Equal(0, user.currency);
+            Assert.True(user.isFirstBuy);
+
+            // The refused transaction is finished, so the next purchase goes to the store again.
+            GameSession.Click("GemItem#2.BuyGoods");
+            Host.Wait(0.5f);
+            Assert.Equal(Localization.GetText("purchase_fail"), PopupContent());
+        }
+
+        [Fact]
+        public void EnergyRecoversOverTimeUpToTheMaximumAndNotifiesWhenFull()
+        {
+            IUser user = BootToMap();
+            ISettings settings = ModelInstance.Instance.settings;
+            var log = new List<string>();
+            Engine.logListener = (type, message) => log.Add(message);
+            try
+            {
+                // One heart was spent just now.
+                user.energy = settings.maxEnergy - 1;
+                user.upperEnergyRecoveryTime = GlobalUtility.GetCurDateTimeToStamp();
+                Host.Wait(1f);
+                Engine.SendMessageToAll("OnApplicationPause", true);
+                Assert.Contains(log, line => line.StartsWith("LocalNotification 1: '" + Localization.GetText("notification_title")));
+                Engine.SendMessageToAll("OnApplicationPause", false);
+
+                Host.Wait(settings.perEnergyRecoveryTime - 3);
+                Assert.Equal(settings.maxEnergy - 1, user.energy);
+                Host.Wait(3f);
+                Assert.Equal(settings.maxEnergy, user.energy);
+                MapScreenTopView_UGUI top = UIManager.GetUIComponent<MapScreenTopView_UGUI>();
+                Assert.Equal(settings.maxEnergy.ToString(), top.powerTx.text);
+                Assert.Equal(Localization.GetText("heart_full"), top.timeTx.text);
+
+                // Time away counts whole periods only, and never past the maximum.
+                user.energy = 1;
+                user.upperEnergyRecoveryTime = GlobalUtility.GetCurDateTimeToStamp() - settings.perEnergyRecoveryTime * 2 - 5;
+                Host.Wait(1f);
+                Assert.Equal(3, user.energy);
+                user.upperEnergyRecoveryTime -= settings.perEnergyRecoveryTime * 10;
+                Host.Wait(1f);
+                Assert.Equal(settings.maxEnergy, user.energy);
+            }
+            finally
+            {
+                Engine.logListener = null;
+            }
+        }
+
+        [Fact]
+        public void AdRewardIsGrantedOncePerViewingAndRefusedPastTheDailyCap()
+        {
+            IUser user = BootToMap();
+            Localization.language = "Japanese";
+            IAdConfig config = ModelInstance.Instance.adConfigDic.GetAdConfig((int)AdBtnController.AD_ID_TYPE.SHOP_HEART);
+            // Earlier today all but two of the day's ads were watched.
+            user.adWatchRecord["ad_watch_date_2"] = DateTime.Now.ToString("yyyyMMdd");
+            user.adWatchRecord["ad_watch_count_2"] = (config.times - 2).ToString();
+            user.adWatchRecord["ad_watch_last_date_2"] = "0";
+            GameSession.Click("MapScreenTopView_UGUI.BuyPower");
+            Host.Wait(1f);
+            HeartItem adRow = (HeartItem)Commands.FindComponent("HeartItem#3");
+            int mails = user.localMail.Count;
+
+            WatchAd();
+            Assert.Equal(mails + 1, user.localMail.Count);
+            Assert.StartsWith("ad_watch_in_shop&", user.localMail[mails]);
+            // The next ad is offered only after the cool-down; the row looks again every 30 s.
+            Assert.False(adRow.buyBtn.GetComponent<Button>().enabled);
+            Host.Wait(config.interval + 30);
+            Assert.True(adRow.buyBtn.GetComponent<Button>().enabled);
+
+            WatchAd();
+            Assert.Equal(mails + 2, user.localMail.Count);
+            Assert.Equal(config.times.ToString(), user.adWatchRecord["ad_watch_count_2"]);
+            Host.Wait(config.interval + 30);
+            Assert.False(adRow.buyBtn.activeSelf);
+        }
+
+        static void WatchAd()
+        {
+            GameSession.Click("HeartItem#3.BuyGoods");
+            Host.Wait(0.5f);
+            GameSession.Click("PopupMessageView_UGUI.OnClickConfirmOK");
+            Host.Wait(4f);
+            UIManager.CloseUI<PopupMessageView_UGUI>();
+        }
+
+        /// <summary>
+        /// Boots and plays through the title, the terms and the opening movie to the home map.
+        /// </summary>
+        static IUser BootToMap()
+        {
+            ReloadDomain();
+            GameSession.Boot();
+            // The start button shows once this boot has loaded the player, whose models replace
+            // those of an earlier boot.
+            GameSession.WaitFor(() => UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf, 10f);
+            GameSession.Click("IntroView_UGUI.OnClickStart");
+            GameSession.WaitFor(() => UIManager.GetUIComponent<GameTermsView_UGUI>() != null, 2f);
+            GameSession.Click("GameTermsView_UGUI.OnClickOk");
+            GameSession.WaitFor(() => UIManager.GetUIComponent<ShowOpeningMovie_UGUI>() != null, 3f);
+            GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
+            GameSession.WaitFor(() => UIManager.GetUIComponent<MapScreenTopView_UGUI>() != null, 3f);
+            Host.Wait(1f);
+            return ModelInstance.Instance.user;
+        }
+
+        /// <summary>
+        /// What Unity's domain reload does between two plays: the statics the app fills while it
+        /// runs start empty again (event listeners of the last boot's mediators, the task checks,
+        /// the model holder).
+        /// </summary>
+        static void ReloadDomain()
+        {
+            BindingFlags statics = BindingFlags.Static | BindingFlags.NonPublic;
+            ((IDictionary)typeof(calmefen.Base.EventManager).GetField("_mapListeners", statics).GetValue(null)).Clear();
+            ((IDictionary)typeof(TaskMediator_UGUI).GetField("funcDic", statics).GetValue(null)).Clear();
+            typeof(ModelInstance).GetField("_instance", statics).SetValue(null, null);
+        }
+
+        static string PopupContent()
+        {
+            PopupMessageView_UGUI popup = UIManager.GetUIComponent<PopupMessageView_UGUI>();
+            Assert.NotNull(popup);
+            foreach (GameObject panel in popup.panelViews)
+            {
+                if (panel.activeSelf)
+                {
+                    return panel.transform.Find("Content").GetComponent<Text>().text;
+                }
+            }
+            return null;
+        }
+
+        static void ClosePopup()
+        {
+            GameSession.Click("PopupMessageView_UGUI.OnClickClose");
+            Host.Wait(1f);
+        }
+    }
+}
