@@ -83,6 +83,7 @@ namespace Hex4Example
             new GameObject("IAPService").AddComponent<Prineza.IAPService>();
             new GameObject("AdService").AddComponent<AdService>();
             new GameObject("FacebookService").AddComponent<FacebookService>();
+            new GameObject("NotificationPush").AddComponent<NotificationPush>();
             new GameObject("GameObjectAndAssetBundleManager").AddComponent<GameObjectAndAssetBundleManager>();
             new GameObject("AppContext").AddComponent<AppContextView>();
         }

@@ -30,10 +30,12 @@ namespace Hex4.Tests
             Context.firstContext = null;
             // The game starts once a process, but the tests start it again and again: handlers an
             // earlier start left on the static event bus (its mediators, bound to services now gone)
-            // and the static handler table TaskMediator_UGUI fills at each start are dropped first.
+            // the static handler table TaskMediator_UGUI fills at each start and the model holder
+            // are dropped first.
             const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
             ((IDictionary)typeof(EventManager).GetField("_mapListeners", flags).GetValue(null)).Clear();
             ((IDictionary)typeof(TaskMediator_UGUI).GetField("funcDic", flags).GetValue(null)).Clear();
+            typeof(ModelInstance).GetField("_instance", flags).SetValue(null, null);
             Engine.logToConsole = false;
             Host.Setup(DataPath);
         }
