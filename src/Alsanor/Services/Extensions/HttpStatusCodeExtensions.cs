@@ -11,5 +11,13 @@ namespace Alsanor.Services.Extensions
         {
             return (int)statusCode == code;
         }
+
+        /// <summary>
+        /// True when the status is any of the numeric codes, e.g. In(500, 503).
+        /// </summary>
+        public static bool In(this HttpStatusCode statusCode, params int[] codes)
+        {
+            return System.Array.IndexOf(codes, (int)statusCode) >= 0;
+        }
     }
 }
