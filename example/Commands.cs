@@ -10,7 +10,7 @@ namespace Hex4Example
 {
     /// <summary>
     /// The player's actions, one a line: wait S, click View.Method [args], drag A B, tap A, screen,
-    /// quit.
+    /// pause and resume (the app going to the background and back), quit.
     /// </summary>
     public static class Commands
     {
@@ -43,6 +43,14 @@ namespace Hex4Example
                     case "screen":
                         Screen(output);
                         return true;
+                    case "pause":
+                        Engine.SendMessageToAll("OnApplicationFocus", false);
+                        Engine.SendMessageToAll("OnApplicationPause", true);
+                        break;
+                    case "resume":
+                        Engine.SendMessageToAll("OnApplicationPause", false);
+                        Engine.SendMessageToAll("OnApplicationFocus", true);
+                        break;
                     case "quit":
                         Engine.SendMessageToAll("OnApplicationQuit");
                         return false;

@@ -24,6 +24,8 @@ namespace Hex4Example
             Directory.CreateDirectory(persistentDataPath);
             Engine.persistentDataPath = persistentDataPath;
             Engine.sceneLoader = Scenes.Build;
+            // The servers the game names are reached on this machine.
+            Engine.serverAddress = "http://127.0.0.1:8080";
             Scenes.RegisterPrefabs();
         }
 

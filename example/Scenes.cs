@@ -81,6 +81,14 @@ namespace Hex4Example
             services.AddComponent<MainThreadComputationQueue>();
 
             new GameObject("IAPService").AddComponent<Prineza.IAPService>();
+            GameObject facebook = new GameObject("FacebookService");
+            facebook.SetActive(false);
+            facebook.AddComponent<ImageCachingService>();
+            facebook.AddComponent<FacebookService>();
+            facebook.AddComponent<FacebookImageService>();
+            facebook.SetActive(true);
+            new GameObject("NotificationPush").AddComponent<NotificationPush>();
+            new GameObject("AppsFlyerController").AddComponent<AppsFlyerController>();
             new GameObject("GameObjectAndAssetBundleManager").AddComponent<GameObjectAndAssetBundleManager>();
             new GameObject("AppContext").AddComponent<AppContextView>();
         }

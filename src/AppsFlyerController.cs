@@ -20,6 +20,7 @@ public class AppsFlyerController : MonoBehaviour
         // Purchase validation results arrive by name on the AppsFlyerTrackerCallbacks object, so
         // that object must exist in the scene.
         AppsFlyer.createValidateInAppListener ("AppsFlyerTrackerCallbacks", "onInAppBillingSuccess", "onInAppBillingFailure");
+        EvleRix.Data.PitayaData.Init ("YOUR_EVLERIX_APP_KEY", "YOUR_EVLERIX_APP_SECRET", Alsanor.Hex4.BuildEnvironmentConfig.current.channel, Application.platform.ToString (), Debug.isDebugBuild);
     }
 
     bool tokenSent = false;

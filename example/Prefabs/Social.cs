@@ -1,3 +1,5 @@
+using System;
+using calmefen;
 using UnityEngine;
 
 namespace Hex4Example
@@ -9,6 +11,29 @@ namespace Hex4Example
         /// </summary>
         static void RegisterSocial()
         {
+            Engine.RegisterPrefab("Prefabs/UI/UGUI/FriendView_UGUI", root =>
+            {
+                root.AddComponent<RectTransform>();
+                root.AddComponent<FriendView_UGUI>().listView = ListOf(root, typeof(FriendViewItem_UGUI));
+            });
+            Engine.RegisterPrefab("Prefabs/UI/UGUI/FriendAskHeartView_UGUI", root =>
+            {
+                root.AddComponent<RectTransform>();
+                root.AddComponent<FriendAskHeartView_UGUI>().listView = ListOf(root, typeof(FriendAskHeartViewItem_UGUI));
+            });
+        }
+
+        /// <summary>
+        /// A scroll list whose row model carries the row script.
+        /// </summary>
+        static ListView ListOf(GameObject parent, Type rowScript)
+        {
+            GameObject list = Child(parent, "listView", typeof(RectTransform));
+            ListView listView = list.AddComponent<ListView>();
+            GameObject content = Child(list, "content", typeof(RectTransform));
+            list.GetComponent<ScrollRectEx>().content = content.GetComponent<RectTransform>();
+            listView.itemModel = Child(content, "item", typeof(RectTransform), rowScript);
+            return listView;
         }
     }
 }

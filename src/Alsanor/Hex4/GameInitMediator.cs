@@ -35,6 +35,7 @@ namespace Alsanor.Hex4
             this.AddEvent<UIEventArgs.StartGameArg>(OnStartGameCallBack);
             this.AddEvent<GameDataEventArgs.InitialSyncDataEndArg>(OnInitialSyncDataEndCallBack);
             this.AddEvent<GameDataEventArgs.RefreshLevelProgressArg> (OnRefreshLevelProgressCallBack);
+            this.AddEvent<GameDataEventArgs.SettingUserNameArg>(OnSettingUserNameCallBack);
         }
 
         public void OnRemove()
@@ -168,6 +169,17 @@ namespace Alsanor.Hex4
                     calmefen.Log.Warning("Failed to RefreshLevelProgress: " + json + "\n" + e.Message);
                 }
             });
+        }
+        /// <summary>
+        /// The new name goes to the save and, with the upload, to the server; the options view and
+        /// the map's level progress are refreshed with it.
+        /// </summary>
+        private void OnSettingUserNameCallBack(object sender, calmefen.Base.BaseEventArg arg)
+        {
+            _user.userName = (arg as GameDataEventArgs.SettingUserNameArg).name;
+            saveSingle.Dispatch(false);
+            this.InvokeEvent(new UIEventArgs.RefreshSettingViewArg());
+            this.InvokeEvent(new GameDataEventArgs.RefreshLevelProgressArg());
         }
 		#endregion
 

@@ -5,7 +5,8 @@ namespace Alsanor.Hex4
     /// <summary>
     /// Binds the app commands whose signals are dispatched but bound nowhere else. The signals are
     /// cross-context, so dispatches from the level's context reach these commands too.
-    /// GatherAppTrackingData is bound first: every Track* command injects its signal.
+    /// GatherAppTrackingData is bound first: every Track* command injects its signal. The life
+    /// cycle service is handed the background signals it dispatches.
     /// </summary>
     public class InjectCommand_UGUI : Command
     {
@@ -16,6 +17,12 @@ namespace Alsanor.Hex4
             commandBinder.Bind<TrackSignal>().To<Track>().Pooled();
             commandBinder.Bind<TrackFunnelSignal>().To<TrackFunnel>().Pooled();
             commandBinder.Bind<TrackBoostSignalCrossContex>().To<TrackBoosts>().Pooled();
+            commandBinder.Bind<AwakeFromBackgroundSignal>().To<AwakeFromBackground>().Pooled();
+            injectionBinder.Bind<GoToBackgroundSignal>().ToSingleton();
+
+            ILifeCycleService lifeCycle = injectionBinder.GetInstance<ILifeCycleService>();
+            lifeCycle.awakeFromBackgroundSignal = injectionBinder.GetInstance<AwakeFromBackgroundSignal>();
+            lifeCycle.goToBackgroundSignal = injectionBinder.GetInstance<GoToBackgroundSignal>();
         }
     }
 }

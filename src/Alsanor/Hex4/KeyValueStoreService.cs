@@ -2,6 +2,7 @@ using Alsanor.Foundation.Json;
 using Alsanor.Services.Core.Storage;
 using static Alsanor.ThreadSafe.Unity3D;
 using Alsanor.Services.Core.Data;
+using Alsanor.Services.Core.Migration;
 using UnityEngine;
 
 namespace Alsanor.Hex4 
@@ -45,6 +46,7 @@ namespace Alsanor.Hex4
             SbsRichData signedData = _signedStorage.Load(fileName);
             if (signedData != null)
             {
+                SbsDataMigrator.Migrate(signedData, formatVersion, migrations);
                 data = JSON.Deserialize(signedData.Data);
             }
             return data;
@@ -60,6 +62,14 @@ namespace Alsanor.Hex4
         protected virtual int formatVersion
         {
             get { return -1; }
+        }
+
+        /// <summary>
+        /// The steps that bring a save of an older format version up to formatVersion.
+        /// </summary>
+        protected virtual IMigration[] migrations
+        {
+            get { return new IMigration[0]; }
         }
 
         protected virtual string fileName

@@ -80,7 +80,9 @@ namespace Alsanor.Hex4
             _taskItemConfig = ModelInstance.Instance.taskItemConfig;
 
             // Each handler both tests its task item against the current level result and, when it
-            // matches, writes that item's progress value as a side effect.
+            // matches, writes that item's progress value as a side effect. The table is static, so
+            // a later registration replaces the handlers of the one before.
+            funcDic.Clear();
             funcDic.Add(TaskItem.TaskType.Pass_Level, PassLevel);
             funcDic.Add(TaskItem.TaskType.Achieve_Score, AchieveScore);
             funcDic.Add(TaskItem.TaskType.Clear_Block, ClearBlock);

@@ -19,5 +19,10 @@ namespace Alsanor.Hex4
         {
             get { return FORMAT_VERSION; }
         }
+
+        protected override IMigration[] migrations
+        {
+            get { return new IMigration[] { new Migration2(), new Migration3(), new Migration4() }; }
+        }
     }
 }

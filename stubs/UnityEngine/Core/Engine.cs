@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (CoreModule): the host's control of the engine - frame loop, lifecycle messages, destruction and scene hand-over.
+// Stand-in for UnityEngine (CoreModule): the host's control of the engine - frame loop, lifecycle messages, destruction, scene hand-over and the network it reaches.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +34,13 @@ namespace UnityEngine
         public static string version = "1.0.0";
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        /// <summary>
+        /// Where requests for hosts other than this machine go, the host's stand-in for the
+        /// internet: with "http://127.0.0.1:8080", https://data.analytics.example/v2/log is sent
+        /// to http://127.0.0.1:8080/v2/log. Null sends them out as they are.
+        /// </summary>
+        public static string serverAddress;
 
         public static string persistentDataPath
         {
@@ -119,6 +126,18 @@ namespace UnityEngine
             Application.s_TargetFrameRate = -1;
             Screen.s_Orientation = ScreenOrientation.Portrait;
             quitRequested = false;
+            serverAddress = null;
+        }
+
+        internal static string ResolveUrl(string url)
+        {
+            Uri uri;
+            if (string.IsNullOrEmpty(serverAddress) || !Uri.TryCreate(url, UriKind.Absolute, out uri)
+                || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps) || uri.IsLoopback)
+            {
+                return url;
+            }
+            return serverAddress.TrimEnd('/') + uri.PathAndQuery;
         }
 
         internal static void Register(GameObject go)

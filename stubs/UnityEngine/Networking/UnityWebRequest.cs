@@ -157,7 +157,7 @@ namespace UnityEngine.Networking
 
         HttpRequestMessage BuildMessage()
         {
-            var message = new HttpRequestMessage(new HttpMethod(method), url);
+            var message = new HttpRequestMessage(new HttpMethod(method), Engine.ResolveUrl(url));
             if (uploadHandler != null && uploadHandler.data != null)
             {
                 message.Content = new ByteArrayContent(uploadHandler.data);

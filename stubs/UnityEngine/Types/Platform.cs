@@ -139,7 +139,7 @@ namespace UnityEngine
             }
             else if (url != null && (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)))
             {
-                Task.Run(() => Download(url));
+                Task.Run(() => Download(Engine.ResolveUrl(url)));
             }
             else
             {
