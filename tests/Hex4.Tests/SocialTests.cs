@@ -186,6 +186,42 @@ namespace Hex4.Tests
         }
 
         [Fact]
+        public void MatchEndRunsTheTrackingCommandsBeforeTheGameEnds()
+        {
+            BootToMap(false);
+            var binder = ((CrossContext)Context.firstContext).injectionBinder;
+            bool ended = false;
+            binder.GetInstance<GameEndedSignal>().AddListener(() => ended = true);
+            log.Clear();
+
+            // As a level's end and its tutorial and boost steps dispatch them.
+            binder.GetInstance<TrackFunnelSignal>().Dispatch(1, "tutorial_step");
+            binder.GetInstance<TrackBoostSignalCrossContex>().Dispatch(new TrackBoosts.TrackBoostData { action_made = "used", boost_name = "hammer" });
+            binder.GetInstance<HandleMatchEndSignal>().Dispatch(RoundStats.Result.Won);
+
+            Assert.True(ended);
+            Assert.Equal(RoundStats.Result.Won, binder.GetInstance<IRoundStats>().result);
+            Assert.DoesNotContain(log, l => l.Contains("Exception"));
+        }
+
+        [Fact]
+        public void VictoryRankListsThePlayerAndFriendsByScoreWithTheirNames()
+        {
+            BootToMap(true);
+            ModelInstance.Instance.levelListService.currentLevelIndex = 1;
+            ModelInstance.Instance.user.SetLevelData(1, new LevelData(1, 800, 1));
+            List<LevelRankData> ranks = null;
+            EventManager.AddEvent<UIEventArgs.RefreshVictoryRankListArg>(this, (sender, arg) => ranks = ((UIEventArgs.RefreshVictoryRankListArg)arg).rankDatas);
+
+            EventManager.InvokeEvent(new UIEventArgs.RequestShowVictoryRankViewArg());
+            Host.Wait(0.5f);
+
+            Assert.Equal(new[] { "Mika", "Player" }, ranks.Select(r => GlobalUtility.DecodeBase64(r.name)));
+            Assert.Equal(new[] { 1200, 800 }, ranks.Select(r => r.score));
+            Assert.Equal(new[] { 1, 2 }, ranks.Select(r => r.rank));
+        }
+
+        [Fact]
         public void TrackingEventsArePostedEncryptedToTheServerTheSettingNames()
         {
             var posts = new List<string>();
@@ -316,7 +352,7 @@ namespace Hex4.Tests
 
         void StartHost()
         {
-            Engine.logListener = (type, message) => { log.Add(message); if (Environment.GetEnvironmentVariable("W14LOG") != null) Console.WriteLine(message); };
+            Engine.logListener = (type, message) => log.Add(message);
             Host.Start();
             // The start button shows once the first sync, which asks for hot updates, is through.
             WaitWhileRequestsTravel(() => UIManager.GetUIComponent<IntroView_UGUI>() != null && UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf);
