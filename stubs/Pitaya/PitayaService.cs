@@ -679,7 +679,7 @@ namespace Pitaya.Services
                 var item = new Dictionary<string, object>();
                 item["rank"] = i + 1;
                 item["user_id"] = player.user_id;
-                item["name"] = EncodeBase64(player.user_name);
+                item["name"] = player.user_name;
                 item["avatar"] = player.user_head;
                 item["level"] = player.max_level;
                 item["stars"] = player.stars;
