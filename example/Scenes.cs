@@ -82,8 +82,14 @@ namespace Hex4Example
 
             new GameObject("IAPService").AddComponent<Prineza.IAPService>();
             new GameObject("AdService").AddComponent<AdService>();
-            new GameObject("FacebookService").AddComponent<FacebookService>();
+            GameObject facebook = new GameObject("FacebookService");
+            facebook.SetActive(false);
+            facebook.AddComponent<ImageCachingService>();
+            facebook.AddComponent<FacebookService>();
+            facebook.AddComponent<FacebookImageService>();
+            facebook.SetActive(true);
             new GameObject("NotificationPush").AddComponent<NotificationPush>();
+            new GameObject("AppsFlyerController").AddComponent<AppsFlyerController>();
             new GameObject("GameObjectAndAssetBundleManager").AddComponent<GameObjectAndAssetBundleManager>();
             new GameObject("AppContext").AddComponent<AppContextView>();
         }

@@ -743,7 +743,7 @@ namespace Pitaya.Services
                 item["rank"] = i + 1;
                 item["score"] = scores[i].Value;
                 item["user_id"] = player.user_id;
-                item["name"] = player.user_name;
+                item["name"] = EncodeBase64(player.user_name);
                 item["avatar"] = player.user_head;
                 item["fb_id"] = player.social.ContainsKey(PROVIDER_FACEBOOK) ? player.social[PROVIDER_FACEBOOK] : string.Empty;
                 list.Add(item);
