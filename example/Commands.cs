@@ -68,7 +68,16 @@ namespace Hex4Example
             int dot = target.LastIndexOf('.');
             string typeName = target.Substring(0, dot);
             string methodName = target.Substring(dot + 1);
-            Component view = FindComponent(typeName);
+            // Type[n] picks the n-th (from 0) of several scene objects of that type, such as list
+            // items.
+            int index = 0;
+            int bracket = typeName.IndexOf('[');
+            if (bracket > 0)
+            {
+                index = int.Parse(typeName.Substring(bracket + 1, typeName.Length - bracket - 2));
+                typeName = typeName.Substring(0, bracket);
+            }
+            Component view = FindComponent(typeName, index);
             if (view == null)
             {
                 output.WriteLine("no open " + typeName);
@@ -102,10 +111,10 @@ namespace Hex4Example
             method.Invoke(view, args);
         }
 
-        public static Component FindComponent(string typeName)
+        public static Component FindComponent(string typeName, int index = 0)
         {
             List<Component> open = calmefen.UIManager.GetOpenUIs();
-            for (int i = open.Count - 1; i >= 0; i--)
+            for (int i = open.Count - 1; i >= 0 && index == 0; i--)
             {
                 if (open[i] != null && open[i].GetType().Name == typeName)
                 {
@@ -120,7 +129,7 @@ namespace Hex4Example
                 }
                 foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
                 {
-                    if (behaviour.GetType().Name == typeName)
+                    if (behaviour.GetType().Name == typeName && index-- == 0)
                     {
                         return behaviour;
                     }

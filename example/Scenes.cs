@@ -80,6 +80,7 @@ namespace Hex4Example
             services.AddComponent<Pitaya.Services.PitayaService>();
             services.AddComponent<MainThreadComputationQueue>();
 
+            new GameObject("FunctionLocker").AddComponent<FunctionLocker>();
             new GameObject("IAPService").AddComponent<Prineza.IAPService>();
             new GameObject("GameObjectAndAssetBundleManager").AddComponent<GameObjectAndAssetBundleManager>();
             new GameObject("AppContext").AddComponent<AppContextView>();

@@ -35,7 +35,7 @@ public class MailItem_UGUI : MonoBehaviour {
         mailData = data;
         // data.time is in seconds; 10,000,000 ticks make one second, so 60 becomes 600,000,000
         // ticks after 1970-01-01.
-        long ticks = data.time * 10000000;
+        long ticks = (long)data.time * 10000000;
         string icon = string.Empty;
         // A head icon reward shows that head; otherwise the sender's head when senderHead is
         // positive, else the mail's item icon.

@@ -15,6 +15,7 @@ namespace Alsanor.Hex4
             Register(new MapLevelStartMediator_UGUI());
             Register(new EnergyMediator_UGUI());
             Register(new BuyUsePropMediator_UGUI());
+            Register(new RewardMediator_UGUI());
             Register(new GameInitMediator());
             Register(new UIAutoPopupMediator_UGUI());
             Register(new UIPreconditionMediator_UGUI());
