@@ -98,29 +98,21 @@ public static class GlobalGameFunction
     }
 
     /// <summary>
-    /// Plays animationName on a copy of spine placed beside it, and makes follower follow the
-    /// copy's bone boneName, so follower's content turns with it. The copy removes itself when a
-    /// one-shot animation completes. Returns the follower, whose settings can still be changed.
+    /// Shows spine and plays animationName on it, and makes follower follow its bone boneName, so
+    /// follower's content turns with it; callers wait for the animation on spine itself. Returns
+    /// the follower, whose settings can still be changed.
     /// </summary>
     public static SpineBoneFollower PlayCloneSpineAnimationSafe(this SkeletonGraphic spine, string animationName, string boneName, bool isLoop, GameObject follower)
     {
-        GameObject cloneObject = UnityEngine.Object.Instantiate(spine.gameObject, spine.transform.parent, false);
-        cloneObject.transform.SetSiblingIndex(spine.transform.GetSiblingIndex() + 1);
-        SkeletonGraphic clone = cloneObject.GetComponent<SkeletonGraphic>();
-        // The copy gets its own skeleton and state instead of sharing the original's.
-        clone.Initialize(true);
-        clone.PlaySpineAnimationSafe(animationName, isLoop);
-        if (!isLoop)
-        {
-            clone.OnSpineAnimationEndCallBack(() => UnityEngine.Object.Destroy(cloneObject));
-        }
+        spine.gameObject.SetActive(true);
+        spine.PlaySpineAnimationSafe(animationName, isLoop);
 
         SpineBoneFollower boneFollower = follower.GetComponent<SpineBoneFollower>();
         if (boneFollower == null)
         {
             boneFollower = follower.AddComponent<SpineBoneFollower>();
         }
-        boneFollower.SetBone(clone, boneName);
+        boneFollower.SetBone(spine, boneName);
         return boneFollower;
     }
     #endregion

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using calmefen;
 using Spine.Unity;
 using UnityEngine;
@@ -22,7 +23,12 @@ namespace Hex4Example
             Engine.RegisterPrefab(UGUI + "MailView_UGUI", root =>
             {
                 root.AddComponent<RectTransform>();
-                root.AddComponent<MailView_UGUI>().listView = List(root, "listView", typeof(MailItem_UGUI));
+                MailView_UGUI view = root.AddComponent<MailView_UGUI>();
+                view.listView = List(root, "listView", typeof(MailItem_UGUI));
+                // The selected tab lies in front, over the background: the friend tab at first.
+                view.tabSystem = UIChild(root, "tabSystem");
+                view.tabBackgroud = UIChild(root, "tabBackgroud");
+                view.tabFriend = UIChild(root, "tabFriend");
             });
             Engine.RegisterPrefab(UGUI + "GameTaskView_UGUI", root =>
             {
@@ -57,6 +63,10 @@ namespace Hex4Example
             {
                 root.AddComponent<RectTransform>();
                 LoginBonusView_UGUI view = root.AddComponent<LoginBonusView_UGUI>();
+                view.getBG = new List<GameObject>();
+                view.getSpine = new List<GameObject>();
+                view.rewardIcon = new List<Image>();
+                view.rewardAmount = new List<Text>();
                 for (int i = 0; i < 7; i++)
                 {
                     GameObject day = UIChild(root, "day" + (i + 1));
@@ -75,6 +85,18 @@ namespace Hex4Example
                 GameObject content = UIChild(view.panelCatalogModel, "Content");
                 List(content, "catalogs", typeof(Button), typeof(StoryCatalogItemView_UGUI));
             });
+            // The picture book pages of picture_books.
+            foreach (string page in new[] { "book_1_1", "book_1_2", "book_1_3" })
+            {
+                Engine.RegisterPrefab("Kikirara/PictureBooks/Spine_Prefab/" + page, root =>
+                {
+                    root.AddComponent<RectTransform>();
+                    PictureBookAnimationInfo info = root.AddComponent<PictureBookAnimationInfo>();
+                    info.spineTarget = UIChild(root, "spine", typeof(SkeletonGraphic)).GetComponent<SkeletonGraphic>();
+                    info.content = UIChild(root, "content");
+                    info.limitVisibleCharacters = UIChild(root, "text", typeof(Text), typeof(LimitVisibleCharacters), typeof(Typewriter)).GetComponent<LimitVisibleCharacters>();
+                });
+            }
             Engine.RegisterPrefab(UGUI + "PopupMessageView_UGUI", root =>
             {
                 root.AddComponent<RectTransform>();

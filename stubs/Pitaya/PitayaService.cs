@@ -30,6 +30,8 @@ namespace Pitaya.Services
         private const string INVITE_CODE_CHARS = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
         private const int LOGIN_BONUS_DAYS = 7;
         private const int RANK_PAGE_SIZE = 20;
+        // A new server runs the daily login bonus of type 1 (ActivityType.LoginBonus).
+        private const string DEFAULT_ACTIVITIES = "[{\"id\":20,\"start_time\":\"2020-01-01 00:00:00\",\"end_time\":\"2099-12-31 23:59:59\",\"enabled\":true,\"extra\":\"1\"}]";
 
         private static readonly DateTime UNIX_EPOCH = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         private static readonly System.Random _random = new System.Random();
@@ -1121,6 +1123,7 @@ namespace Pitaya.Services
             if (_state == null)
             {
                 _state = new ServerState();
+                _state.activities = JSON.Deserialize(DEFAULT_ACTIVITIES).AsCollection();
             }
         }
 

@@ -24,12 +24,36 @@ namespace Hex4.Tests
         /// Boots, then goes from the title to the home map; beforeStart runs on the title screen,
         /// where the saved player has been loaded.
         /// </summary>
+
+        /// <summary>
+        /// Boots in a fresh data folder, then goes from the title to the home map; beforeStart runs
+        /// on the title screen, where the saved player has been loaded.
+        /// </summary>
         static void StartGame(Action beforeStart = null)
         {
             ReloadDomain();
             GameSession.Boot();
+            ToHomeMap(beforeStart);
+        }
+
+        /// <summary>
+        /// Quits and starts the game again on the same data folder.
+        /// </summary>
+        static void RestartGame(Action beforeStart = null)
+        {
+            Engine.SendMessageToAll("OnApplicationQuit");
+            Host.Wait(0.5f);
+            ReloadDomain();
+            strange.extensions.context.impl.Context.firstContext = null;
+            Host.Setup(GameSession.DataPath);
+            Host.Start();
+            ToHomeMap(beforeStart);
+        }
+
+        static void ToHomeMap(Action beforeStart)
+        {
             // The title offers the start button once this boot's first sync has shown home.
-            GameSession.WaitFor(() => UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf, 10f);
+            GameSession.WaitFor(() => UIManager.GetUIComponent<IntroView_UGUI>() != null && UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf, 10f);
             if (beforeStart != null)
             {
                 beforeStart();
@@ -63,13 +87,15 @@ namespace Hex4.Tests
         }
 
         /// <summary>
-        /// The player has cleared the first levels, which unlocks avatars, story and login bonus.
+        /// The player has won the first levels, which unlocks avatars, story, album and login
+        /// bonus, and their picture books, as a win does.
         /// </summary>
         static void ClearLevels(int count)
         {
             for (int level = 1; level <= count; level++)
             {
                 User.SetLevelData(level, new LevelData(level, 1000, 3));
+                PictureBookConfig.CheckFirstUnlockPictureBookByLevelID(level);
             }
         }
 
@@ -124,6 +150,122 @@ namespace Hex4.Tests
             Assert.Empty(User.localMail);
             Assert.Empty(Items<MailItem_UGUI>());
             Assert.NotNull(UIManager.GetUIComponent<PopupMessageView_UGUI>());
+        }
+    
+        [Fact]
+        public void LoginBonusesPopUpOnceADayAndPayAsMails()
+        {
+            // The first login is a new day: the daily bonus stamps day 1, then the 7-day bonus
+            // checks in on day 1. Both pay as local mails.
+            StartGame(() => ClearLevels(1));
+            Assert.NotNull(UIManager.GetUIComponent<LoginBonusView_UGUI>());
+            Assert.Equal(1, User.currentLoginBonuses[1]);
+            GameSession.Click("LoginBonusView_UGUI.ClickCloseBt");
+            Host.Wait(1f);
+            Assert.Null(UIManager.GetUIComponent<LoginBonusView_UGUI>());
+            Assert.NotNull(UIManager.GetUIComponent<ContinousLoginBonusView_UGUI>());
+            Assert.Contains(User.localMail, m => m.StartsWith("login_bonus_coin&"));
+            Assert.Contains(User.localMail, m => m.StartsWith("continous_login_coin&"));
+            Assert.Equal(1, User.checkInCount);
+
+            // The same day again: nothing pops up.
+            RestartGame();
+            Assert.Null(UIManager.GetUIComponent<LoginBonusView_UGUI>());
+            Assert.Null(UIManager.GetUIComponent<ContinousLoginBonusView_UGUI>());
+            Assert.Equal(1, User.currentLoginBonuses[1]);
+
+            // The last login was yesterday, on the device and on the server: day 2 of both.
+            string yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+            string server = System.IO.Path.Combine(GameSession.DataPath, "pitaya_server.json");
+            System.IO.File.WriteAllText(server, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(server),
+                "\"check_in_day\": \"[0-9-]+\"", "\"check_in_day\": \"" + yesterday + "\""));
+            RestartGame(() => User.upLoginDay = yesterday);
+            Assert.NotNull(UIManager.GetUIComponent<LoginBonusView_UGUI>());
+            Assert.Equal(2, User.currentLoginBonuses[1]);
+            Assert.Contains(User.localMail, m => m.StartsWith("login_bonus_heart&"));
+            GameSession.Click("LoginBonusView_UGUI.ClickCloseBt");
+            Host.Wait(1f);
+            Assert.NotNull(UIManager.GetUIComponent<ContinousLoginBonusView_UGUI>());
+            Assert.Equal(2, User.checkInCount);
+        }
+    
+        [Fact]
+        public void ReceivingAllMailsGrantsEveryRewardAfterConfirming()
+        {
+            // New-user gift (10 gems), daily bonus (100 coins), 7-day bonus (100 coins).
+            StartGame(() => ClearLevels(1));
+            GameSession.Click("LoginBonusView_UGUI.ClickCloseBt");
+            Host.Wait(1f);
+            GameSession.Click("ContinousLoginBonusView_UGUI.OnClickClose");
+            Host.Wait(1f);
+            GameSession.Click("MapScreenView_UGUI.OnClickMailBt");
+            Host.Wait(0.5f);
+            Assert.Equal(3, Items<MailItem_UGUI>().Count);
+
+            GameSession.Click("MailView_UGUI.OnClickOneKeyReceiveAllMailsReward");
+            Host.Wait(0.5f);
+            Assert.Equal(3, User.localMail.Count);
+            GameSession.Click("PopupMessageView_UGUI.OnClickConfirmOK");
+            Host.Wait(0.5f);
+
+            Assert.Empty(User.localMail);
+            Assert.Empty(Items<MailItem_UGUI>());
+            Assert.Equal(10, User.currency);
+            Assert.Equal(200, User.coin);
+        }
+    
+        [Fact]
+        public void ChoosingAnotherOwnedAvatarMakesItCurrent()
+        {
+            StartGame(() => ClearLevels(1));
+            GameSession.Click("MapScreenView_UGUI.OnClickAvatarBt");
+            Host.Wait(1f);
+            // Kiki and Lala are owned from the start, Sakura is not.
+            List<AvatarItemView_UGUI> items = Items<AvatarItemView_UGUI>();
+            Assert.Equal(new[] { 1, 2, 3 }, items.ConvertAll(i => i.avatarInfo.id));
+            Assert.Equal(1, User.GetCurrentAvatar());
+
+            GameSession.Click("AvatarItemView_UGUI[1].OnClick");
+            Assert.Equal(2, User.GetCurrentAvatar());
+            AvatarView_UGUI view = UIManager.GetUIComponent<AvatarView_UGUI>();
+            Assert.Equal("Lala", view.textSelectAvatarName.text);
+
+            GameSession.Click("AvatarItemView_UGUI[2].OnClick");
+            Assert.Equal(2, User.GetCurrentAvatar());
+            Assert.True(view.panelNotGotAvatar.activeSelf);
+
+            // Leaving the view saves the choice.
+            GameSession.Click("AvatarView_UGUI.OnClickClose");
+            Host.Wait(1f);
+            RestartGame();
+            Assert.Equal(2, User.GetCurrentAvatar());
+        }
+    
+        [Fact]
+        public void TheStoryBookOpensAndPages()
+        {
+            StartGame(() => ClearLevels(1));
+            GameSession.Click("MapScreenView_UGUI.OnClickMenuBt");
+            Host.Wait(1f);
+            GameSession.Click("GameMenuView_UGUI.OnClickStoryBt");
+            Host.Wait(1f);
+            // Level 1 unlocked the first book of chapter 1: two pages.
+            Assert.Equal("Chapter 1 Sweet Town", Items<StoryCatalogItemView_UGUI>()[0].textCatalog.text);
+            GameSession.Click("StoryCatalogItemView_UGUI.OnClickCatalog");
+            Host.Wait(4f);
+            PictureBooksAnimation book = UIManager.GetUIComponent<StoryPopupView_UGUI>().pictureBooksAnimation;
+            Assert.Equal("book_1_1", book.GetCurrentPictureBookFileName());
+
+            // The first tap shows the whole text, the second turns the page.
+            GameSession.Click("PictureBooksAnimation.OnClickToNextPage");
+            GameSession.Click("PictureBooksAnimation.OnClickToNextPage");
+            Host.Wait(2f);
+            Assert.Equal("book_1_2", book.GetCurrentPictureBookFileName());
+
+            GameSession.Click("StoryPopupView_UGUI.OnClickCloseButton");
+            Host.Wait(4f);
+            Assert.Null(UIManager.GetUIComponent<StoryPopupView_UGUI>());
+            Assert.NotNull(UIManager.GetUIComponent<StoryView_UGUI>());
         }
     }
 }
