@@ -25,6 +25,7 @@ namespace Hex4.Tests
         /// where the saved player has been loaded.
         /// </summary>
 
+
         /// <summary>
         /// Boots in a fresh data folder, then goes from the title to the home map; beforeStart runs
         /// on the title screen, where the saved player has been loaded.
@@ -52,8 +53,16 @@ namespace Hex4.Tests
 
         static void ToHomeMap(Action beforeStart)
         {
-            // The title offers the start button once this boot's first sync has shown home.
-            GameSession.WaitFor(() => UIManager.GetUIComponent<IntroView_UGUI>() != null && UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf, 10f);
+            // The title offers the start button once this boot's first sync has shown home. A
+            // player past level 2 first asks the resource server for updates, which answers in
+            // real time.
+            Func<bool> title = () => UIManager.GetUIComponent<IntroView_UGUI>() != null && UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf;
+            for (int frame = 0; frame < 300 && !title(); frame++)
+            {
+                Engine.Step(Host.FrameTime);
+                System.Threading.Thread.Sleep(1);
+            }
+            Assert.True(title(), "no title");
             if (beforeStart != null)
             {
                 beforeStart();
@@ -266,6 +275,45 @@ namespace Hex4.Tests
             Host.Wait(4f);
             Assert.Null(UIManager.GetUIComponent<StoryPopupView_UGUI>());
             Assert.NotNull(UIManager.GetUIComponent<StoryView_UGUI>());
+        }
+    
+        [Fact]
+        public void TreasureBoxOpensAfterItsLevelAndPaysWhenAllStagesAreCleared()
+        {
+            StartGame(() => ClearLevels(2));
+            // The treasure node in the slot of level 3, as a map holds it.
+            GameObject slot = new GameObject("3");
+            MissionMapItem node = Prefabs.Child(slot, "mission", typeof(MissionMapItem)).GetComponent<MissionMapItem>();
+            node.buttonOpen = Prefabs.Child(node.gameObject, "buttonOpen", typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>();
+            node.lockObj = Prefabs.Child(node.gameObject, "lockObj");
+            node.clearedObj = Prefabs.Child(node.gameObject, "clearedObj");
+            node.RefreshLevelItem();
+            Assert.True(node.lockObj.activeSelf);
+            GameSession.Click("MissionMapItem.OnClickItem");
+            Host.Wait(0.5f);
+            Assert.Null(UIManager.GetUIComponent<TreasureBoxPreStartView_UGUI>());
+
+            ClearLevels(3);
+            node.RefreshLevelItem();
+            GameSession.Click("MissionMapItem.OnClickItem");
+            Host.Wait(0.5f);
+            Assert.Equal("Ready", UIManager.GetUIComponent<TreasureBoxPreStartView_UGUI>().textContent.text);
+            GameSession.Click("TreasureBoxPreStartView_UGUI.OnClickStart");
+            Host.Wait(0.5f);
+            // The first stage waits in the level start view.
+            Assert.NotNull(UIManager.GetUIComponent<MapLevelStartView_UGUI>());
+            Assert.Equal(3001, ModelInstance.Instance.levelListService.currentLevelIndex);
+
+            // With the three stages won, the next start hands out the treasure's avatar and mail.
+            foreach (int stage in new[] { 3001, 3002, 3003 })
+            {
+                User.SetLevelData(stage, new LevelData(stage, 3000, 1));
+            }
+            ModelInstance.Instance.saveUser.Dispatch(false);
+            Host.Wait(0.5f);
+            RestartGame();
+            Assert.True(User.HasGotAvatar(3));
+            Assert.Contains(User.localMail, m => m.StartsWith("treasure_reward_1&"));
         }
     }
 }

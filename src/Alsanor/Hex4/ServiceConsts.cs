@@ -37,11 +37,11 @@ namespace Alsanor.Hex4
             string hostres = string.Empty;
             if (IsEnvApl())
             {
-                hostres = "http://res-stg.puzzlegame.example";
+                hostres = "http://127.0.0.1:8080";
             }
             else
             {
-                hostres = "http://res-prd.puzzlegame.example";
+                hostres = "http://127.0.0.1:8080";
             }
             return hostres;
         }
