@@ -11,7 +11,8 @@ using Xunit;
 namespace Hex4.Tests
 {
     /// <summary>
-    /// Achievements, mail, login bonus, avatars, story and treasure levels, driven from the home map.
+    /// Achievements, mail, login bonus, avatars, story, album and treasure boxes, driven from the
+    /// home map.
     /// </summary>
     public class MetaTests
     {
@@ -19,12 +20,6 @@ namespace Hex4.Tests
         {
             get { return ModelInstance.Instance.user; }
         }
-
-        /// <summary>
-        /// Boots, then goes from the title to the home map; beforeStart runs on the title screen,
-        /// where the saved player has been loaded.
-        /// </summary>
-
 
         /// <summary>
         /// Boots in a fresh data folder, then goes from the title to the home map; beforeStart runs
@@ -103,7 +98,7 @@ namespace Hex4.Tests
         {
             for (int level = 1; level <= count; level++)
             {
-                User.SetLevelData(level, new LevelData(level, 1000, 3));
+                User.SetLevelData(level, new LevelData(level, 6000, 3));
                 PictureBookConfig.CheckFirstUnlockPictureBookByLevelID(level);
             }
         }
@@ -314,6 +309,42 @@ namespace Hex4.Tests
             RestartGame();
             Assert.True(User.HasGotAvatar(3));
             Assert.Contains(User.localMail, m => m.StartsWith("treasure_reward_1&"));
+        }
+    
+        [Fact]
+        public void AWinChecksTheAlbumTasksAndShowsTheEarnedPiece()
+        {
+            StartGame(() => ClearLevels(2));
+            ModelInstance.Instance.levelListService.currentLevelIndex = 2;
+            // What the victory view raises after level 2 was won with 6000 points.
+            EventManagerExtensionsClass.InvokeEvent(this, new UIEventArgs.TaskRefshArg { isWin = true });
+            Host.Wait(0.5f);
+
+            // Album 1: "score 5000" and "3 stars" are done, "pass 3 levels" has 1 of 3.
+            Assert.Equal(1, User.GetTaskItemData(1).currentValue);
+            Assert.False(User.GetTaskData(1).IsComplte);
+            Assert.Equal(new List<int> { 2, 3 }, User.newTaskUnlocked[1]);
+            Assert.NotNull(UIManager.GetUIComponent<TaskGetView_UGUI>());
+
+            GameSession.Click("TaskGetView_UGUI.GoCheak");
+            Host.Wait(1f);
+            GameTaskView_UGUI album = UIManager.GetUIComponent<GameTaskView_UGUI>();
+            Assert.True(album.contentDetail.activeSelf);
+            Assert.Equal("2", album.completeNum.text);
+            Assert.Null(UIManager.GetUIComponent<TaskGetView_UGUI>());
+        }
+    
+        [Fact]
+        public void FeaturesStayLockedUntilTheFirstLevelIsCleared()
+        {
+            StartGame();
+            // No login bonus pops up before the first clear.
+            Assert.Null(UIManager.GetUIComponent<LoginBonusView_UGUI>());
+            Assert.Null(UIManager.GetUIComponent<ContinousLoginBonusView_UGUI>());
+            GameSession.Click("MapScreenView_UGUI.OnClickAvatarBt");
+            Host.Wait(0.5f);
+            Assert.Null(UIManager.GetUIComponent<AvatarView_UGUI>());
+            Assert.NotNull(UIManager.GetUIComponent<PopupMessageView_UGUI>());
         }
     }
 }

@@ -14,10 +14,13 @@ namespace Alsanor.Hex4
         {
         }
 
+        /// <summary>
+        /// Null for an unknown id; id 0 is an album's empty slot and is not reported.
+        /// </summary>
         public ITaskItem GetTaskItem(int id)
         {
             ITaskItem item = null;
-            if (!_taskItems.TryGetValue(id, out item))
+            if (!_taskItems.TryGetValue(id, out item) && id != 0)
             {
                 Log.Error("TaskItemConfig GetTaskItem error: not find task item by id=" + id);
             }
