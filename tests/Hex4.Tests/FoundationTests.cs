@@ -43,7 +43,7 @@ namespace Hex4.Tests
             GameSession.Boot();
             ModelInstance models = ModelInstance.Instance;
 
-            Assert.Equal(9, models.levelListService.levels.Count);
+            Assert.Equal(12, models.levelListService.levels.Count);
             Assert.Equal("level_3", models.levelListService.GetLevelData(3).name);
             Assert.NotNull(models.levelListService.GetLevelData(LevelType.EVENT_BASE_LEVEL + 1));
             Assert.Equal(5, models.settings.maxEnergy);

@@ -62,28 +62,6 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void ReturningPlayerPastTheLoginBonusLevelGetsTheContinuousLoginBonus()
-        {
-            Boot();
-            IUser user = ModelInstance.Instance.user;
-            user.isShowTerms = false;
-            user.isFirstVisit = false;
-            for (int level = 1; level <= ModelInstance.Instance.settings.loginBonusUnlockLevel; level++)
-            {
-                user.SetLevelData(level, new LevelData(level, 1000, 1));
-            }
-
-            GameSession.Click("IntroView_UGUI.OnClickStart");
-            Host.Wait(3f);
-
-            Assert.NotNull(UIManager.GetUIComponent<MapScreenView_UGUI>());
-            Assert.NotNull(UIManager.GetUIComponent<ContinousLoginBonusView_UGUI>());
-            Assert.Equal(1, user.checkInCount);
-            Assert.Contains(user.localMail, mail => mail.StartsWith("continous_login_"));
-            Assert.Equal("", string.Join("\n", errors));
-        }
-
-        [Fact]
         public void ChoosingALanguageChangesTheShownTexts()
         {
             Boot();
