@@ -1,4 +1,8 @@
+using Alsanor.Hex4;
+using PathologicalGames;
+using Spine.Unity;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Hex4Example
 {
@@ -9,6 +13,173 @@ namespace Hex4Example
         /// </summary>
         static void RegisterGame()
         {
+            Engine.RegisterPrefab("Prefabs/UI/UGUI/MapLevelStartView_UGUI", BuildMapLevelStart);
+            Engine.RegisterPrefab("Prefabs/UI/UGUI/GameHudView_UGUI", BuildHud);
+            Engine.RegisterPrefab("Prefabs/UI/UGUI/GameSkillView_UGUI", BuildSkillView);
+            Engine.RegisterPrefab("Prefabs/UI/UGUI/ShowLevelTarget_UGUI", BuildShowLevelTarget);
+            Engine.RegisterPrefab("Prefabs/Game/Game", BuildGame);
+            Engine.RegisterPrefab("Prefabs/Game/TouchCollider", go => go.AddComponent<TouchIndex>());
+            Engine.RegisterPrefab("Prefabs/Game/BoardItemLayer", go => go.AddComponent<SpriteRenderer>());
+            // The puzzle effects GameObjectAndAssetBundleManager pools, as "bundle/asset".
+            Engine.RegisterPrefab("flyitem/FlyItem", go => go.AddComponent<Image>());
+            Engine.RegisterPrefab("puzzle_target_erase/puzzle_target_erase", go => go.AddComponent<SkeletonGraphic>());
+            Engine.RegisterPrefab("stage_combo/stage_combo", go => go.AddComponent<SkeletonGraphic>());
+            foreach (string item in BoardItems)
+            {
+                Engine.RegisterPrefab("Prefabs/Game/Items/" + item, BuildItem);
+            }
+            foreach (string bomb in Bombs)
+            {
+                Engine.RegisterPrefab("Prefabs/Game/Items/Bomb/" + bomb, BuildBomb);
+            }
+        }
+
+        /// <summary>
+        /// The pre-level pop-up: its start animation fades the images of the flying heart, the ad
+        /// button shows a countdown over a mask, and the goals are listed.
+        /// </summary>
+        static void BuildMapLevelStart(GameObject go)
+        {
+            MapLevelStartView_UGUI view = go.AddComponent<MapLevelStartView_UGUI>();
+            view.adWatchBtn = Child(go, "adWatchBtn", typeof(Button));
+            Child(view.adWatchBtn, "DeadTimeTxt", typeof(Text));
+            Child(view.adWatchBtn, "Mask");
+            view.anima_heart = Child(go, "anima_heart", typeof(Image));
+            view.effect_heart = Child(go, "effect_heart", typeof(Image));
+            view.start_light = Child(go, "start_light", typeof(Image));
+            view.levelCondition = Conditions(go);
+        }
+
+        /// <summary>
+        /// The HUD: the score label, the three stars of the score bar and the goals.
+        /// </summary>
+        static void BuildHud(GameObject go)
+        {
+            GameHudView_UGUI view = go.AddComponent<GameHudView_UGUI>();
+            view.scoreTx = Child(go, "scoreTx", typeof(Text), typeof(calmefen.NumberLoopScrollAction)).GetComponent<calmefen.NumberLoopScrollAction>();
+            view.stars = new GameObject[3];
+            for (int i = 0; i < view.stars.Length; i++)
+            {
+                view.stars[i] = Child(go, "star" + i, typeof(RectTransform));
+                Child(view.stars[i], "notActive");
+                Child(view.stars[i], "active");
+            }
+            view.levelConditions = Conditions(go);
+            view.comboCount = Child(go, "comboCount");
+            Child(view.comboCount, "Count", typeof(Text));
+            view.comboText = Child(go, "comboText", typeof(Animation));
+            Child(view.comboText, "Text", typeof(Text));
+        }
+
+        /// <summary>
+        /// The bar under the board with the companion's skill button.
+        /// </summary>
+        static void BuildSkillView(GameObject go)
+        {
+            go.AddComponent<GameSkillView_UGUI>().skillObj = Child(go, "skillObj", typeof(Button));
+        }
+
+        /// <summary>
+        /// The goals shown at the start, which then fly to the HUD.
+        /// </summary>
+        static void BuildShowLevelTarget(GameObject go)
+        {
+            go.AddComponent<ShowLevelTarget_UGUI>().levelCondition = Conditions(go);
+        }
+
+        /// <summary>
+        /// A goal panel of three slots, each an icon list (which flies, animated, from the start
+        /// pop-up to the HUD) and a count with its Clear mark.
+        /// </summary>
+        static LevelConditions Conditions(GameObject parent)
+        {
+            GameObject panel = Child(parent, "levelConditions");
+            LevelConditions conditions = panel.AddComponent<LevelConditions>();
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject target = Child(panel, "target" + i, typeof(calmefen.ScrollRectEx), typeof(calmefen.ListView), typeof(Animation));
+                target.GetComponent<calmefen.ListView>().itemModel = Child(target, "icon", typeof(Image));
+                conditions.targetViews.Add(target.GetComponent<calmefen.ListView>());
+                GameObject text = Child(panel, "targetTx" + i, typeof(Text));
+                Child(text, "Clear", typeof(Image));
+                conditions.targetTexts.Add(text.GetComponent<Text>());
+            }
+            return conditions;
+        }
+
+        /// <summary>
+        /// The level's root: the context view and the explosion timings, the board the items and
+        /// touch colliders go under, the TmpGame pool holding the sprite layers, and the
+        /// registries the item views read.
+        /// </summary>
+        static void BuildGame(GameObject go)
+        {
+            go.tag = "Game";
+            go.AddComponent<GameContextView>();
+            go.AddComponent<ExplodingEffectTime>();
+            Child(go, "Board", typeof(BoardView));
+            GameObject pool = Child(go, "TmpGamePool", typeof(SpawnPool));
+            pool.AddComponent<PoolPrefabs>().prefabs = new[] { "Prefabs/Game/BoardItemLayer" };
+            Child(go, "SpriteRegistry", typeof(SpriteRegistry)).tag = "SpriteRegistry";
+            Child(go, "AnimationRegistry", typeof(EffectRegistry)).tag = "AnimationRegistry";
+        }
+
+        /// <summary>
+        /// A board item: the piece whose first child holds the sprite layers.
+        /// </summary>
+        static void BuildItem(GameObject go)
+        {
+            Child(go, "Sprites");
+        }
+
+        /// <summary>
+        /// A bomb also plays its effects; the last hurrah flies copies of it onto the board.
+        /// </summary>
+        static void BuildBomb(GameObject go)
+        {
+            BuildItem(go);
+            go.AddComponent<ComponentEffectView>();
+        }
+
+        static readonly string[] Bombs =
+        {
+            "ColorBombPrefab", "ColorRainbowPrefab", "ColorStarBombPrefab", "ColorTriLineBombPrefab", "DoubleBombPrefab",
+            "LineBombPrefab", "LineBombPrefab_Horizontal", "RainbowBombPrefab", "RoundBombPrefab", "StarBombPrefab",
+            "TriLineBombPrefab", "TriRoundBombPrefab", "StoneBombPrefab", "StoneDoubleBombPrefab", "StoneDoubleRainbowPrefab",
+            "StoneLineBombPrefab", "StoneRainbowPrefab", "StoneStarbombPrefab", "StoneTriLinebombPrefab"
+        };
+
+        static readonly string[] BoardItems =
+        {
+            "BackgroundFieldPrefab", "BlackHolePrefab", "BlockBackgroundField", "BossPartPrefab", "BossPrefab",
+            "BricksItemPrefab", "CagedItemPrefab", "CannonGemPrefab", "CannonPrefab", "CleanerPrefab", "ClimberPrefab",
+            "ColumnBursterEffectPrefab", "CompanionColorCollectPrefab", "CreamFactoryPrefab", "CreamItemPrefab",
+            "CreatorFieldPrefab", "DefaultBackgroundField", "DirtPrefab", "DoubleRainbowPrefab", "DroppingItemPrefab1",
+            "DroppingItemPrefab2", "DroppingItemPrefab3", "ExitField", "FishcanPrefab", "IcanPrefab",
+            "MagnetCoverItemPrefab", "NetFactoryItemPrefab", "NetItemPrefab", "NormalGemPrefab", "NormalGemPrefab_Blue",
+            "NormalGemPrefab_Green", "NormalGemPrefab_Pink", "NormalGemPrefab_Purple", "NormalGemPrefab_Red",
+            "NormalGemPrefab_Yellow", "PortalEntrancePrefab", "PortalExitPrefab", "QuestionBoxPrefab", "QuestionPrefab",
+            "RainbowBulletPrefab", "RainbowPrefab", "SmallBlackHolePrefab", "SnakePrefab", "StaticBoardItem",
+            "StonePrefab", "TapeItemPrefab", "TreasureBoxPartPrefab", "TreasureBoxPrefab", "TutorialCoverPrefab",
+            "WheelPrefab", "WindowBackgroundField", "PipeField_1", "PipeField_2"
+        };
+    }
+
+    /// <summary>
+    /// What the SpawnPool's inspector list holds: the prefabs the pool makes pools for when it
+    /// wakes.
+    /// </summary>
+    public class PoolPrefabs : MonoBehaviour
+    {
+        public string[] prefabs;
+
+        void Awake()
+        {
+            SpawnPool pool = GetComponent<SpawnPool>();
+            foreach (string path in prefabs)
+            {
+                pool.CreatePrefabPool(new PrefabPool(Resources.Load<GameObject>(path).transform));
+            }
         }
     }
 }

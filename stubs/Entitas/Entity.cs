@@ -36,11 +36,15 @@ namespace Entitas
         }
 
         /// <summary>
-        /// Flag component: the shared empty DefaultComponent.
+        /// Flag component: the shared empty DefaultComponent; setting a flag that is set already
+        /// changes nothing, as the callers expect (e.g. UpdateScreenPosition after a switch).
         /// </summary>
         public void AddComponent(int index)
         {
-            AddComponent(index, DefaultComponent.instance);
+            if (_components[index] == null)
+            {
+                AddComponent(index, DefaultComponent.instance);
+            }
         }
 
         /// <summary>
@@ -121,13 +125,16 @@ namespace Entitas
             RemoveComponent<IComponent>(index);
         }
 
+        /// <summary>
+        /// Removing a component the entity does not have does nothing and gives the default, as
+        /// the callers expect (e.g. a dead boss's parts, which never had Boss or BossPivot).
+        /// </summary>
         public T RemoveComponent<T>(int index)
         {
             var component = _components[index];
             if (component == null)
             {
-                throw new EntityDoesNotHaveComponentException(
-                    "Cannot remove component from " + this + ".", index);
+                return default(T);
             }
             _components[index] = null;
             if (OnComponentRemoved != null)

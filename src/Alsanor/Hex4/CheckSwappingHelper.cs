@@ -47,6 +47,9 @@ namespace Alsanor.Hex4
         [Inject]
         public RevertSwappingSignal revertSwapping { get; set; }
 
+        [Inject]
+        public ResetHintHelper resetHint { get; set; }
+
         public void Execute()
         {
             // The dragged piece went from origin to target.
@@ -60,6 +63,9 @@ namespace Alsanor.Hex4
                 revertSwapping.Dispatch();
                 return;
             }
+
+            // The hinted move may be gone after this one; InitInput hints again for the next.
+            resetHint.Execute();
 
             round.moves++;
             roundStats.moves++;

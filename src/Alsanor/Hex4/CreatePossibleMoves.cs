@@ -14,7 +14,7 @@ namespace Alsanor.Hex4
     /// </summary>
     public class CreatePossibleMoves : Command
     {
-        const int ATTEMPTS = 100;
+        const int ATTEMPTS = 1000;
 
         [Inject]
         public IBoard board { get; set; }

@@ -13,6 +13,7 @@ namespace Alsanor.Hex4
         {
             Register(new LoadingLevelMediator_UGUI());
             Register(new MapLevelStartMediator_UGUI());
+            Register(new StartLevelMediator_UGUI());
             Register(new EnergyMediator_UGUI());
             Register(new BuyUsePropMediator_UGUI());
             Register(new GameInitMediator());

@@ -14,6 +14,9 @@ namespace Alsanor.Hex4
 		/// Declared last, so it is drawn in front of every other layer.
 		/// </summary>
 		ItemIcon,
-		Background,
+		/// <summary>
+		/// The fields under everything, which stay in their cell when pipes move the rest.
+		/// </summary>
+		Background = Fields,
 	}
 }

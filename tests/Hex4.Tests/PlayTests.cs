@@ -1,0 +1,385 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Alsanor.Hex4;
+using Alsanor.Utils;
+using calmefen;
+using Entitas;
+using Hex4Example;
+using strange.extensions.context.impl;
+using strange.extensions.injector.api;
+using UnityEngine;
+using Xunit;
+
+namespace Hex4.Tests
+{
+    /// <summary>
+    /// Levels started from the pre-level pop-up and played with the host's drag and tap. Levels
+    /// 100001 and up are the test levels in normal_level_4.json; 100001 has fixed colours.
+    /// </summary>
+    public class PlayTests
+    {
+        readonly List<string> _failures = new List<string>();
+        readonly List<PhaseType> _phases = new List<PhaseType>();
+        int _energyBefore;
+
+        /// <summary>
+        /// GameSession.Boot in a fresh process: the event bus listeners of an earlier boot and the
+        /// static table TaskMediator_UGUI fills when it registers (once per app start in Unity)
+        /// are dropped first, and the wait lasts until ModelInstance holds this boot's models.
+        /// </summary>
+        static void Boot()
+        {
+            ClearStatic(typeof(calmefen.Base.EventManager), "_mapListeners");
+            ClearStatic(typeof(TaskMediator_UGUI), "funcDic");
+            GameSession.Boot();
+            GameSession.WaitFor(() => Context.firstContext != null, 10f);
+            IInjectionBinder binder = ((CrossContext)Context.firstContext).injectionBinder;
+            GameSession.WaitFor(() => ModelInstance.Instance.levelListService == binder.GetInstance<ILevelList>() && binder.GetInstance<ILevelList>().levels.Count > 1, 10f);
+        }
+
+        static void ClearStatic(Type type, string field)
+        {
+            ((System.Collections.IDictionary)type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        }
+
+        /// <summary>
+        /// Boots to the home map, opens the level's pre-level pop-up as its map node does, starts
+        /// it and waits until the board takes input. Exceptions from then on are failures.
+        /// </summary>
+        GameMediator_UGUI StartLevel(int level, int seed = 1)
+        {
+            SeededRandom.SetSeed(seed);
+            Boot();
+            GameSession.Click("IntroView_UGUI.OnClickStart");
+            Host.Wait(1f);
+            GameSession.Click("GameTermsView_UGUI.OnClickOk");
+            Host.Wait(2f);
+            GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
+            GameSession.WaitFor(() => UIManager.GetUIComponent<MapScreenView_UGUI>(false) != null, 10f);
+            ModelInstance.Instance.levelListService.currentLevelIndex = level;
+            UIManager.OpenUI<MapLevelStartView_UGUI>(new UIViewArgs.OpenMapLevelSelectArgs { level = level });
+            Host.Wait(1f);
+            _energyBefore = ModelInstance.Instance.user.energy;
+            Engine.logListener = (type, message) =>
+            {
+                if (type == LogType.Exception || (type == LogType.Error && message.Contains("Exception")))
+                {
+                    _failures.Add(message);
+                }
+            };
+            GameSession.Click("MapLevelStartView_UGUI.EnterLevelConfirm");
+            GameMediator_UGUI game = GameMediator_UGUI.Instance;
+            GameSession.WaitFor(() => game.boardView != null && game.boardView.acceptingInput && game.gamePhases.currentType == PhaseType.ReceivingInput, 20f);
+            return game;
+        }
+
+        void Drag(GameMediator_UGUI game, int a, int b)
+        {
+            StringWriter output = new StringWriter();
+            Commands.Drag(a, b, output);
+            Assert.Equal("", output.ToString());
+            WaitForInput(game);
+        }
+
+        void Tap(GameMediator_UGUI game, int a)
+        {
+            StringWriter output = new StringWriter();
+            Commands.Tap(a, output);
+            Assert.Equal("", output.ToString());
+            Host.Wait(Host.FrameTime);
+        }
+
+        /// <summary>
+        /// Runs frames until the move has played out and the board takes input again, noting the
+        /// phases it passed.
+        /// </summary>
+        void WaitForInput(GameMediator_UGUI game)
+        {
+            _phases.Clear();
+            for (int i = 0; i < 900; i++)
+            {
+                Engine.Step(Host.FrameTime);
+                if (_phases.Count == 0 || _phases[_phases.Count - 1] != game.gamePhases.currentType)
+                {
+                    _phases.Add(game.gamePhases.currentType);
+                }
+                if (i > 3 && game.gamePhases.currentType == PhaseType.ReceivingInput && game.boardView.acceptingInput)
+                {
+                    break;
+                }
+            }
+            Assert.Empty(_failures);
+        }
+
+        static List<PossibleMove> PossibleMoves(GameMediator_UGUI game)
+        {
+            FindPossibleMovesHelper find = new FindPossibleMovesHelper
+            {
+                board = game.board,
+                itemHelper = game.itemHelper,
+                findCombosHelper = Prineza.LevelModelInstance.Instance.checkSwapping.findCombos
+            };
+            List<PossibleMove> moves = new List<PossibleMove>();
+            find.Execute(moves, game.board.allIndices, false, true);
+            return moves;
+        }
+
+        static Entity ItemAt(GameMediator_UGUI game, int index)
+        {
+            return game.board.GetItemAt(LayerId.Items, index);
+        }
+
+        static ItemTypeId TypeAt(GameMediator_UGUI game, int index)
+        {
+            return ItemAt(game, index).GetComponent<ItemType>(CId.ItemType).id;
+        }
+
+        /// <summary>
+        /// The cells of the board below the spawning row that hold no item after a refill.
+        /// </summary>
+        static List<int> EmptyCells(GameMediator_UGUI game)
+        {
+            List<int> empty = new List<int>();
+            foreach (int index in game.board.allIndices)
+            {
+                if (index >= game.board.width && game.board.IsOnBoard(index) && ItemAt(game, index).HasComponent(CId.Empty))
+                {
+                    empty.Add(index);
+                }
+            }
+            return empty;
+        }
+
+        static string Screen()
+        {
+            StringWriter output = new StringWriter();
+            Commands.Screen(output);
+            return output.ToString();
+        }
+
+        [Fact]
+        public void LevelOneStartsFromItsPopUpAndADragScoresCostsAMoveAndRefills()
+        {
+            GameMediator_UGUI game = StartLevel(1);
+
+            int cost = ModelInstance.Instance.customLevelDic.GetItemByLevel(1).energy;
+            Assert.Equal(_energyBefore - cost, ModelInstance.Instance.user.energy);
+            string hud = Screen();
+            Assert.Contains("[GameHudView_UGUI]", hud);
+            Assert.Contains("stepTx: 20", hud);
+            Assert.Contains("scoreTx: 0", hud);
+            Assert.Contains("targetTx0: 2500", hud);
+            Assert.Null(UIManager.GetUIComponent<MapLevelStartView_UGUI>());
+
+            PossibleMove move = PossibleMoves(game)[0];
+            Drag(game, move.move.origin, move.move.target);
+
+            Assert.Equal(1, game.round.moves);
+            Assert.True(game.score.amount > 0);
+            Assert.Empty(EmptyCells(game));
+            Host.Wait(1f);
+            hud = Screen();
+            Assert.Contains("stepTx: 19", hud);
+            Assert.Contains("scoreTx: " + game.score.amount, hud);
+            Assert.Contains("targetTx0: " + Math.Max(0, 2500 - game.score.amount), hud);
+        }
+
+        [Fact]
+        public void SwapWithoutMatchIsRevertedAndCostsNoMove()
+        {
+            GameMediator_UGUI game = StartLevel(100001);
+            Entity seven = ItemAt(game, 7);
+            Entity eight = ItemAt(game, 8);
+
+            Drag(game, 7, 8);
+
+            Assert.Contains(PhaseType.RenderSnappingBack, _phases);
+            Assert.Same(seven, ItemAt(game, 7));
+            Assert.Same(eight, ItemAt(game, 8));
+            Assert.Equal(0, game.round.moves);
+            Assert.Equal(0, game.score.amount);
+            Assert.Contains("stepTx: 20", Screen());
+        }
+
+        /// <summary>
+        /// A combo scores its size squared times scoreComboItem; five gems leave a round bomb where
+        /// the dragged gem landed, four leave no special.
+        /// </summary>
+        [Theory]
+        [InlineData(14, 7, 4, false)]
+        [InlineData(29, 22, 5, true)]
+        public void FiveMatchCreatesARoundBombWhereTheGemLandedAndFourMatchNone(int origin, int target, int size, bool bomb)
+        {
+            GameMediator_UGUI game = StartLevel(100001);
+
+            Drag(game, origin, target);
+
+            Assert.Equal(size * size * ModelInstance.Instance.settings.scoreComboItem, game.score.amount);
+            Assert.Equal(bomb, TypeAt(game, target) == ItemTypeId.RoundBomb);
+            Assert.Equal(bomb, game.board.FindFirstItemWithComponent(LayerId.Items, CId.AlwaysSwappable) != null);
+        }
+
+        /// <summary>
+        /// The four-gem combo of 25 -> 32 lets five gems of one colour fall together, which match
+        /// in the next pass: that pass scores too and makes its own round bomb.
+        /// </summary>
+        [Fact]
+        public void CascadeScoresAgain()
+        {
+            GameMediator_UGUI game = StartLevel(100001);
+            int combo = ModelInstance.Instance.settings.scoreComboItem;
+
+            Drag(game, 25, 32);
+
+            Assert.True(game.score.amount >= 4 * 4 * combo + 5 * 5 * combo, "score " + game.score.amount);
+            Assert.Equal(ItemTypeId.RoundBomb, TypeAt(game, 25));
+            Assert.Equal(1, game.round.moves);
+        }
+
+        /// <summary>
+        /// Level 100002 has a round bomb under a blocker: tapping it and then its neighbour swaps
+        /// them and the bomb goes off; the cells it clears, the one under the blocker too, are
+        /// refilled from the sides.
+        /// </summary>
+        [Fact]
+        public void TappingABombAndItsNeighbourFiresItAndRefillFillsEveryReachableCell()
+        {
+            GameMediator_UGUI game = StartLevel(100002);
+            Assert.Equal(ItemTypeId.RoundBomb, TypeAt(game, 38));
+
+            Tap(game, 38);
+            Assert.Equal(PhaseType.ReceivingInput, game.gamePhases.currentType);
+            Tap(game, 45);
+            WaitForInput(game);
+
+            Assert.Null(game.board.FindFirstItemWithComponent(LayerId.Items, CId.AlwaysSwappable));
+            Assert.Equal(1, game.round.moves);
+            Assert.True(game.score.amount > 0);
+            Assert.Equal(ItemTypeId.Blocking, TypeAt(game, 31));
+            Assert.True(ItemAt(game, 38).HasComponent(CId.Normal_Gem));
+            Assert.Empty(EmptyCells(game));
+        }
+
+        /// <summary>
+        /// Hints are on once the level's start has looked for a tutorial, so the first hint comes
+        /// with the second turn; the player follows it and gets a new one.
+        /// </summary>
+        [Fact]
+        public void HintShowsAMoveAndIsRenewedAfterAKeptMove()
+        {
+            GameMediator_UGUI game = StartLevel(100001);
+            IHint hint = game.resetHint.hint;
+            Drag(game, 14, 7);
+
+            PossibleMove first = hint.suggestedMove;
+            Assert.NotNull(first);
+            Assert.Contains(PossibleMoves(game), m => m.move.origin == first.move.origin && m.move.target == first.move.target);
+            Assert.Equal(new[] { ItemAt(game, first.move.origin), ItemAt(game, first.move.target) }, hint.hintedItems);
+            Assert.Contains(ItemAt(game, first.move.origin).GetComponent<ItemEvents>(CId.ItemEvents).events, e => e.id == ItemEventId.Hint);
+
+            Drag(game, first.move.origin, first.move.target);
+
+            PossibleMove next = hint.suggestedMove;
+            Assert.Equal(2, game.round.moves);
+            Assert.NotSame(first, next);
+            Assert.Contains(PossibleMoves(game), m => m.move.origin == next.move.origin && m.move.target == next.move.target);
+            Assert.Equal(new[] { ItemAt(game, next.move.origin), ItemAt(game, next.move.target) }, hint.hintedItems);
+        }
+
+        /// <summary>
+        /// Level 100014 has no spawning field and one move that leaves a board without moves; the
+        /// gems are shuffled into one with a move and no combo.
+        /// </summary>
+        [Fact]
+        public void BoardWithoutMovesIsShuffledIntoOneWithAMove()
+        {
+            GameMediator_UGUI game = StartLevel(100014);
+            Dictionary<ColorId, int> colors = new Dictionary<ColorId, int>();
+            foreach (int index in game.board.allIndices)
+            {
+                ItemColor color = ItemAt(game, index).GetComponent<ItemColor>(CId.ItemColor);
+                if (color != null)
+                {
+                    colors[color.id] = (colors.ContainsKey(color.id) ? colors[color.id] : 0) + 1;
+                }
+            }
+            colors[ColorId.Color0] -= 4;
+
+            Drag(game, 4, 3);
+
+            Assert.Contains(PhaseType.RenderResultingBoard, _phases);
+            Assert.NotEmpty(PossibleMoves(game));
+            List<Combo> combos = new List<Combo>();
+            Prineza.LevelModelInstance.Instance.checkSwapping.findCombos.Execute(combos, game.board.allIndices, false);
+            Assert.Empty(combos);
+            Dictionary<ColorId, int> after = new Dictionary<ColorId, int>();
+            foreach (int index in game.board.allIndices)
+            {
+                ItemColor color = ItemAt(game, index).GetComponent<ItemColor>(CId.ItemColor);
+                if (color != null)
+                {
+                    after[color.id] = (after.ContainsKey(color.id) ? after[color.id] : 0) + 1;
+                }
+            }
+            Assert.Equal(colors, after);
+            Assert.All(new[] { 0, 1, 2, 3 }, i => Assert.True(ItemAt(game, i).HasComponent(CId.Empty)));
+        }
+
+        /// <summary>
+        /// The obstacles of the shipped levels are hit by the matches next to them and count
+        /// towards the level's goal on the HUD.
+        /// </summary>
+        [Theory]
+        [InlineData(3, ItemTypeId.Dirt)]
+        [InlineData(4, ItemTypeId.Caged)]
+        [InlineData(5, ItemTypeId.BackgroundField)]
+        public void ShippedObstaclesCountTowardsTheirGoal(int level, ItemTypeId obstacle)
+        {
+            GameMediator_UGUI game = StartLevel(level);
+            int goal = game.level.typeWinningConditions[obstacle];
+            Assert.Contains("targetTx0: " + goal, Screen());
+
+            for (int i = 0; i < 10 && game.objectives.GetTypeCount(obstacle) == 0; i++)
+            {
+                PossibleMove move = PossibleMoves(game)[0];
+                Drag(game, move.move.origin, move.move.target);
+            }
+
+            int hit = game.objectives.GetTypeCount(obstacle);
+            Assert.True(hit > 0);
+            Host.Wait(1f);
+            Assert.Contains("targetTx0: " + Math.Max(0, goal - hit), Screen());
+        }
+
+        /// <summary>
+        /// One test level per mechanic: boss, climbers, cream, spiders, cannons, pipes, magnets,
+        /// switchers, wheels, drops and a treasure box play a few moves without an error.
+        /// </summary>
+        [Theory]
+        [InlineData(100003)]
+        [InlineData(100004)]
+        [InlineData(100005)]
+        [InlineData(100006)]
+        [InlineData(100007)]
+        [InlineData(100008)]
+        [InlineData(100009)]
+        [InlineData(100010)]
+        [InlineData(100011)]
+        [InlineData(100012)]
+        [InlineData(100013)]
+        public void MechanicLevelsPlayWithoutErrors(int level)
+        {
+            GameMediator_UGUI game = StartLevel(level, level);
+
+            for (int i = 0; i < 4; i++)
+            {
+                PossibleMove move = PossibleMoves(game)[0];
+                Drag(game, move.move.origin, move.move.target);
+                Assert.Equal(PhaseType.ReceivingInput, game.gamePhases.currentType);
+            }
+            Assert.Equal(4, game.round.moves);
+        }
+    }
+}
