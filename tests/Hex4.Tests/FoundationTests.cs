@@ -43,7 +43,8 @@ namespace Hex4.Tests
             GameSession.Boot();
             ModelInstance models = ModelInstance.Instance;
 
-            Assert.Equal(12, models.levelListService.levels.Count);
+            // The placeholder level 0 and the seven main levels of normal_level_1.
+            Assert.Equal(8, new List<ILevel>(models.levelListService.levels).FindAll(l => l.levelNum < LevelType.TREASURE_BASE_LEVEL).Count);
             Assert.Equal("level_3", models.levelListService.GetLevelData(3).name);
             Assert.NotNull(models.levelListService.GetLevelData(LevelType.EVENT_BASE_LEVEL + 1));
             Assert.Equal(5, models.settings.maxEnergy);
