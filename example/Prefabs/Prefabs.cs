@@ -18,6 +18,8 @@ namespace Hex4Example
             RegisterMeta();
             RegisterSocial();
             RegisterTools();
+            RegisterEnd();
+            RegisterBoosts();
         }
 
         /// <summary>
