@@ -36,7 +36,8 @@ namespace Hex4Example
 
         /// <summary>
         /// The pre-level pop-up: its start animation fades the images of the flying heart, the ad
-        /// button shows a countdown over a mask, and the goals are listed.
+        /// button shows a countdown over a mask, the goals are listed, and the start items have
+        /// their slots.
         /// </summary>
         static void BuildMapLevelStart(GameObject go)
         {
@@ -48,6 +49,7 @@ namespace Hex4Example
             view.effect_heart = Child(go, "effect_heart", typeof(Image));
             view.start_light = Child(go, "start_light", typeof(Image));
             view.levelCondition = Conditions(go);
+            MapArea.StartItemSlots(go, view);
         }
 
         /// <summary>
@@ -72,19 +74,23 @@ namespace Hex4Example
         }
 
         /// <summary>
-        /// The bar under the board with the companion's skill button.
+        /// The bar under the board with the companion's skill button and the prop slots.
         /// </summary>
         static void BuildSkillView(GameObject go)
         {
-            go.AddComponent<GameSkillView_UGUI>().skillObj = Child(go, "skillObj", typeof(Button));
+            GameSkillView_UGUI view = go.AddComponent<GameSkillView_UGUI>();
+            view.skillObj = Child(go, "skillObj", typeof(Button));
+            PropBar(view);
         }
 
         /// <summary>
-        /// The goals shown at the start, which then fly to the HUD.
+        /// The goals and start items shown at the start, which then fly to the HUD.
         /// </summary>
         static void BuildShowLevelTarget(GameObject go)
         {
-            go.AddComponent<ShowLevelTarget_UGUI>().levelCondition = Conditions(go);
+            ShowLevelTarget_UGUI view = go.AddComponent<ShowLevelTarget_UGUI>();
+            view.levelCondition = Conditions(go);
+            StartItemShow(view);
         }
 
         /// <summary>

@@ -69,6 +69,21 @@ namespace Hex4Example
                     view.levelCondition.targetTexts.Add(Child(view.levelCondition.gameObject, "targetTx" + i, typeof(RectTransform), typeof(Text)).GetComponent<Text>());
                 }
 
+                StartItemSlots(root, view);
+
+                view.anima = Child(root, "anima", typeof(RectTransform));
+                view.anima_heart = Child(view.anima, "anima_heart", typeof(RectTransform), typeof(Image));
+                view.effect_heart = Child(view.anima, "effect_heart", typeof(RectTransform), typeof(Image));
+                view.start = Child(root, "start", typeof(RectTransform), typeof(Image), typeof(Button)).transform;
+                view.start_light = Child(view.start.gameObject, "start_light", typeof(RectTransform), typeof(Image));
+                view.adWatchBtn = AdWatchButton(root);
+            }
+
+            /// <summary>
+            /// The four start-booster slots of the pre-level pop-up (CustomLevel.GetStartItems).
+            /// </summary>
+            internal static void StartItemSlots(GameObject root, MapLevelStartView_UGUI view)
+            {
                 for (int i = 1; i <= 4; i++)
                 {
                     GameObject slot = Child(root, "prop" + i, typeof(RectTransform), typeof(Image), typeof(Button));
@@ -91,13 +106,6 @@ namespace Hex4Example
                     view.propActiveList.Add(Child(slot, "active", typeof(RectTransform), typeof(Image)));
                     view.propActivityFlagList.Add(Child(slot, "sale", typeof(RectTransform), typeof(Image)));
                 }
-
-                view.anima = Child(root, "anima", typeof(RectTransform));
-                view.anima_heart = Child(view.anima, "anima_heart", typeof(RectTransform), typeof(Image));
-                view.effect_heart = Child(view.anima, "effect_heart", typeof(RectTransform), typeof(Image));
-                view.start = Child(root, "start", typeof(RectTransform), typeof(Image), typeof(Button)).transform;
-                view.start_light = Child(view.start.gameObject, "start_light", typeof(RectTransform), typeof(Image));
-                view.adWatchBtn = AdWatchButton(root);
             }
 
             /// <summary>
