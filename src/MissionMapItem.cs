@@ -41,6 +41,9 @@ public class MissionMapItem : MonoBehaviour
         ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, 0.26f, true);
         Loom.QueueOnMainThreadForDefaultButton(() =>
         {
+            // Read again at the tap: the map refreshes only the node of the level just played,
+            // while the stars the treasure asks for may come from any level.
+            RefreshLevelItem();
             if (!_isUnlocked)
             {
                 return;

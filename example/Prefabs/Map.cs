@@ -13,7 +13,12 @@ namespace Hex4Example
         {
             const string ugui = "Prefabs/UI/UGUI/";
             Engine.RegisterPrefab(ugui + "MapScreenView_UGUI", MapArea.MapScreenView);
-            Engine.RegisterPrefab(ugui + "map/map_1", root => MapArea.Map(root, 1, 7));
+            Engine.RegisterPrefab(ugui + "map/map_1", root =>
+            {
+                MapArea.Map(root, 1, 7);
+                // The treasure box of treasure.json, in the slot of the level that unlocks it.
+                Child(root.transform.Find("LevelList/3").gameObject, "mission", typeof(RectTransform), typeof(MissionMapItem));
+            });
             Engine.RegisterPrefab(ugui + "map/Level_", MapArea.LevelNode);
             Engine.RegisterPrefab(ugui + "MapLevelStartView_UGUI", MapArea.MapLevelStartView);
             Engine.RegisterPrefab(ugui + "ContinousLoginBonusView_UGUI", MapArea.ContinousLoginBonusView);

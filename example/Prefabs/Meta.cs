@@ -97,6 +97,28 @@ namespace Hex4Example
                     info.limitVisibleCharacters = UIChild(root, "text", typeof(Text), typeof(LimitVisibleCharacters), typeof(Typewriter)).GetComponent<LimitVisibleCharacters>();
                 });
             }
+            // Event map 1 (ActivityType.EventMap_1): the slot of its level 10001, which also
+            // holds the node of serial 1.
+            Engine.RegisterPrefab(UGUI + "eventMap/eventMap_1", root =>
+            {
+                root.AddComponent<RectTransform>();
+                GameObject slot = UIChild(UIChild(root, "LevelList"), "10001", typeof(Image));
+                SerialLevelView serial = UIChild(slot, "SerialLevel", typeof(SerialLevelView)).GetComponent<SerialLevelView>();
+                serial.buttonOpen = UIChild(serial.gameObject, "buttonOpen", typeof(Image), typeof(Button)).GetComponent<Button>();
+            });
+            // The series views: a seal for each of the two stages of serial 1.
+            Engine.RegisterPrefab(UGUI + "SerialLevelPreStartView_UGUI", root =>
+            {
+                root.AddComponent<RectTransform>();
+                root.AddComponent<SerialLevelPreStartView_UGUI>().clearedSeals = Seals(root);
+            });
+            Engine.RegisterPrefab(UGUI + "SerialLevelCompleted_UGUI", root =>
+            {
+                root.AddComponent<RectTransform>();
+                root.AddComponent<SerialLevelCompleted_UGUI>().clearedSeals = Seals(root);
+            });
+            // The tap effect the end-of-level buttons wait for (TapWhitespaceAnimation).
+            Engine.RegisterPrefab("Kikirara/Animations/Spine/tap_whitespace", root => root.AddComponent<SkeletonGraphic>());
             Engine.RegisterPrefab(UGUI + "PopupMessageView_UGUI", root =>
             {
                 root.AddComponent<RectTransform>();
@@ -119,6 +141,12 @@ namespace Hex4Example
                     UIChild(panel, "Title", typeof(Text));
                 }
             });
+        }
+
+        static List<GameObject> Seals(GameObject root)
+        {
+            GameObject seals = UIChild(root, "seals");
+            return new List<GameObject> { UIChild(seals, "seal1", typeof(Image)), UIChild(seals, "seal2", typeof(Image)) };
         }
 
         /// <summary>

@@ -30,8 +30,10 @@ namespace Pitaya.Services
         private const string INVITE_CODE_CHARS = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
         private const int LOGIN_BONUS_DAYS = 7;
         private const int RANK_PAGE_SIZE = 20;
-        // A new server runs the daily login bonus of type 1 (ActivityType.LoginBonus).
-        private const string DEFAULT_ACTIVITIES = "[{\"id\":20,\"start_time\":\"2020-01-01 00:00:00\",\"end_time\":\"2099-12-31 23:59:59\",\"enabled\":true,\"extra\":\"1\"}]";
+        // A new server runs the daily login bonus of type 1 (ActivityType.LoginBonus) and event
+        // map 1 (ActivityType.EventMap_1: map id, first and last level, its map pieces).
+        private const string DEFAULT_ACTIVITIES = "[{\"id\":20,\"start_time\":\"2020-01-01 00:00:00\",\"end_time\":\"2099-12-31 23:59:59\",\"enabled\":true,\"extra\":\"1\"},"
+            + "{\"id\":10,\"start_time\":\"2020-01-01 00:00:00\",\"end_time\":\"2099-12-31 23:59:59\",\"enabled\":true,\"extra\":\"1,10001,10003,eventMap_1\"}]";
 
         private static readonly DateTime UNIX_EPOCH = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         private static readonly System.Random _random = new System.Random();

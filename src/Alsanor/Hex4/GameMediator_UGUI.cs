@@ -538,6 +538,7 @@ namespace Alsanor.Hex4
 			{
 				UIViewArgs.OpenEventMapArg openEventMapArg = new UIViewArgs.OpenEventMapArg();
 				openEventMapArg.eventMapId = ModelInstance.Instance.levelListService.currentEventID;
+				openEventMapArg.eventMaps = ModelInstance.Instance.levelListService.currentEventMaps;
 				UIManager.OpenUI<EventMapScreenView_UGUI>(openEventMapArg);
 			}
 			else
@@ -677,6 +678,7 @@ namespace Alsanor.Hex4
 			{
 				UIViewArgs.OpenEventMapArg openEventMapArg = new UIViewArgs.OpenEventMapArg();
 				openEventMapArg.eventMapId = ModelInstance.Instance.levelListService.currentEventID;
+				openEventMapArg.eventMaps = ModelInstance.Instance.levelListService.currentEventMaps;
 				UIManager.OpenUI<EventMapScreenView_UGUI>(openEventMapArg);
 			}
 			else
