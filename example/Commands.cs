@@ -216,10 +216,26 @@ namespace Hex4Example
         }
 
         /// <summary>
-        /// What the screen shows: the open views, top one last, and the texts on them.
+        /// What the screen shows: the open views, top one last, and the texts on them; during a
+        /// level also the board, a row a line from the top, each cell its gem colour (0-5) or the
+        /// first letters of its item type, "." where nothing is.
         /// </summary>
         public static void Screen(TextWriter output)
         {
+            BoardView boardView = Find<BoardView>();
+            Alsanor.Hex4.IBoard board = boardView != null ? Alsanor.Hex4.GameMediator_UGUI.Instance.board : null;
+            if (board != null)
+            {
+                for (int y = 0; y < board.height; y++)
+                {
+                    System.Text.StringBuilder row = new System.Text.StringBuilder(string.Format("{0,4}:", y * board.width));
+                    for (int x = 0; x < board.width; x++)
+                    {
+                        row.Append(' ').Append(Cell(board.GetItemAt(Alsanor.Hex4.LayerId.Items, y * board.width + x)));
+                    }
+                    output.WriteLine(row);
+                }
+            }
             foreach (Component view in calmefen.UIManager.GetOpenUIs())
             {
                 if (view == null)
@@ -235,6 +251,17 @@ namespace Hex4Example
                     }
                 }
             }
+        }
+
+        static string Cell(Entitas.Entity item)
+        {
+            Alsanor.Hex4.ItemType type = item != null ? item.GetComponent(Alsanor.Hex4.CId.ItemType) as Alsanor.Hex4.ItemType : null;
+            if (type == null || type.id == Alsanor.Hex4.ItemTypeId.Empty || type.id == Alsanor.Hex4.ItemTypeId.None)
+            {
+                return ". ";
+            }
+            string name = type.id.ToString();
+            return name.StartsWith("Gem_Color") ? name.Substring(9) + " " : name.Substring(0, 2);
         }
     }
 }
