@@ -216,11 +216,21 @@ namespace Hex4Example
         }
 
         /// <summary>
-        /// What the screen shows: the open views, top one last, and the texts on them.
+        /// What the screen shows: the open views, top one last, and the texts on them; then the
+        /// shown views of the managed UI flow (the level editor's).
         /// </summary>
         public static void Screen(TextWriter output)
         {
-            foreach (Component view in calmefen.UIManager.GetOpenUIs())
+            List<Component> views = new List<Component>(calmefen.UIManager.GetOpenUIs());
+            foreach (GameObject go in Engine.GetAllObjects())
+            {
+                Component managed = go.activeInHierarchy ? go.GetComponent(typeof(Alsanor.Hex4.IManagedView)) : null;
+                if (managed != null)
+                {
+                    views.Add(managed);
+                }
+            }
+            foreach (Component view in views)
             {
                 if (view == null)
                 {

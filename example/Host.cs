@@ -21,17 +21,21 @@ namespace Hex4Example
             Engine.Reset();
             Engine.resourcesPath = Path.Combine(RepositoryRoot, "src", "Resources");
             Engine.dataPath = Path.Combine(RepositoryRoot, "src");
+            persistentDataPath = Path.GetFullPath(persistentDataPath);
             Directory.CreateDirectory(persistentDataPath);
             Engine.persistentDataPath = persistentDataPath;
+            // Files the game names by a relative path (the AI's track file) go to the data folder,
+            // as Unity puts them in the project folder.
+            Directory.SetCurrentDirectory(persistentDataPath);
             Engine.sceneLoader = Scenes.Build;
             // The servers the game names are reached on this machine.
             Engine.serverAddress = "http://127.0.0.1:8080";
             Scenes.RegisterPrefabs();
         }
 
-        public static void Start()
+        public static void Start(string scene = FirstScene)
         {
-            Engine.LoadScene(FirstScene);
+            Engine.LoadScene(scene);
         }
 
         public static void Wait(float seconds)

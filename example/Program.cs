@@ -5,9 +5,9 @@ using UnityEngine;
 namespace Hex4Example
 {
     /// <summary>
-    /// dotnet run --project example [script] [--data DIR]
-    /// Starts the game at its first scene and reads the player's actions, one a line, from the
-    /// script file or from standard input.
+    /// dotnet run --project example [script] [--data DIR] [--scene NAME]
+    /// Starts the game at its first scene (or at the tools' scene "Editor" or "AI") and reads the
+    /// player's actions, one a line, from the script file or from standard input.
     /// </summary>
     public static class Program
     {
@@ -15,20 +15,25 @@ namespace Hex4Example
         {
             string script = null;
             string data = Path.Combine(Path.GetTempPath(), "hex4-example");
+            string scene = Host.FirstScene;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--data" && i + 1 < args.Length)
                 {
                     data = args[++i];
                 }
+                else if (args[i] == "--scene" && i + 1 < args.Length)
+                {
+                    scene = args[++i];
+                }
                 else
                 {
-                    script = args[i];
+                    script = Path.GetFullPath(args[i]);
                 }
             }
 
             Host.Setup(data);
-            Host.Start();
+            Host.Start(scene);
             Host.Wait(Host.FrameTime);
 
             TextReader input = script != null ? new StreamReader(script) : Console.In;

@@ -24,6 +24,18 @@ namespace Hex4Example
                 case "Main":
                     BuildMain();
                     break;
+                case "Editor":
+                    // The editor's loader starts the game on top; its UI root stays through the
+                    // Loading and Main scenes, which load in single mode.
+                    Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/Editor/EditorUIRoot")));
+                    new GameObject("EditorLoader").AddComponent<EditorLoader>();
+                    break;
+                case "AI":
+                    // The auto-player's scene: its AIManager stays while the game starts as from
+                    // the first scene.
+                    Object.DontDestroyOnLoad(Object.Instantiate(Resources.Load<GameObject>("Prefabs/AI/AIManager")));
+                    Build(Host.FirstScene);
+                    break;
                 default:
                     Debug.LogError("HOST : no scene named " + sceneName);
                     break;

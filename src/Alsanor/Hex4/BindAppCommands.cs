@@ -15,6 +15,11 @@ namespace Alsanor.Hex4 {
                 commandBinder.Bind<InitManagedViewsSignal>().To<InitManagedViews>().Pooled().Weak();
                 commandBinder.Bind<ManagedViewEventSignal>().To<HandleManagedViewEvent>().Pooled().Weak();
                 commandBinder.Bind<MediateViewSignal>().To<MediateView>().Pooled().Weak();
+                commandBinder.Bind<AddNewLevelSignal>().To<AddNewLevel>().Pooled().Weak();
+                commandBinder.Bind<CloneLevelSignal>().To<CloneLevel>().Pooled().Weak();
+                commandBinder.Bind<WriteLevelsToDiskSignal>().To<WriteLevelsToDisk>().Pooled().Weak();
+                commandBinder.Bind<CheckLevelsForSanitySignal>().To<CheckLevelsForSanity>().Pooled().Weak();
+                commandBinder.Bind<UpdateItemObjectiveSettingsSignal>().To<UpdateItemObjectiveSettings>().Pooled().Weak();
             }
         }
     }

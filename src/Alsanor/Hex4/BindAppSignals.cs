@@ -5,6 +5,7 @@ using strange.extensions.injector.api;
 namespace Alsanor.Hex4 {
         public class BindAppSignals : Command {
             public override void Execute() {
+                BindSignal<SaveLevelSettingsSignal>();
             }
 
             /// <summary>

@@ -25,6 +25,8 @@ namespace Alsanor.Hex4
             BindCommand<ClearFinishedClimbersSignal, ClearFinishedClimbers>();
             BindCommand<StartLastHurrahSignal, LastHurrahHandleItemPlacing>();
             BindCommand<CalculateObjectiveHitpointsSignal, CalculateObjectiveHitpoints>();
+            BindCommand<ActivateEditorInputSignal, ActivateEditorInput>();
+            BindCommand<GameLoadedSignal, Hex4AI.PlayAIRound>();
         }
 
         /// <summary>

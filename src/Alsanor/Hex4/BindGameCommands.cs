@@ -65,6 +65,7 @@ namespace Alsanor.Hex4
             Bind<InitBoardItemStackSignal>().To<InitBoardItemStack>().Pooled();
             Bind<HandleTapInputSignal>().To<HandleTapInput>().Pooled();
             Bind<HandleDragInputSignal>().To<HandleDragInput>().Pooled();
+            Bind<HandleEditorDragInputSignal>().To<HandleEditorDragInput>().Pooled();
             Bind<SetSelectionSignal>().To<SetSelection>().Pooled();
             Bind<MoveItemToSignal>().To<MoveItemTo>().Pooled();
             Bind<DelayMoveItemToSignal>().To<DelayMoveItemTo>().Pooled();

@@ -155,7 +155,10 @@ namespace Alsanor.Hex4
 
 		void OnEdit ()
 		{
-
+			injectionBinder.Bind<ILevelEditor> ().To<LevelEditor> ().ToSingleton ().CrossContext ();
+			injectionBinder.Bind<IUIRootView[]> ().ToValue (ViewUtilitites.GetUIRootViews ());
+			initManagedViews.Dispatch ();
+			managedViewEvent.Dispatch ("!StartEditor");
 		}
 	}
 }

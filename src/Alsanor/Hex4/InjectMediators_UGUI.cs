@@ -6,11 +6,17 @@ namespace Alsanor.Hex4
     /// Creates the app's UGUI mediators, fills their [Inject] members and registers their event
     /// handlers. GameInitMediator must be registered before InitialSyncData runs, which comes next
     /// in the sync init chain. The level's mediators are registered by InjectGameMediators_UGUI.
+    /// An AIManager in the scene (the AI scene's auto-player) is injected too: it loads levels
+    /// into this context's level list.
     /// </summary>
     public class InjectMediators_UGUI : Command
     {
         public override void Execute()
         {
+            if (Hex4AI.AIManager.Instance != null)
+            {
+                injectionBinder.injector.Inject(Hex4AI.AIManager.Instance);
+            }
             Register(new LoadingLevelMediator_UGUI());
             Register(new MapLevelStartMediator_UGUI());
             Register(new StartLevelMediator_UGUI());

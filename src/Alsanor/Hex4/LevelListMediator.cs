@@ -113,9 +113,9 @@ namespace Alsanor.Hex4
             for (int i = 1, cnt = levels.Count; i < cnt; i++)
             {
                 var level = levels[i];
-                // Only levels below the event base are renumbered to their list position; event
-                // levels keep their stored number.
-                if (i < LevelType.EVENT_BASE_LEVEL)
+                // Only main levels are renumbered to their list position; event levels keep their
+                // stored number.
+                if (level.levelNum < LevelType.TREASURE_BASE_LEVEL)
                 {
                     //redo the listing since sometimes the level data acutaly does not match the required levelnum
                     level.levelNum = i;
