@@ -216,9 +216,10 @@ namespace Hex4Example
         }
 
         /// <summary>
-        /// What the screen shows: the open views, top one last, and the texts on them; during a
-        /// level also the board, a row a line from the top, each cell its gem colour (0-5) or the
-        /// first letters of its item type, "." where nothing is.
+        /// What the screen shows: the open views, top one last, and the texts on them, then the
+        /// shown views of the managed UI flow (the level editor's); during a level also the board,
+        /// a row a line from the top, each cell its gem colour (0-5) or the first letters of its
+        /// item type, "." where nothing is.
         /// </summary>
         public static void Screen(TextWriter output)
         {
@@ -236,7 +237,16 @@ namespace Hex4Example
                     output.WriteLine(row);
                 }
             }
-            foreach (Component view in calmefen.UIManager.GetOpenUIs())
+            List<Component> views = new List<Component>(calmefen.UIManager.GetOpenUIs());
+            foreach (GameObject go in Engine.GetAllObjects())
+            {
+                Component managed = go.activeInHierarchy ? go.GetComponent(typeof(Alsanor.Hex4.IManagedView)) : null;
+                if (managed != null)
+                {
+                    views.Add(managed);
+                }
+            }
+            foreach (Component view in views)
             {
                 if (view == null)
                 {
