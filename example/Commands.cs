@@ -234,6 +234,14 @@ namespace Hex4Example
                         output.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " / "));
                     }
                 }
+                foreach (Spine.Unity.SkeletonGraphic spine in view.GetComponentsInChildren<Spine.Unity.SkeletonGraphic>())
+                {
+                    Spine.TrackEntry entry = spine.AnimationState == null ? null : spine.AnimationState.GetCurrent(0);
+                    if (entry != null && entry.Animation != null)
+                    {
+                        output.WriteLine("  " + spine.name + ": (" + entry.Animation.Name + ")");
+                    }
+                }
             }
         }
     }

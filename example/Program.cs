@@ -5,9 +5,9 @@ using UnityEngine;
 namespace Hex4Example
 {
     /// <summary>
-    /// dotnet run --project example [script] [--data DIR]
+    /// dotnet run --project example [script] [--data DIR] [--seed N]
     /// Starts the game at its first scene and reads the player's actions, one a line, from the
-    /// script file or from standard input.
+    /// script file or from standard input. A seed makes the boards of a run repeat.
     /// </summary>
     public static class Program
     {
@@ -20,6 +20,10 @@ namespace Hex4Example
                 if (args[i] == "--data" && i + 1 < args.Length)
                 {
                     data = args[++i];
+                }
+                else if (args[i] == "--seed" && i + 1 < args.Length)
+                {
+                    Alsanor.Utils.SeededRandom.SetSeed(int.Parse(args[++i]));
                 }
                 else
                 {

@@ -4,8 +4,10 @@ using UnityEngine;
 
 /// <summary>
 /// Reuses instances of board and effect prefabs, keyed by prefab name. Despawned instances wait
-/// inactive under the pool's object, which survives scene loads; Spawn hands them out again
-/// active and without a parent.
+/// inactive under the pool's object; Spawn hands them out again active and without a parent. The
+/// pool belongs to the level being played: tagged "Game", it goes with the level's objects when
+/// the level is removed (their sprite layers come from the level's own pool), and the next level
+/// starts a new one.
 /// </summary>
 public class GamePool : MonoBehaviour
 {
@@ -22,7 +24,7 @@ public class GamePool : MonoBehaviour
             if (_instance == null)
             {
                 GameObject go = new GameObject("GamePool");
-                DontDestroyOnLoad(go);
+                go.tag = "Game";
                 _instance = go.AddComponent<GamePool>();
             }
             return _instance;

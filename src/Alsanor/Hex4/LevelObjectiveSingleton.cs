@@ -73,14 +73,19 @@ namespace Alsanor.Hex4
         }
 
         /// <summary>
-        /// The progress last shown by the running game; before the game has shown any, the
-        /// level's starting goals.
+        /// The progress last shown by the running game, each goal labelled with what is still
+        /// missing, as the HUD counts it; before the game has shown any, the level's starting
+        /// goals.
         /// </summary>
         public IList<ObjectiveProgress> GetLevelCurrentObjectiveProgress()
         {
             UpdateScoreAndObjectivesUIHelper helper = GameMediator_UGUI.Instance.updateScoreAndObjectivesUIHelper;
             if (helper != null && helper.scoreAndObjectivesArgs != null && helper.scoreAndObjectivesArgs.progress != null)
             {
+                foreach (ObjectiveProgress objective in helper.scoreAndObjectivesArgs.progress)
+                {
+                    objective.displayText = System.Math.Max(0, objective.target - objective.collected).ToString();
+                }
                 return helper.scoreAndObjectivesArgs.progress;
             }
             return GetLevelInitObjectiveProgress();

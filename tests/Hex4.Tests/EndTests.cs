@@ -1,0 +1,445 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Alsanor.Hex4;
+using Alsanor.Utils;
+using calmefen;
+using Entitas;
+using Hex4Example;
+using strange.extensions.context.impl;
+using strange.extensions.injector.api;
+using UnityEngine;
+using Xunit;
+
+namespace Hex4.Tests
+{
+    /// <summary>
+    /// The end of a level: the win with its last hurrah and victory screen, the loss with its
+    /// offer of moves, pause, quit, retry and rewards. Test level 100015 is won and 100016 lost by
+    /// the drag 14 -> 7 (a four-gem combo of fixed colours).
+    /// </summary>
+    public class EndTests : IDisposable
+    {
+        readonly List<string> _failures = new List<string>();
+        readonly List<PhaseType> _phases = new List<PhaseType>();
+
+        public void Dispose()
+        {
+            Engine.logListener = null;
+        }
+
+        static IUser User
+        {
+            get { return ModelInstance.Instance.user; }
+        }
+
+        /// <summary>
+        /// GameSession.Boot, waiting until ModelInstance holds this boot's models.
+        /// </summary>
+        static void Boot()
+        {
+            GameSession.Boot();
+            GameSession.WaitFor(() => Context.firstContext != null, 10f);
+            IInjectionBinder binder = ((CrossContext)Context.firstContext).injectionBinder;
+            GameSession.WaitFor(() => ModelInstance.Instance.levelListService == binder.GetInstance<ILevelList>() && binder.GetInstance<ILevelList>().levels.Count > 1, 10f);
+        }
+
+        /// <summary>
+        /// Boots to the home map, opens the level's pre-level pop-up as its map node does and
+        /// starts it. Exceptions from then on are failures.
+        /// </summary>
+        GameMediator_UGUI StartLevel(int level, int seed = 1)
+        {
+            SeededRandom.SetSeed(seed);
+            Boot();
+            GameSession.Click("IntroView_UGUI.OnClickStart");
+            Host.Wait(1f);
+            GameSession.Click("GameTermsView_UGUI.OnClickOk");
+            Host.Wait(2f);
+            GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
+            GameSession.WaitFor(() => UIManager.GetUIComponent<MapScreenView_UGUI>(false) != null, 10f);
+            ModelInstance.Instance.levelListService.currentLevelIndex = level;
+            UIManager.OpenUI<MapLevelStartView_UGUI>(new UIViewArgs.OpenMapLevelSelectArgs { level = level });
+            Host.Wait(1f);
+            Engine.logListener = (type, message) =>
+            {
+                if (type == LogType.Exception || (type == LogType.Error && message.Contains("Exception")))
+                {
+                    _failures.Add(message);
+                }
+            };
+            return EnterLevel();
+        }
+
+        /// <summary>
+        /// Confirms the open pre-level pop-up and waits until the board takes input.
+        /// </summary>
+        static GameMediator_UGUI EnterLevel()
+        {
+            GameSession.Click("MapLevelStartView_UGUI.EnterLevelConfirm");
+            GameMediator_UGUI game = GameMediator_UGUI.Instance;
+            GameSession.WaitFor(() => game.boardView != null && game.boardView.acceptingInput && game.gamePhases.currentType == PhaseType.ReceivingInput, 20f);
+            return game;
+        }
+
+        /// <summary>
+        /// Drags and runs frames until the board takes input again or the level has ended.
+        /// </summary>
+        void Drag(GameMediator_UGUI game, int a, int b)
+        {
+            StringWriter output = new StringWriter();
+            Commands.Drag(a, b, output);
+            Assert.Equal("", output.ToString());
+            Run(game, () =>
+            {
+                PhaseType phase = game.gamePhases.currentType;
+                return phase == PhaseType.ReceivingInput && game.boardView.acceptingInput || phase == PhaseType.Losing || phase == PhaseType.Winning;
+            });
+        }
+
+        /// <summary>
+        /// Runs frames until done holds (after a few frames, so a phase change can start), at most
+        /// 30 seconds, noting the phases passed.
+        /// </summary>
+        void Run(GameMediator_UGUI game, Func<bool> done)
+        {
+            _phases.Clear();
+            for (int i = 0; i < 900; i++)
+            {
+                Engine.Step(Host.FrameTime);
+                PhaseType phase = game.gamePhases.currentType;
+                if (_phases.Count == 0 || _phases[_phases.Count - 1] != phase)
+                {
+                    _phases.Add(phase);
+                }
+                if (i > 3 && done())
+                {
+                    break;
+                }
+            }
+            Assert.Empty(_failures);
+        }
+
+        /// <summary>
+        /// Plays the possible move with the biggest combo, as often as given or until the level
+        /// ends.
+        /// </summary>
+        void PlayBestMoves(GameMediator_UGUI game, int count)
+        {
+            for (int i = 0; i < count && game.gamePhases.currentType == PhaseType.ReceivingInput; i++)
+            {
+                PossibleMove best = null;
+                foreach (PossibleMove move in PossibleMoves(game))
+                {
+                    if (best == null || Size(move) > Size(best))
+                    {
+                        best = move;
+                    }
+                }
+                Drag(game, best.move.origin, best.move.target);
+            }
+        }
+
+        static int Size(PossibleMove move)
+        {
+            int size = 0;
+            foreach (Combo combo in move.resultingCombos)
+            {
+                size += combo.items.Count;
+            }
+            return size;
+        }
+
+        static List<PossibleMove> PossibleMoves(GameMediator_UGUI game)
+        {
+            FindPossibleMovesHelper find = new FindPossibleMovesHelper
+            {
+                board = game.board,
+                itemHelper = game.itemHelper,
+                findCombosHelper = Prineza.LevelModelInstance.Instance.checkSwapping.findCombos
+            };
+            List<PossibleMove> moves = new List<PossibleMove>();
+            find.Execute(moves, game.board.allIndices, false, true);
+            return moves;
+        }
+
+        static string Screen()
+        {
+            StringWriter output = new StringWriter();
+            Commands.Screen(output);
+            return output.ToString();
+        }
+
+        static LevelItemEvent LevelNode(int level)
+        {
+            foreach (LevelItemEvent node in UIManager.GetUIComponent<MapScreenView_UGUI>().GetComponentsInChildren<LevelItemEvent>())
+            {
+                if (node.name == level.ToString())
+                {
+                    return node;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Level 1 is won when its 20 moves have scored over 2500: the victory screen shows the
+        /// stars of the score, the level's coins and first-clear coins are paid, and the result is
+        /// saved. The next level's button leads to the map, where level 1 shows its stars, and
+        /// opens level 2's pop-up; a second start of the program finds the stars.
+        /// </summary>
+        [Fact]
+        public void AWinShowsItsStarsPaysItsCoinsSavesTheResultAndOpensTheNextLevel()
+        {
+            GameMediator_UGUI game = StartLevel(1);
+            ICustomLevel custom = ModelInstance.Instance.customLevelDic.GetItemByLevel(1);
+
+            PlayBestMoves(game, 20);
+            Assert.Equal(PhaseType.Winning, game.gamePhases.currentType);
+            Assert.NotNull(UIManager.GetUIComponent<VictoryClearView_UGUI>());
+            GameSession.WaitFor(() => UIManager.GetUIComponent<VictoryView_UGUI>(false) != null, 15f);
+
+            int score = game.score.amount;
+            int stars = Math.Max(1, game.level.GetStarsForScore(score));
+            VictoryView_UGUI victory = UIManager.GetUIComponent<VictoryView_UGUI>();
+            Assert.Equal("score_star_" + stars, victory.spineStars.AnimationState.GetCurrent(0).Animation.Name);
+            Assert.Equal(score.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), victory.textGameScore.text);
+            Assert.Equal(score, User.GetLevelData(1).score);
+            Assert.Equal(stars, User.GetLevelData(1).star);
+            Assert.Equal(custom.coin_award + custom.first_award, User.coin);
+
+            // The player watches the stars come before going on.
+            Host.Wait(3f);
+            GameSession.Click("VictoryView_UGUI.OnClickNextStage");
+            Host.Wait(3f);
+            Assert.Null(GameObject.FindGameObjectWithTag("Game"));
+            Transform starNode = LevelNode(1).transform.Find("star");
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(i < stars, starNode.GetChild(i).gameObject.activeSelf);
+            }
+            Assert.True(LevelNode(2).transform.Find("hungBt").gameObject.activeSelf);
+            Assert.Equal(2, ModelInstance.Instance.levelListService.currentLevelIndex);
+            Assert.Contains("levelTx: Level 2", Screen());
+            Assert.Empty(_failures);
+
+            GameSession.Setup(GameSession.DataPath);
+            Host.Start();
+            GameSession.WaitFor(() =>
+            {
+                IntroView_UGUI intro = UIManager.GetUIComponent<IntroView_UGUI>();
+                return intro != null && intro.buttonStart.activeSelf;
+            }, 10f);
+            GameSession.Click("IntroView_UGUI.OnClickStart");
+            Host.Wait(2f);
+            Assert.Contains("starNum: " + stars + "/", Screen());
+            Assert.Equal(stars, User.GetLevelData(1).star);
+            Assert.Equal(score, User.GetLevelData(1).score);
+        }
+
+        /// <summary>
+        /// Level 100015 is won by its first move with 4 moves left: each becomes a bomb on a gem,
+        /// the bombs go off and score before the victory screen shows the total.
+        /// </summary>
+        [Fact]
+        public void MovesLeftAtTheWinBecomeBombsThatScore()
+        {
+            GameMediator_UGUI game = StartLevel(100015);
+
+            Drag(game, 14, 7);
+            Assert.Equal(PhaseType.Winning, game.gamePhases.currentType);
+            int scoreAtWin = game.score.amount;
+            Run(game, () => UIManager.GetUIComponent<VictoryView_UGUI>(false) != null);
+
+            PhaseType[] lastHurrah =
+            {
+                PhaseType.Winning, PhaseType.LastHurrahRenderItemPlacing, PhaseType.LastHurrahHandleItems,
+                PhaseType.LastHurrahScoring, PhaseType.LastHurrahRenderFireworks, PhaseType.LastHurrahCleanUp,
+                PhaseType.LastRenderRefilling, PhaseType.Winning
+            };
+            Assert.Equal(lastHurrah, _phases);
+            Assert.True(game.score.amount > scoreAtWin);
+            Assert.Equal(game.score.amount.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), UIManager.GetUIComponent<VictoryView_UGUI>().textGameScore.text);
+        }
+
+        /// <summary>
+        /// Level 100016 has one move: after it the continue screen offers 5 more moves and shows
+        /// what the goal still lacks. The first offer of a level takes no gems (the player must
+        /// hold the next price, 10), the next takes 10 and the one after asks 15, more than the
+        /// player has: the not-enough notice opens and no moves are added. Giving up then shows
+        /// the defeat screen.
+        /// </summary>
+        [Fact]
+        public void RunningOutOfMovesSellsMovesForGemsUntilThePlayerGivesUp()
+        {
+            GameMediator_UGUI game = StartLevel(100016);
+            Drag(game, 14, 7);
+            Assert.Equal(PhaseType.Losing, game.gamePhases.currentType);
+            ContinueView_UGUI offer = UIManager.GetUIComponent<ContinueView_UGUI>(false);
+            Assert.Equal("+5", offer.textPerBuyStepCount.text);
+            Assert.Equal("Free", offer.textPerBuyStepDiamondCost.text);
+            Assert.Contains("Value: " + (1000000 - game.score.amount), Screen());
+            User.HandleCurrency(12);
+
+            GameSession.Click("ContinueView_UGUI.OnClickContinue");
+            GameSession.WaitFor(() => UIManager.GetUIComponent<ContinueView_UGUI>(false) == null, 5f);
+            Assert.Equal(PhaseType.ReceivingInput, game.gamePhases.currentType);
+            Assert.Equal(0, game.round.moves);
+            Assert.Equal(5, game.round.maxMoves);
+            Assert.Equal(12, User.currency);
+
+            PlayBestMoves(game, 5);
+            Assert.Equal(PhaseType.Losing, game.gamePhases.currentType);
+            Assert.Equal("10", UIManager.GetUIComponent<ContinueView_UGUI>(false).textPerBuyStepDiamondCost.text);
+            GameSession.Click("ContinueView_UGUI.OnClickContinue");
+            GameSession.WaitFor(() => UIManager.GetUIComponent<ContinueView_UGUI>(false) == null, 5f);
+            Assert.Equal(2, User.currency);
+            Assert.Equal(5, game.round.maxMoves - game.round.moves);
+
+            PlayBestMoves(game, 5);
+            Assert.Equal("15", UIManager.GetUIComponent<ContinueView_UGUI>(false).textPerBuyStepDiamondCost.text);
+            GameSession.Click("ContinueView_UGUI.OnClickContinue");
+            Host.Wait(3f);
+            Assert.NotNull(UIManager.GetUIComponent<NotEnoughView_UGUI>(false));
+            Assert.NotNull(UIManager.GetUIComponent<ContinueView_UGUI>(false));
+            Assert.Equal(PhaseType.Losing, game.gamePhases.currentType);
+            Assert.Equal(game.round.maxMoves, game.round.moves);
+            Assert.Equal(2, User.currency);
+
+            GameSession.Click("NotEnoughView_UGUI.OnClickClose");
+            GameSession.Click("ContinueView_UGUI.OnClickGiveUp");
+            Host.Wait(2f);
+            Assert.Null(UIManager.GetUIComponent<ContinueView_UGUI>(false));
+            Assert.Equal("Level 100016", UIManager.GetUIComponent<DefeatView_UGUI>(false).levelTx.text);
+            Assert.Empty(_failures);
+        }
+
+        /// <summary>
+        /// Retry on the defeat screen leaves the level and opens its pop-up again; the level starts
+        /// afresh, and the gems of the new board show their sprites although the board views come
+        /// back from the pool the first level filled.
+        /// </summary>
+        [Fact]
+        public void RetryStartsTheSameLevelAfreshWithEveryGemShown()
+        {
+            GameMediator_UGUI game = StartLevel(100016);
+            ColorId[] colors = Colors(game);
+            Drag(game, 14, 7);
+            GameSession.Click("ContinueView_UGUI.OnClickGiveUp");
+            Host.Wait(2f);
+            int energy = User.energy;
+
+            GameSession.Click("DefeatView_UGUI.OnClickRetry");
+            Host.Wait(2f);
+            Assert.Null(GameObject.FindGameObjectWithTag("Game"));
+            Assert.Contains("levelTx: Level 100016", Screen());
+            game = EnterLevel();
+            Host.Wait(1f);
+
+            Assert.Equal(energy - 1, User.energy);
+            Assert.Equal(0, game.round.moves);
+            Assert.Equal(1, game.round.maxMoves);
+            Assert.Equal(0, game.score.amount);
+            Assert.Equal(colors, Colors(game));
+            foreach (int index in game.board.allIndices)
+            {
+                Entity item = game.board.GetItemAt(LayerId.Items, index);
+                if (item.HasComponent(CId.Normal_Gem))
+                {
+                    Component view = (Component)item.GetComponent<ViewComponent>(CId.ViewComponent).view;
+                    Assert.Contains(view.GetComponentsInChildren<SpriteRenderer>(), r => r.sprite != null);
+                }
+            }
+            Assert.Empty(_failures);
+        }
+
+        static ColorId[] Colors(GameMediator_UGUI game)
+        {
+            ColorId[] colors = new ColorId[game.board.allIndices.Count];
+            foreach (int index in game.board.allIndices)
+            {
+                ItemColor color = game.board.GetItemAt(LayerId.Items, index).GetComponent<ItemColor>(CId.ItemColor);
+                colors[index] = color == null ? ColorId.None : color.id;
+            }
+            return colors;
+        }
+
+        /// <summary>
+        /// Pausing while a move plays out holds the board in the pause phase; going on resumes the
+        /// phase the move was in, and the move ends as it would have.
+        /// </summary>
+        [Fact]
+        public void PauseInTheMiddleOfAMoveHoldsItAndGoingOnFinishesIt()
+        {
+            GameMediator_UGUI game = StartLevel(100001);
+            Commands.Drag(14, 7, new StringWriter());
+            GameSession.Click("GameSkillView_UGUI.GamePause");
+            Host.Wait(2f);
+            Assert.Equal(PhaseType.Pausing, game.gamePhases.currentType);
+            Assert.Equal(0, game.score.amount);
+            Assert.NotNull(UIManager.GetUIComponent<GamePauseView_UGUI>(false));
+
+            GameSession.Click("GamePauseView_UGUI.GoOnGame");
+            Run(game, () => game.gamePhases.currentType == PhaseType.ReceivingInput && game.boardView.acceptingInput);
+
+            Assert.Contains(PhaseType.HandleItems, _phases);
+            Assert.Null(UIManager.GetUIComponent<GamePauseView_UGUI>(false));
+            Assert.Equal(1, game.round.moves);
+            Assert.Equal(4 * 4 * ModelInstance.Instance.settings.scoreComboItem, game.score.amount);
+        }
+
+        /// <summary>
+        /// Quitting from the pause menu before any move goes straight to the map and gives the
+        /// level's energy back; after a move it is a defeat, whose screen leads to the map, and the
+        /// energy stays spent.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void QuittingFromThePauseMenuLeavesTheLevel(bool afterAMove)
+        {
+            GameMediator_UGUI game = StartLevel(100001);
+            int energy = User.energy;
+            if (afterAMove)
+            {
+                Drag(game, 14, 7);
+            }
+
+            GameSession.Click("GameSkillView_UGUI.GamePause");
+            Host.Wait(1f);
+            GameSession.Click("GamePauseView_UGUI.QuiteGame");
+            Host.Wait(2f);
+            if (afterAMove)
+            {
+                GameSession.Click("DefeatView_UGUI.OnClickClose");
+                Host.Wait(2f);
+            }
+
+            Assert.NotNull(UIManager.GetUIComponent<MapScreenView_UGUI>(false));
+            Assert.Null(UIManager.GetUIComponent<GameHudView_UGUI>(false));
+            Assert.Null(GameObject.FindGameObjectWithTag("Game"));
+            Assert.Equal(afterAMove ? energy : energy + 1, User.energy);
+            Assert.Empty(_failures);
+        }
+
+        /// <summary>
+        /// A configured reward of a prop or of an avatar, as a mail or an achievement hands it
+        /// over, reaches the player's items and avatars.
+        /// </summary>
+        [Fact]
+        public void ARewardOfAPropOrAnAvatarReachesThePlayer()
+        {
+            Boot();
+            GameSession.Click("IntroView_UGUI.OnClickStart");
+            Host.Wait(1f);
+            int props = User.GetItemNum(1);
+            Assert.False(User.HasGotAvatar(3));
+
+            EventManagerExtensionsClass.InvokeEvent(this, new GameDataEventArgs.RewardHandleArg { rewardInfo = RewardConfig.GetRewardInfoByID(4) });
+            EventManagerExtensionsClass.InvokeEvent(this, new GameDataEventArgs.RewardHandleArg { rewardInfo = RewardConfig.GetRewardInfoByID(7) });
+
+            Assert.Equal(props + 1, User.GetItemNum(1));
+            Assert.True(User.HasGotAvatar(3));
+        }
+    }
+}
