@@ -5,9 +5,10 @@ using UnityEngine;
 namespace Hex4Example
 {
     /// <summary>
-    /// dotnet run --project example [script] [--data DIR] [--scene NAME]
+    /// dotnet run --project example [script] [--data DIR] [--scene NAME] [--seed N]
     /// Starts the game at its first scene (or at the tools' scene "Editor" or "AI") and reads the
-    /// player's actions, one a line, from the script file or from standard input.
+    /// player's actions, one a line, from the script file or from standard input. A seed makes the
+    /// boards of a run repeat.
     /// </summary>
     public static class Program
     {
@@ -25,6 +26,10 @@ namespace Hex4Example
                 else if (args[i] == "--scene" && i + 1 < args.Length)
                 {
                     scene = args[++i];
+                }
+                else if (args[i] == "--seed" && i + 1 < args.Length)
+                {
+                    Alsanor.Utils.SeededRandom.SetSeed(int.Parse(args[++i]));
                 }
                 else
                 {

@@ -117,8 +117,6 @@ namespace Hex4Example
                 root.AddComponent<RectTransform>();
                 root.AddComponent<SerialLevelCompleted_UGUI>().clearedSeals = Seals(root);
             });
-            // The tap effect the end-of-level buttons wait for (TapWhitespaceAnimation).
-            Engine.RegisterPrefab("Kikirara/Animations/Spine/tap_whitespace", root => root.AddComponent<SkeletonGraphic>());
             Engine.RegisterPrefab(UGUI + "PopupMessageView_UGUI", root =>
             {
                 root.AddComponent<RectTransform>();
