@@ -20,7 +20,8 @@ namespace Hex4Example
         /// <summary>
         /// The editor scene's UI root with the editor's screens placed under it, each named after
         /// the prefab id the UI flow (Configuration/ui.json) gives its screen: the level list, the
-        /// HUD and the brush picker, rows and brushes copied from a hidden model.
+        /// HUD with the level settings panel and the brush picker, rows and brushes copied from a
+        /// hidden model.
         /// </summary>
         static void BuildEditorUIRoot(GameObject go)
         {
@@ -36,6 +37,7 @@ namespace Hex4Example
             EditorHUDView hud = Child(go, "EditorHUDView", typeof(EditorHUDView)).GetComponent<EditorHUDView>();
             hud.content = Child(hud.gameObject, "content");
             hud.brush = Child(hud.content, "brush", typeof(Text)).GetComponent<Text>();
+            Child(hud.content, "LevelSettingsView_UGUI", typeof(LevelSettingsView_UGUI));
 
             SelectBrushView brushes = Child(go, "SelectBrushView", typeof(SelectBrushView)).GetComponent<SelectBrushView>();
             brushes.brushModel = Child(brushes.gameObject, "brush", typeof(Text)).GetComponent<Text>();

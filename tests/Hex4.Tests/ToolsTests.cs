@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json.Nodes;
 using Alsanor.Foundation.Json;
 using Alsanor.Hex4;
 using calmefen;
@@ -78,17 +79,49 @@ namespace Hex4.Tests
             }
         }
 
-        [Fact]
-        public void EditorAddsALevelPaintsACellAndWritesUnitsThatReadBackAsTheSameLevels()
+        /// <summary>
+        /// Starts the editor scene on a copy of the resources (Application.dataPath +
+        /// "/Resources/..." is where the editor writes), its level units changed first if asked,
+        /// and waits for the level list. Returns the copy's folder.
+        /// </summary>
+        static string StartEditor(Action<JsonNode> changeNormalLevels = null)
         {
             GameSession.Setup();
-            // Application.dataPath + "/Resources/..." is where the editor writes: a copy here.
             string assets = Path.Combine(GameSession.DataPath, "Assets");
             CopyDirectory(Path.Combine(Host.RepositoryRoot, "src", "Resources"), Path.Combine(assets, "Resources"));
             Engine.dataPath = assets;
             Engine.resourcesPath = Path.Combine(assets, "Resources");
+            if (changeNormalLevels != null)
+            {
+                string unit = Path.Combine(assets, "Resources", "Configuration", "normal_level_1.json");
+                JsonNode content = JsonNode.Parse(File.ReadAllText(unit));
+                changeNormalLevels(content["content"]);
+                File.WriteAllText(unit, content.ToJsonString());
+            }
             Host.Start("Editor");
             GameSession.WaitFor(() => Rows().Count > 0, 20f);
+            return assets;
+        }
+
+        /// <summary>
+        /// Selects the level's row, clicks it again to edit it and waits for the editor's input.
+        /// </summary>
+        static GameMediator_UGUI EditLevel(int index)
+        {
+            GameSession.Click("LevelListView.OnClickItem", index.ToString());
+            if (IsShown("LevelListView"))
+            {
+                GameSession.Click("LevelListView.OnClickItem", index.ToString());
+            }
+            GameMediator_UGUI game = GameMediator_UGUI.Instance;
+            GameSession.WaitFor(() => game.boardView != null && game.boardView.acceptingInput && game.gamePhases.currentType == PhaseType.LevelEditor, 10f);
+            return game;
+        }
+
+        [Fact]
+        public void EditorAddsALevelPaintsACellAndWritesUnitsThatReadBackAsTheSameLevels()
+        {
+            string assets = StartEditor();
             ILevelList levels = AppBinder().GetInstance<ILevelList>();
             Assert.Equal(levels.levels.Count - 1, Rows().Count);
             Assert.Equal("7 level_7", Rows()[6]);
@@ -100,14 +133,13 @@ namespace Hex4.Tests
             ILevel added = levels.GetLevelData(8);
             Assert.Equal(32, added.id.Length);
             Assert.Equal(new[] { "> 7 level_7", "8 ", "3001 treasure_level_1" }, Rows().GetRange(6, 3));
-            GameSession.Click("LevelListView.OnClickItem", "8");
-            GameSession.Click("LevelListView.OnClickItem", "8");
-            GameMediator_UGUI game = GameMediator_UGUI.Instance;
-            GameSession.WaitFor(() => game.boardView != null && game.boardView.acceptingInput && game.gamePhases.currentType == PhaseType.LevelEditor, 10f);
+            GameMediator_UGUI game = EditLevel(8);
             Assert.False(IsShown("LevelListView"));
             Assert.Same(added, game.level);
 
+            // The picker lists the brush categories; the sixth is the super gems'.
             GameSession.Click("EditorHUDView.OnClickSelectBrush");
+            Assert.Equal("5 bomb", Commands.FindComponent("SelectBrushView").transform.Find("brush5").GetComponent<UnityEngine.UI.Text>().text);
             GameSession.Click("SelectBrushView.OnClickSelect", "5");
             Assert.False(IsShown("SelectBrushView"));
             StringWriter output = new StringWriter();
@@ -148,6 +180,77 @@ namespace Hex4.Tests
             Assert.Equal(written, Serialized(reread.levels));
             Assert.Equal("b", reread.GetLevelData(8).GetFromLayer("items", "types", 3, 1));
             Assert.Equal(added.id, reread.GetLevelData(8).id);
+        }
+
+        /// <summary>
+        /// A setting changed in the HUD's panel reaches the level played from the editor; leaving
+        /// that level brings back the level list, and its level can be edited again.
+        /// </summary>
+        [Fact]
+        public void EditorPlaysTheEditedLevelWithItsSettingsAndComesBackToTheList()
+        {
+            StartEditor();
+            ILevelList levels = AppBinder().GetInstance<ILevelList>();
+            EditLevel(1);
+            GameSession.Click("EditorHUDView.OnClickSettings");
+            GameSession.Click("LevelSettingsView_UGUI.set_moves", "12");
+
+            GameSession.Click("EditorHUDView.OnClickPlay");
+            Assert.False(IsShown("EditorHUDView"));
+            Host.Wait(1f);
+            GameSession.Click("MapLevelStartView_UGUI.EnterLevelConfirm");
+            GameMediator_UGUI game = GameMediator_UGUI.Instance;
+            GameSession.WaitFor(() => game.boardView != null && game.boardView.acceptingInput && game.gamePhases.currentType == PhaseType.ReceivingInput, 20f);
+            Assert.Equal(12, levels.GetLevelData(1).maxMoves);
+            Assert.Equal("12", UIManager.GetUIComponent<GameHudView_UGUI>().stepTx.text);
+
+            GameSession.Click("GameSkillView_UGUI.GamePause");
+            Host.Wait(1f);
+            GameSession.Click("GamePauseView_UGUI.QuiteGame");
+            Host.Wait(2f);
+            Assert.True(IsShown("LevelListView"));
+            Assert.Null(UIManager.GetUIComponent<GameHudView_UGUI>(false));
+            Assert.Null(UIManager.GetUIComponent<MapScreenView_UGUI>(false));
+            Assert.Null(GameObject.FindGameObjectWithTag("Game"));
+            Assert.Same(levels.GetLevelData(1), EditLevel(1).level);
+        }
+
+        /// <summary>
+        /// The settings panel shows a level's settings and writes them back unchanged, its goal of
+        /// several colours included; no boss is written as "0".
+        /// </summary>
+        [Fact]
+        public void EditorSettingsPanelKeepsTheSettingsItDoesNotChange()
+        {
+            StartEditor();
+            ILevelList levels = AppBinder().GetInstance<ILevelList>();
+            ILevel level = levels.GetLevelData(100016);
+            string before = JSON.Serialize(level.Serialize()).Replace("\"bossName\":\"\"", "\"bossName\":\"0\"");
+            EditLevel(levels.levels.IndexOf(level));
+            GameSession.Click("EditorHUDView.OnClickSettings");
+            Assert.Equal(5, LevelSettingsView_UGUI.Instance.moves);
+            Assert.True(LevelSettingsView_UGUI.Instance.combinedColors);
+
+            GameSession.Click("EditorHUDView.OnClickPlay");
+            Assert.Equal(before, JSON.Serialize(level.Serialize()));
+        }
+
+        /// <summary>
+        /// A level naming a boss and a spawning set game.json lacks is repaired when the editor
+        /// starts; a level without a boss keeps none.
+        /// </summary>
+        [Fact]
+        public void EditorRepairsLevelsWithUnknownBossOrSpawningSet()
+        {
+            StartEditor(content =>
+            {
+                content["2"]["bossName"] = "gone";
+                content["2"]["spawningSetName"] = "gone";
+            });
+            ILevelList levels = AppBinder().GetInstance<ILevelList>();
+            Assert.Equal("default", levels.GetLevelData(2).bossName);
+            Assert.Equal("default", levels.GetLevelData(2).spawningSetName);
+            Assert.Equal("", levels.GetLevelData(1).bossName);
         }
 
         [Fact]

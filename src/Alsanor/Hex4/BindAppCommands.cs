@@ -20,6 +20,7 @@ namespace Alsanor.Hex4 {
                 commandBinder.Bind<WriteLevelsToDiskSignal>().To<WriteLevelsToDisk>().Pooled().Weak();
                 commandBinder.Bind<CheckLevelsForSanitySignal>().To<CheckLevelsForSanity>().Pooled().Weak();
                 commandBinder.Bind<UpdateItemObjectiveSettingsSignal>().To<UpdateItemObjectiveSettings>().Pooled().Weak();
+                commandBinder.Bind<GoBackToEditorSignal>().To<GoBackToEditor>().Pooled().Weak();
             }
         }
     }

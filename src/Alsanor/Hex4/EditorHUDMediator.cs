@@ -123,6 +123,7 @@ namespace Alsanor.Hex4
             removeGame.Dispatch();
             managedViewEvent.Dispatch("!RestartCleanup");
             calmefen.UIManager.OpenUI<MapScreenView_UGUI>(null);
+            calmefen.UIManager.OpenUI<MapScreenTopView_UGUI>();
             // The start dialog opens only for LevelType1; other types stop at the map screen.
             var levelType = LevelType.GetLevelType(levelList.currentLevelIndex);
             if(levelType == LevelType.TypeID.LevelType1) {

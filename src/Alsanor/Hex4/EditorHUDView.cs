@@ -7,7 +7,9 @@ namespace Alsanor.Hex4
 {
     /// <summary>
     /// The editor's HUD over the level being edited: the current brush and the buttons that pick
-    /// brushes and categories, play the level and close the editor with or without saving.
+    /// brushes and categories, play the level and close the editor with or without saving. Its
+    /// content (the brush and the level settings panel) is hidden while painting; the settings
+    /// button shows or hides it.
     /// </summary>
     public class EditorHUDView : ManagedView, IEditorHUDView
     {
@@ -40,6 +42,11 @@ namespace Alsanor.Hex4
         public void OnClickSelectBrush()
         {
             Raise(onSelectBrush);
+        }
+
+        public void OnClickSettings()
+        {
+            isVisible = !isVisible;
         }
 
         public void OnClickPlay()

@@ -423,7 +423,15 @@ namespace Alsanor.Hex4
             GamingEventArgs.QuitLevelArg data = arg as GamingEventArgs.QuitLevelArg;
             EventManager.InvokeEvent(this, new GameDataEventArgs.ReturnAllProp());
             GamingEventArgs.QuitLevelArg isNoEnergy = arg as GamingEventArgs.QuitLevelArg;
-			AdvanceToNextLevel(isNoEnergy);
+			// A level played from the editor goes back to the editor instead of the map.
+			if (EditorLoader.isActive)
+			{
+				EventManager.InvokeEvent(this, new UIEventArgs.GobackToLevelEditorArg());
+			}
+			else
+			{
+				AdvanceToNextLevel(isNoEnergy);
+			}
             isScore = false;
             _isVictoryOrQuit = true;
 			removeGame.Dispatch();

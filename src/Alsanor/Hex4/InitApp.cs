@@ -158,6 +158,8 @@ namespace Alsanor.Hex4
 			injectionBinder.Bind<ILevelEditor> ().To<LevelEditor> ().ToSingleton ().CrossContext ();
 			injectionBinder.Bind<IUIRootView[]> ().ToValue (ViewUtilitites.GetUIRootViews ());
 			initManagedViews.Dispatch ();
+			// The levels just read are checked (and repaired) before the editor lists them.
+			injectionBinder.GetInstance<CheckLevelsForSanitySignal> ().Dispatch ();
 			managedViewEvent.Dispatch ("!StartEditor");
 		}
 	}

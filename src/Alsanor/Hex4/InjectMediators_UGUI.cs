@@ -35,6 +35,7 @@ namespace Alsanor.Hex4
             Register(new VictoryMediator_UGUI());
             Register(new DefeatMediator_UGUI());
             Register(new EventMapMediator_UGUI());
+            Register(new LevelEditorMediator_UGUI());
         }
 
         private void Register(IMediator_UGUI mediator)

@@ -10,6 +10,10 @@ namespace Alsanor.Hex4
 		{
 			view.onClose += OnClose;
 			view.onSelect += OnSelect;
+			for (int i = 0; i < editor.brushCategories.Count; i++)
+			{
+				view.AddBrush(i, editor.brushCategories[i].spriteId);
+			}
 		}
 
 		protected override void TearDown()
