@@ -13,7 +13,6 @@ namespace Hex4Example
         /// </summary>
         static void RegisterGame()
         {
-            Engine.RegisterPrefab("Prefabs/UI/UGUI/MapLevelStartView_UGUI", BuildMapLevelStart);
             Engine.RegisterPrefab("Prefabs/UI/UGUI/GameHudView_UGUI", BuildHud);
             Engine.RegisterPrefab("Prefabs/UI/UGUI/GameSkillView_UGUI", BuildSkillView);
             Engine.RegisterPrefab("Prefabs/UI/UGUI/ShowLevelTarget_UGUI", BuildShowLevelTarget);
@@ -32,24 +31,6 @@ namespace Hex4Example
             {
                 Engine.RegisterPrefab("Prefabs/Game/Items/Bomb/" + bomb, BuildBomb);
             }
-        }
-
-        /// <summary>
-        /// The pre-level pop-up: its start animation fades the images of the flying heart, the ad
-        /// button shows a countdown over a mask, the goals are listed, and the start items have
-        /// their slots.
-        /// </summary>
-        static void BuildMapLevelStart(GameObject go)
-        {
-            MapLevelStartView_UGUI view = go.AddComponent<MapLevelStartView_UGUI>();
-            view.adWatchBtn = Child(go, "adWatchBtn", typeof(Button));
-            Child(view.adWatchBtn, "DeadTimeTxt", typeof(Text));
-            Child(view.adWatchBtn, "Mask");
-            view.anima_heart = Child(go, "anima_heart", typeof(Image));
-            view.effect_heart = Child(go, "effect_heart", typeof(Image));
-            view.start_light = Child(go, "start_light", typeof(Image));
-            view.levelCondition = Conditions(go);
-            MapArea.StartItemSlots(go, view);
         }
 
         /// <summary>
@@ -91,26 +72,6 @@ namespace Hex4Example
             ShowLevelTarget_UGUI view = go.AddComponent<ShowLevelTarget_UGUI>();
             view.levelCondition = Conditions(go);
             StartItemShow(view);
-        }
-
-        /// <summary>
-        /// A goal panel of three slots, each an icon list (which flies, animated, from the start
-        /// pop-up to the HUD) and a count with its Clear mark.
-        /// </summary>
-        static LevelConditions Conditions(GameObject parent)
-        {
-            GameObject panel = Child(parent, "levelConditions");
-            LevelConditions conditions = panel.AddComponent<LevelConditions>();
-            for (int i = 0; i < 3; i++)
-            {
-                GameObject target = Child(panel, "target" + i, typeof(calmefen.ScrollRectEx), typeof(calmefen.ListView), typeof(Animation));
-                target.GetComponent<calmefen.ListView>().itemModel = Child(target, "icon", typeof(Image));
-                conditions.targetViews.Add(target.GetComponent<calmefen.ListView>());
-                GameObject text = Child(panel, "targetTx" + i, typeof(Text));
-                Child(text, "Clear", typeof(Image));
-                conditions.targetTexts.Add(text.GetComponent<Text>());
-            }
-            return conditions;
         }
 
         /// <summary>

@@ -21,7 +21,6 @@ namespace Hex4Example
             });
             Engine.RegisterPrefab(ugui + "map/Level_", MapArea.LevelNode);
             Engine.RegisterPrefab(ugui + "MapLevelStartView_UGUI", MapArea.MapLevelStartView);
-            Engine.RegisterPrefab(ugui + "ContinousLoginBonusView_UGUI", MapArea.ContinousLoginBonusView);
             Engine.RegisterPrefab(ugui + "OptionView_UGUI", MapArea.OptionView);
             Engine.RegisterPrefab(ugui + "Language_UGUI", MapArea.LanguageView);
         }
@@ -34,54 +33,24 @@ namespace Hex4Example
             internal static void MapScreenView(GameObject root)
             {
                 MapScreenView_UGUI view = root.AddComponent<MapScreenView_UGUI>();
-                view.adWatchBtn = AdWatchButton(root);
+                view.adWatchBtn = AdButton(root, "adWatchBtn");
                 view.themeName = Child(root, "themeName", typeof(RectTransform), typeof(Text), typeof(LocalizationComponent)).GetComponent<Text>();
             }
 
             /// <summary>
-            /// The ad button with its countdown and its mask (AdBtnController.Refresh).
-            /// </summary>
-            static GameObject AdWatchButton(GameObject parent)
-            {
-                GameObject button = Child(parent, "adWatchBtn", typeof(RectTransform), typeof(Image), typeof(Button));
-                Child(button, "DeadTimeTxt", typeof(RectTransform), typeof(Text));
-                Child(button, "Mask", typeof(RectTransform), typeof(Image));
-                return button;
-            }
-
-            /// <summary>
-            /// The pre-level pop-up: three stars, three goal slots and the four start-booster
-            /// slots of a level (CustomLevel.GetStartItems).
+            /// The pre-level pop-up: its start animation fades the images of the flying heart, the
+            /// ad button shows a countdown over a mask, the goals are listed, and the start items
+            /// have their slots.
             /// </summary>
             internal static void MapLevelStartView(GameObject root)
             {
                 MapLevelStartView_UGUI view = root.AddComponent<MapLevelStartView_UGUI>();
-                for (int i = 1; i <= 3; i++)
-                {
-                    view.starList.Add(Child(root, "star" + i, typeof(RectTransform), typeof(Image)));
-                    view.nostarList.Add(Child(root, "nostar" + i, typeof(RectTransform), typeof(Image)));
-                }
-
-                view.levelCondition = Child(root, "levelCondition", typeof(RectTransform)).AddComponent<LevelConditions>();
-                for (int i = 1; i <= 3; i++)
-                {
-                    GameObject target = Child(view.levelCondition.gameObject, "target" + i, typeof(RectTransform));
-                    ListView icons = target.AddComponent<ListView>();
-                    GameObject content = Child(target, "content", typeof(RectTransform));
-                    target.GetComponent<ScrollRectEx>().content = content.GetComponent<RectTransform>();
-                    icons.itemModel = Child(content, "icon", typeof(RectTransform), typeof(Image));
-                    view.levelCondition.targetViews.Add(icons);
-                    view.levelCondition.targetTexts.Add(Child(view.levelCondition.gameObject, "targetTx" + i, typeof(RectTransform), typeof(Text)).GetComponent<Text>());
-                }
-
+                view.adWatchBtn = AdButton(root, "adWatchBtn");
+                view.anima_heart = Child(root, "anima_heart", typeof(Image));
+                view.effect_heart = Child(root, "effect_heart", typeof(Image));
+                view.start_light = Child(root, "start_light", typeof(Image));
+                view.levelCondition = Conditions(root);
                 StartItemSlots(root, view);
-
-                view.anima = Child(root, "anima", typeof(RectTransform));
-                view.anima_heart = Child(view.anima, "anima_heart", typeof(RectTransform), typeof(Image));
-                view.effect_heart = Child(view.anima, "effect_heart", typeof(RectTransform), typeof(Image));
-                view.start = Child(root, "start", typeof(RectTransform), typeof(Image), typeof(Button)).transform;
-                view.start_light = Child(view.start.gameObject, "start_light", typeof(RectTransform), typeof(Image));
-                view.adWatchBtn = AdWatchButton(root);
             }
 
             /// <summary>
@@ -154,17 +123,6 @@ namespace Hex4Example
             }
 
             /// <summary>
-            /// The seven-day login calendar the home map pops up: a scroll list of login days.
-            /// </summary>
-            internal static void ContinousLoginBonusView(GameObject root)
-            {
-                ContinousLoginBonusView_UGUI view = root.AddComponent<ContinousLoginBonusView_UGUI>();
-                view.scrollView = Child(root, "scrollView", typeof(RectTransform)).AddComponent<ScrollRect>();
-                view.scrollView.content = Child(view.scrollView.gameObject, "content", typeof(RectTransform)).GetComponent<RectTransform>();
-                view.ItemModel = Child(view.scrollView.content.gameObject, "item", typeof(RectTransform), typeof(LoginItem_UGUI));
-            }
-
-            /// <summary>
             /// The settings screen, the way to the language picker: its Facebook button is a
             /// button.
             /// </summary>
@@ -180,11 +138,7 @@ namespace Hex4Example
             internal static void LanguageView(GameObject root)
             {
                 Language_UGUI view = root.AddComponent<Language_UGUI>();
-                GameObject list = Child(root, "listView", typeof(RectTransform));
-                view.listView = list.AddComponent<ListView>();
-                GameObject content = Child(list, "content", typeof(RectTransform));
-                list.GetComponent<ScrollRectEx>().content = content.GetComponent<RectTransform>();
-                view.listView.itemModel = Child(content, "item", typeof(RectTransform), typeof(Image), typeof(Button));
+                view.listView = ListOf(root, typeof(Image), typeof(Button));
                 Child(view.listView.itemModel, "name", typeof(RectTransform), typeof(Text));
             }
         }

@@ -11,7 +11,8 @@ namespace Hex4Example
         const string UGUI = "Prefabs/UI/UGUI/";
 
         /// <summary>
-        /// Prefabs of achievements, tasks, mail, login bonus, avatars, story, treasure and event maps.
+        /// Prefabs of achievements, tasks, mail, login bonus, avatars, story, treasure and event maps,
+        /// and the message pop-up they all use.
         /// </summary>
         static void RegisterMeta()
         {

@@ -1,5 +1,3 @@
-using System;
-using calmefen;
 using UnityEngine;
 
 namespace Hex4Example
@@ -21,19 +19,6 @@ namespace Hex4Example
                 root.AddComponent<RectTransform>();
                 root.AddComponent<FriendAskHeartView_UGUI>().listView = ListOf(root, typeof(FriendAskHeartViewItem_UGUI));
             });
-        }
-
-        /// <summary>
-        /// A scroll list whose row model carries the row script.
-        /// </summary>
-        static ListView ListOf(GameObject parent, Type rowScript)
-        {
-            GameObject list = Child(parent, "listView", typeof(RectTransform));
-            ListView listView = list.AddComponent<ListView>();
-            GameObject content = Child(list, "content", typeof(RectTransform));
-            list.GetComponent<ScrollRectEx>().content = content.GetComponent<RectTransform>();
-            listView.itemModel = Child(content, "item", typeof(RectTransform), rowScript);
-            return listView;
         }
     }
 }

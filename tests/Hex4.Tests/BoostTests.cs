@@ -1,16 +1,11 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using Alsanor.Hex4;
-using Alsanor.Utils;
 using calmefen;
 using Entitas;
 using Hex4Example;
-using strange.extensions.context.impl;
-using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
+using static Hex4.Tests.GameSession;
 
 namespace Hex4.Tests
 {
@@ -20,105 +15,11 @@ namespace Hex4.Tests
     /// (GameInitMediator's first-start grant). Level 100001 has fixed colours; 100015 is the same
     /// board with a round bomb at 38 and a companion charged by one bomb.
     /// </summary>
-    public class BoostTests : IDisposable
+    public class BoostTests
     {
-        readonly List<string> _failures = new List<string>();
-
-        public void Dispose()
-        {
-            Engine.logListener = null;
-        }
-
         static IUser User
         {
             get { return ModelInstance.Instance.user; }
-        }
-
-        static GameSkillView_UGUI SkillBar
-        {
-            get { return UIManager.GetUIComponent<GameSkillView_UGUI>(); }
-        }
-
-        /// <summary>
-        /// GameSession.Boot in a fresh process (see PlayTests.Boot), on to the home map.
-        /// </summary>
-        static void ToHomeMap()
-        {
-            ClearStatic(typeof(calmefen.Base.EventManager), "_mapListeners");
-            ClearStatic(typeof(TaskMediator_UGUI), "funcDic");
-            GameSession.Boot();
-            GameSession.WaitFor(() => Context.firstContext != null, 10f);
-            IInjectionBinder binder = ((CrossContext)Context.firstContext).injectionBinder;
-            GameSession.WaitFor(() => ModelInstance.Instance.levelListService == binder.GetInstance<ILevelList>() && binder.GetInstance<ILevelList>().levels.Count > 1, 10f);
-            GameSession.Click("IntroView_UGUI.OnClickStart");
-            Host.Wait(1f);
-            GameSession.Click("GameTermsView_UGUI.OnClickOk");
-            Host.Wait(2f);
-            GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
-            GameSession.WaitFor(() => UIManager.GetUIComponent<MapScreenView_UGUI>(false) != null, 10f);
-        }
-
-        static void ClearStatic(Type type, string field)
-        {
-            ((System.Collections.IDictionary)type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        }
-
-        /// <summary>
-        /// Opens the level's pre-level pop-up as its map node does, picks the given start-item
-        /// slots, starts the level and waits until the board takes input. Exceptions from then
-        /// on are failures.
-        /// </summary>
-        GameMediator_UGUI StartLevel(int level, params int[] startSlots)
-        {
-            SeededRandom.SetSeed(1);
-            ModelInstance.Instance.levelListService.currentLevelIndex = level;
-            UIManager.OpenUI<MapLevelStartView_UGUI>(new UIViewArgs.OpenMapLevelSelectArgs { level = level });
-            Host.Wait(1f);
-            foreach (int slot in startSlots)
-            {
-                GameSession.Click("MapLevelStartView_UGUI.SlectProp", slot.ToString());
-            }
-            Engine.logListener = (type, message) =>
-            {
-                if (type == LogType.Exception || (type == LogType.Error && message.Contains("Exception")))
-                {
-                    _failures.Add(message);
-                }
-            };
-            GameSession.Click("MapLevelStartView_UGUI.EnterLevelConfirm");
-            GameMediator_UGUI game = GameMediator_UGUI.Instance;
-            GameSession.WaitFor(() => game.boardView != null && game.boardView.acceptingInput && game.gamePhases.currentType == PhaseType.ReceivingInput, 20f);
-            return game;
-        }
-
-        void Tap(int index)
-        {
-            StringWriter output = new StringWriter();
-            Commands.Tap(index, output);
-            Assert.Equal("", output.ToString());
-            Host.Wait(Host.FrameTime);
-        }
-
-        /// <summary>
-        /// Runs frames until what was started has played out and the board takes input again.
-        /// </summary>
-        void WaitForInput(GameMediator_UGUI game)
-        {
-            for (int i = 0; i < 1200; i++)
-            {
-                Engine.Step(Host.FrameTime);
-                if (i > 3 && game.gamePhases.currentType == PhaseType.ReceivingInput && game.boardView.acceptingInput && !SkillBar.UseSkillMask.activeSelf)
-                {
-                    break;
-                }
-            }
-            Assert.Equal(PhaseType.ReceivingInput, game.gamePhases.currentType);
-            Assert.Empty(_failures);
-        }
-
-        static Entity ItemAt(GameMediator_UGUI game, int index)
-        {
-            return game.board.GetItemAt(LayerId.Items, index);
         }
 
         static Entity[] Items(GameMediator_UGUI game)
@@ -169,12 +70,6 @@ namespace Hex4.Tests
             return damaged;
         }
 
-        static ColorId ColorAt(GameMediator_UGUI game, int index)
-        {
-            ItemColor color = ItemAt(game, index).GetComponent<ItemColor>(CId.ItemColor);
-            return color == null ? ColorId.None : color.id;
-        }
-
         static HashSet<ColorId> GemColors(GameMediator_UGUI game)
         {
             HashSet<ColorId> colors = new HashSet<ColorId>();
@@ -208,8 +103,8 @@ namespace Hex4.Tests
         [Fact]
         public void TileClearPropClearsTheTappedCellAndLowersTheCount()
         {
-            ToHomeMap();
-            GameMediator_UGUI game = StartLevel(100001);
+            BootToHomeMap();
+            GameMediator_UGUI game = EnterLevel(100001);
             Assert.Equal(1, User.GetItemNum(ItemConstants.ITEM_ID_TILECLEAR));
             Entity[] before = Items(game);
 
@@ -235,8 +130,8 @@ namespace Hex4.Tests
         [Fact]
         public void RocketPropHitsTheTappedCellAndTwoMoreAndAPropPressedMeanwhileIsRefused()
         {
-            ToHomeMap();
-            GameMediator_UGUI game = StartLevel(100001);
+            BootToHomeMap();
+            GameMediator_UGUI game = EnterLevel(100001);
 
             GameSession.Click("GameSkillView_UGUI.UseInLevelProp", "1");
             Assert.Equal(BoostType.ActivateRocket, game.boost.type);
@@ -262,8 +157,8 @@ namespace Hex4.Tests
         [Fact]
         public void MagnetPropPullsTheTappedColourAroundTheCellAndCancelSpendsNothing()
         {
-            ToHomeMap();
-            GameMediator_UGUI game = StartLevel(100001);
+            BootToHomeMap();
+            GameMediator_UGUI game = EnterLevel(100001);
             ColorId color = ColorAt(game, 24);
 
             GameSession.Click("GameSkillView_UGUI.UseInLevelProp", "2");
@@ -294,8 +189,8 @@ namespace Hex4.Tests
         [Fact]
         public void PaintPropUsedAutomaticallyRecoloursTwoColours()
         {
-            ToHomeMap();
-            GameMediator_UGUI game = StartLevel(100001);
+            BootToHomeMap();
+            GameMediator_UGUI game = EnterLevel(100001);
             int colors = GemColors(game).Count;
 
             GameSession.Click("GameSkillView_UGUI.UseInLevelProp", "3");
@@ -315,14 +210,14 @@ namespace Hex4.Tests
         [Fact]
         public void PropNotOwnedIsBoughtWithGemsAndUsed()
         {
-            ToHomeMap();
+            BootToHomeMap();
             GameSession.Click("MapScreenView_UGUI.OnClickMailBt");
             Host.Wait(0.5f);
             GameSession.Click("MailItem_UGUI.OnClickReceiveReward");
             Host.Wait(0.5f);
             int price = ModelInstance.Instance.itemConfig.GetItemByID(ItemConstants.ITEM_ID_TILECLEAR).price;
             Assert.Equal(price, User.currency);
-            GameMediator_UGUI game = StartLevel(100001);
+            GameMediator_UGUI game = EnterLevel(100001);
             GameSession.Click("GameSkillView_UGUI.UseInLevelProp", "0");
             Tap(24);
             WaitForInput(game);
@@ -360,12 +255,12 @@ namespace Hex4.Tests
         [Fact]
         public void BombChargesTheCompanionWhoseReleasePlacesARainbowBomb()
         {
-            ToHomeMap();
+            BootToHomeMap();
             for (int level = 1; level <= 5; level++)
             {
                 User.SetLevelData(level, new LevelData(level, 3000, 1));
             }
-            GameMediator_UGUI game = StartLevel(100015);
+            GameMediator_UGUI game = EnterLevel(100015);
             Assert.True(SkillBar.skillObj.activeSelf);
             Assert.False(SkillBar._isEnergStorageComplete);
 
@@ -386,7 +281,7 @@ namespace Hex4.Tests
             }
             List<int> placed = Specials(game).FindAll(i => !specials.Contains(i));
             Assert.Single(placed);
-            Assert.Equal(ItemTypeId.RainbowBomb, ItemAt(game, placed[0]).GetComponent<ItemType>(CId.ItemType).id);
+            Assert.Equal(ItemTypeId.RainbowBomb, TypeAt(game, placed[0]));
             WaitForInput(game);
             Assert.False(SkillBar._isEnergStorageComplete);
             Assert.NotEqual(CompanionState.Ready, game.companion.state);
@@ -400,18 +295,16 @@ namespace Hex4.Tests
         [Fact]
         public void ExtraMovesStartBoosterAddsMovesAndQuittingUnscoredReturnsIt()
         {
-            ToHomeMap();
+            BootToHomeMap();
             IItem addStep = ModelInstance.Instance.itemConfig.GetItemByID(ItemConstants.ITEM_ID_ADDSTEP);
-            GameMediator_UGUI game = StartLevel(100001, 2);
+            GameMediator_UGUI game = EnterLevel(100001, 2);
             Assert.Equal(0, User.GetItemNum(addStep.id));
             int maxMoves = game.level.maxMoves;
 
             GameSession.WaitFor(() => game.round.maxMoves != maxMoves, 10f);
             Assert.Equal(maxMoves + addStep.param_1, game.round.maxMoves);
             Host.Wait(0.5f);
-            StringWriter screen = new StringWriter();
-            Commands.Screen(screen);
-            Assert.Contains("stepTx: " + (maxMoves + addStep.param_1), screen.ToString());
+            Assert.Contains("stepTx: " + (maxMoves + addStep.param_1), Screen());
 
             // Quit from the pause view: what it raises once its close animation has played.
             GameSession.Click("GameSkillView_UGUI.GamePause");
@@ -419,7 +312,7 @@ namespace Hex4.Tests
             UIManager.GetUIComponent<GamePauseView_UGUI>().InvokeEvent(new UIViewArgs.ClosePauseViewWithQuitLevel());
             Host.Wait(1f);
             Assert.Equal(1, User.GetItemNum(addStep.id));
-            Assert.Empty(_failures);
+            Assert.Empty(Logged);
         }
     }
 }

@@ -1,15 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Alsanor.Hex4;
-using Alsanor.Utils;
 using calmefen;
 using Entitas;
 using Hex4Example;
-using strange.extensions.context.impl;
-using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
+using static Hex4.Tests.GameSession;
 
 namespace Hex4.Tests
 {
@@ -18,106 +15,11 @@ namespace Hex4.Tests
     /// offer of moves, pause, quit, retry and rewards. Test level 100016 is won and 100017 lost by
     /// the drag 14 -> 7 (a four-gem combo of fixed colours).
     /// </summary>
-    public class EndTests : IDisposable
+    public class EndTests
     {
-        readonly List<string> _failures = new List<string>();
-        readonly List<PhaseType> _phases = new List<PhaseType>();
-
-        public void Dispose()
-        {
-            Engine.logListener = null;
-        }
-
         static IUser User
         {
             get { return ModelInstance.Instance.user; }
-        }
-
-        /// <summary>
-        /// GameSession.Boot, waiting until ModelInstance holds this boot's models.
-        /// </summary>
-        static void Boot()
-        {
-            GameSession.Boot();
-            GameSession.WaitFor(() => Context.firstContext != null, 10f);
-            IInjectionBinder binder = ((CrossContext)Context.firstContext).injectionBinder;
-            GameSession.WaitFor(() => ModelInstance.Instance.levelListService == binder.GetInstance<ILevelList>() && binder.GetInstance<ILevelList>().levels.Count > 1, 10f);
-        }
-
-        /// <summary>
-        /// Boots to the home map, opens the level's pre-level pop-up as its map node does and
-        /// starts it. Exceptions from then on are failures.
-        /// </summary>
-        GameMediator_UGUI StartLevel(int level, int seed = 1)
-        {
-            SeededRandom.SetSeed(seed);
-            Boot();
-            GameSession.Click("IntroView_UGUI.OnClickStart");
-            Host.Wait(1f);
-            GameSession.Click("GameTermsView_UGUI.OnClickOk");
-            Host.Wait(2f);
-            GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
-            GameSession.WaitFor(() => UIManager.GetUIComponent<MapScreenView_UGUI>(false) != null, 10f);
-            ModelInstance.Instance.levelListService.currentLevelIndex = level;
-            UIManager.OpenUI<MapLevelStartView_UGUI>(new UIViewArgs.OpenMapLevelSelectArgs { level = level });
-            Host.Wait(1f);
-            Engine.logListener = (type, message) =>
-            {
-                if (type == LogType.Exception || (type == LogType.Error && message.Contains("Exception")))
-                {
-                    _failures.Add(message);
-                }
-            };
-            return EnterLevel();
-        }
-
-        /// <summary>
-        /// Confirms the open pre-level pop-up and waits until the board takes input.
-        /// </summary>
-        static GameMediator_UGUI EnterLevel()
-        {
-            GameSession.Click("MapLevelStartView_UGUI.EnterLevelConfirm");
-            GameMediator_UGUI game = GameMediator_UGUI.Instance;
-            GameSession.WaitFor(() => game.boardView != null && game.boardView.acceptingInput && game.gamePhases.currentType == PhaseType.ReceivingInput, 20f);
-            return game;
-        }
-
-        /// <summary>
-        /// Drags and runs frames until the board takes input again or the level has ended.
-        /// </summary>
-        void Drag(GameMediator_UGUI game, int a, int b)
-        {
-            StringWriter output = new StringWriter();
-            Commands.Drag(a, b, output);
-            Assert.Equal("", output.ToString());
-            Run(game, () =>
-            {
-                PhaseType phase = game.gamePhases.currentType;
-                return phase == PhaseType.ReceivingInput && game.boardView.acceptingInput || phase == PhaseType.Losing || phase == PhaseType.Winning;
-            });
-        }
-
-        /// <summary>
-        /// Runs frames until done holds (after a few frames, so a phase change can start), at most
-        /// 30 seconds, noting the phases passed.
-        /// </summary>
-        void Run(GameMediator_UGUI game, Func<bool> done)
-        {
-            _phases.Clear();
-            for (int i = 0; i < 900; i++)
-            {
-                Engine.Step(Host.FrameTime);
-                PhaseType phase = game.gamePhases.currentType;
-                if (_phases.Count == 0 || _phases[_phases.Count - 1] != phase)
-                {
-                    _phases.Add(phase);
-                }
-                if (i > 3 && done())
-                {
-                    break;
-                }
-            }
-            Assert.Empty(_failures);
         }
 
         /// <summary>
@@ -148,38 +50,6 @@ namespace Hex4.Tests
                 size += combo.items.Count;
             }
             return size;
-        }
-
-        static List<PossibleMove> PossibleMoves(GameMediator_UGUI game)
-        {
-            FindPossibleMovesHelper find = new FindPossibleMovesHelper
-            {
-                board = game.board,
-                itemHelper = game.itemHelper,
-                findCombosHelper = Prineza.LevelModelInstance.Instance.checkSwapping.findCombos
-            };
-            List<PossibleMove> moves = new List<PossibleMove>();
-            find.Execute(moves, game.board.allIndices, false, true);
-            return moves;
-        }
-
-        static string Screen()
-        {
-            StringWriter output = new StringWriter();
-            Commands.Screen(output);
-            return output.ToString();
-        }
-
-        static LevelItemEvent LevelNode(int level)
-        {
-            foreach (LevelItemEvent node in UIManager.GetUIComponent<MapScreenView_UGUI>().GetComponentsInChildren<LevelItemEvent>())
-            {
-                if (node.name == level.ToString())
-                {
-                    return node;
-                }
-            }
-            return null;
         }
 
         /// <summary>
@@ -221,15 +91,9 @@ namespace Hex4.Tests
             Assert.True(LevelNode(2).transform.Find("hungBt").gameObject.activeSelf);
             Assert.Equal(2, ModelInstance.Instance.levelListService.currentLevelIndex);
             Assert.Contains("levelTx: Level 2", Screen());
-            Assert.Empty(_failures);
+            Assert.Empty(Logged);
 
-            GameSession.Setup(GameSession.DataPath);
-            Host.Start();
-            GameSession.WaitFor(() =>
-            {
-                IntroView_UGUI intro = UIManager.GetUIComponent<IntroView_UGUI>();
-                return intro != null && intro.buttonStart.activeSelf;
-            }, 10f);
+            Restart(false);
             GameSession.Click("IntroView_UGUI.OnClickStart");
             Host.Wait(2f);
             Assert.Contains("starNum: " + stars + "/", Screen());
@@ -257,7 +121,7 @@ namespace Hex4.Tests
                 PhaseType.LastHurrahScoring, PhaseType.LastHurrahRenderFireworks, PhaseType.LastHurrahCleanUp,
                 PhaseType.LastRenderRefilling, PhaseType.Winning
             };
-            Assert.Equal(lastHurrah, _phases);
+            Assert.Equal(lastHurrah, Phases);
             Assert.True(game.score.amount > scoreAtWin);
             Assert.Equal(game.score.amount.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), UIManager.GetUIComponent<VictoryView_UGUI>().textGameScore.text);
         }
@@ -311,7 +175,7 @@ namespace Hex4.Tests
             Host.Wait(2f);
             Assert.Null(UIManager.GetUIComponent<ContinueView_UGUI>(false));
             Assert.Equal("Level 100017", UIManager.GetUIComponent<DefeatView_UGUI>(false).levelTx.text);
-            Assert.Empty(_failures);
+            Assert.Empty(Logged);
         }
 
         /// <summary>
@@ -343,14 +207,14 @@ namespace Hex4.Tests
             Assert.Equal(colors, Colors(game));
             foreach (int index in game.board.allIndices)
             {
-                Entity item = game.board.GetItemAt(LayerId.Items, index);
+                Entity item = ItemAt(game, index);
                 if (item.HasComponent(CId.Normal_Gem))
                 {
                     Component view = (Component)item.GetComponent<ViewComponent>(CId.ViewComponent).view;
                     Assert.Contains(view.GetComponentsInChildren<SpriteRenderer>(), r => r.sprite != null);
                 }
             }
-            Assert.Empty(_failures);
+            Assert.Empty(Logged);
         }
 
         static ColorId[] Colors(GameMediator_UGUI game)
@@ -358,8 +222,7 @@ namespace Hex4.Tests
             ColorId[] colors = new ColorId[game.board.allIndices.Count];
             foreach (int index in game.board.allIndices)
             {
-                ItemColor color = game.board.GetItemAt(LayerId.Items, index).GetComponent<ItemColor>(CId.ItemColor);
-                colors[index] = color == null ? ColorId.None : color.id;
+                colors[index] = ColorAt(game, index);
             }
             return colors;
         }
@@ -382,7 +245,7 @@ namespace Hex4.Tests
             GameSession.Click("GamePauseView_UGUI.GoOnGame");
             Run(game, () => game.gamePhases.currentType == PhaseType.ReceivingInput && game.boardView.acceptingInput);
 
-            Assert.Contains(PhaseType.HandleItems, _phases);
+            Assert.Contains(PhaseType.HandleItems, Phases);
             Assert.Null(UIManager.GetUIComponent<GamePauseView_UGUI>(false));
             Assert.Equal(1, game.round.moves);
             Assert.Equal(4 * 4 * ModelInstance.Instance.settings.scoreComboItem, game.score.amount);
@@ -419,7 +282,7 @@ namespace Hex4.Tests
             Assert.Null(UIManager.GetUIComponent<GameHudView_UGUI>(false));
             Assert.Null(GameObject.FindGameObjectWithTag("Game"));
             Assert.Equal(afterAMove ? energy : energy + 1, User.energy);
-            Assert.Empty(_failures);
+            Assert.Empty(Logged);
         }
 
         /// <summary>

@@ -1,12 +1,10 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using Alsanor.Hex4;
-using Alsanor.Utils;
 using calmefen;
 using Hex4Example;
 using UnityEngine;
 using Xunit;
+using static Hex4.Tests.GameSession;
 
 namespace Hex4.Tests
 {
@@ -17,46 +15,9 @@ namespace Hex4.Tests
     /// </summary>
     public class EventTests
     {
-        readonly List<string> _failures = new List<string>();
-
         static IUser User
         {
             get { return ModelInstance.Instance.user; }
-        }
-
-        /// <summary>
-        /// Boots in a fresh data folder and goes from the title to the home map; beforeStart runs
-        /// on the title screen, where the saved player has been loaded. Exceptions from then on
-        /// are failures.
-        /// </summary>
-        void StartGame(Action beforeStart = null)
-        {
-            SeededRandom.SetSeed(1);
-            GameSession.Boot();
-            if (beforeStart != null)
-            {
-                beforeStart();
-            }
-            GameSession.Click("IntroView_UGUI.OnClickStart");
-            Host.Wait(0.5f);
-            if (UIManager.GetUIComponent<GameTermsView_UGUI>() != null)
-            {
-                GameSession.Click("GameTermsView_UGUI.OnClickOk");
-                Host.Wait(1.5f);
-            }
-            if (UIManager.GetUIComponent<ShowOpeningMovie_UGUI>() != null)
-            {
-                GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
-            }
-            GameSession.WaitFor(() => UIManager.GetUIComponent<MapScreenView_UGUI>() != null, 5f);
-            Host.Wait(3f);
-            Engine.logListener = (type, message) =>
-            {
-                if (type == LogType.Exception || (type == LogType.Error && message.Contains("Exception")))
-                {
-                    _failures.Add(message);
-                }
-            };
         }
 
         /// <summary>
@@ -66,15 +27,13 @@ namespace Hex4.Tests
         T PlayAndWin<T>(int level) where T : Component
         {
             Assert.Equal(level, ModelInstance.Instance.levelListService.currentLevelIndex);
-            GameSession.Click("MapLevelStartView_UGUI.EnterLevelConfirm");
-            GameMediator_UGUI game = GameMediator_UGUI.Instance;
-            GameSession.WaitFor(() => game.boardView != null && game.boardView.acceptingInput && game.gamePhases.currentType == PhaseType.ReceivingInput, 20f);
+            EnterLevel();
             StringWriter output = new StringWriter();
             Commands.Drag(14, 7, output);
             Assert.Equal("", output.ToString());
             GameSession.WaitFor(() => UIManager.GetUIComponent<T>(false) != null, 30f);
             Host.Wait(1f);
-            Assert.Empty(_failures);
+            Assert.Empty(Logged);
             return UIManager.GetUIComponent<T>();
         }
 
@@ -85,7 +44,8 @@ namespace Hex4.Tests
         [Fact]
         public void EventMapOpensAndAnEventLevelsResultIsSaved()
         {
-            StartGame();
+            BootToHomeMap();
+            Capture(Exceptions);
             Assert.True(UIManager.GetUIComponent<MapScreenView_UGUI>().eventMapEnter_1.activeSelf);
             GameSession.Click("MapScreenView_UGUI.OnClickEventMap_1");
             Host.Wait(2f);
@@ -106,7 +66,7 @@ namespace Hex4.Tests
             Host.Wait(3f);
             Assert.NotNull(UIManager.GetUIComponent<EventMapScreenView_UGUI>());
             Assert.Null(UIManager.GetUIComponent<GameHudView_UGUI>());
-            Assert.Empty(_failures);
+            Assert.Empty(Logged);
         }
 
         /// <summary>
@@ -120,7 +80,8 @@ namespace Hex4.Tests
         /// </summary>
         void StartSeries()
         {
-            StartGame();
+            BootToHomeMap();
+            Capture(Exceptions);
             GameSession.Click("MapScreenView_UGUI.OnClickEventMap_1");
             Host.Wait(2f);
             GameSession.Click("SerialLevelView.OnClickItem");
@@ -161,7 +122,7 @@ namespace Hex4.Tests
             Host.Wait(2f);
             Assert.NotNull(UIManager.GetUIComponent<EventMapScreenView_UGUI>());
             Assert.Null(UIManager.GetUIComponent<MapLevelStartView_UGUI>());
-            Assert.Empty(_failures);
+            Assert.Empty(Logged);
         }
 
         /// <summary>
@@ -175,9 +136,7 @@ namespace Hex4.Tests
             PlayAndWin<SerialLevelCompleted_UGUI>(10002);
             GameSession.Click("SerialLevelCompleted_UGUI.OnClickStart");
             Host.Wait(2f);
-            GameSession.Click("MapLevelStartView_UGUI.EnterLevelConfirm");
-            GameMediator_UGUI game = GameMediator_UGUI.Instance;
-            GameSession.WaitFor(() => game.boardView != null && game.boardView.acceptingInput, 20f);
+            EnterLevel();
 
             GameSession.Click("GameSkillView_UGUI.GamePause");
             Host.Wait(1f);
@@ -195,7 +154,7 @@ namespace Hex4.Tests
             GameSession.Click("SerialLevelPreStartView_UGUI.OnClickStart");
             Host.Wait(1f);
             Assert.Equal(10002, ModelInstance.Instance.levelListService.currentLevelIndex);
-            Assert.Empty(_failures);
+            Assert.Empty(Logged);
         }
 
         /// <summary>
@@ -205,13 +164,14 @@ namespace Hex4.Tests
         [Fact]
         public void TreasureLevelsFinishedPayOut()
         {
-            StartGame(() =>
+            BootToHomeMap(() =>
             {
                 for (int level = 1; level <= 3; level++)
                 {
                     User.SetLevelData(level, new LevelData(level, 6000, 3));
                 }
             });
+            Capture(Exceptions);
             GameSession.Click("MissionMapItem.OnClickItem");
             Host.Wait(1f);
             Assert.Equal("Ready", UIManager.GetUIComponent<TreasureBoxPreStartView_UGUI>().textContent.text);
@@ -236,7 +196,7 @@ namespace Hex4.Tests
             Host.Wait(2f);
             Assert.Equal("Treasure", UIManager.GetUIComponent<TreasureBoxPreStartView_UGUI>().textContent.text);
             Assert.NotNull(UIManager.GetUIComponent<MapScreenView_UGUI>());
-            Assert.Empty(_failures);
+            Assert.Empty(Logged);
         }
     }
 }

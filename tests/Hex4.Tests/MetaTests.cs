@@ -1,12 +1,11 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using Alsanor.Hex4;
 using calmefen;
 using Hex4Example;
 using UnityEngine;
 using Xunit;
+using static Hex4.Tests.GameSession;
 
 namespace Hex4.Tests
 {
@@ -19,59 +18,6 @@ namespace Hex4.Tests
         static IUser User
         {
             get { return ModelInstance.Instance.user; }
-        }
-
-        /// <summary>
-        /// Boots in a fresh data folder, then goes from the title to the home map; beforeStart runs
-        /// on the title screen, where the saved player has been loaded.
-        /// </summary>
-        static void StartGame(Action beforeStart = null)
-        {
-            GameSession.Boot();
-            ToHomeMap(beforeStart);
-        }
-
-        /// <summary>
-        /// Quits and starts the game again on the same data folder.
-        /// </summary>
-        static void RestartGame(Action beforeStart = null)
-        {
-            Engine.SendMessageToAll("OnApplicationQuit");
-            Host.Wait(0.5f);
-            GameSession.Setup(GameSession.DataPath);
-            Host.Start();
-            ToHomeMap(beforeStart);
-        }
-
-        static void ToHomeMap(Action beforeStart)
-        {
-            // The title offers the start button once this boot's first sync has shown home. A
-            // player past level 2 first asks the resource server for updates, which answers in
-            // real time.
-            Func<bool> title = () => UIManager.GetUIComponent<IntroView_UGUI>() != null && UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf;
-            for (int frame = 0; frame < 300 && !title(); frame++)
-            {
-                Engine.Step(Host.FrameTime);
-                System.Threading.Thread.Sleep(1);
-            }
-            Assert.True(title(), "no title");
-            if (beforeStart != null)
-            {
-                beforeStart();
-            }
-            GameSession.Click("IntroView_UGUI.OnClickStart");
-            Host.Wait(0.5f);
-            if (UIManager.GetUIComponent<GameTermsView_UGUI>() != null)
-            {
-                GameSession.Click("GameTermsView_UGUI.OnClickOk");
-                Host.Wait(1.5f);
-            }
-            if (UIManager.GetUIComponent<ShowOpeningMovie_UGUI>() != null)
-            {
-                GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
-            }
-            GameSession.WaitFor(() => UIManager.GetUIComponent<MapScreenView_UGUI>() != null, 5f);
-            Host.Wait(3f);
         }
 
         /// <summary>
@@ -104,7 +50,7 @@ namespace Hex4.Tests
         [Fact]
         public void ClaimingACompletedAchievementPaysItsReward()
         {
-            StartGame();
+            BootToHomeMap();
             GameSession.Click("MapScreenView_UGUI.OnClickAchievement");
             Host.Wait(0.5f);
             // Logging in on the first day completes "log in 1 day"; the limited-time one stays on
@@ -124,7 +70,7 @@ namespace Hex4.Tests
         [Fact]
         public void ReceivingAMailGrantsItsRewardAndRemovesIt()
         {
-            StartGame();
+            BootToHomeMap();
             GameSession.Click("MapScreenView_UGUI.OnClickMailBt");
             Host.Wait(0.5f);
             // The new-user gift is a local mail in the system tab.
@@ -145,7 +91,7 @@ namespace Hex4.Tests
         {
             // The first login is a new day: the daily bonus stamps day 1, then the 7-day bonus
             // checks in on day 1. Both pay as local mails.
-            StartGame(() => ClearLevels(1));
+            BootToHomeMap(() => ClearLevels(1));
             Assert.NotNull(UIManager.GetUIComponent<LoginBonusView_UGUI>());
             Assert.Equal(1, User.currentLoginBonuses[1]);
             GameSession.Click("LoginBonusView_UGUI.ClickCloseBt");
@@ -157,7 +103,8 @@ namespace Hex4.Tests
             Assert.Equal(1, User.checkInCount);
 
             // The same day again: nothing pops up.
-            RestartGame();
+            Restart(true);
+            ToHomeMap();
             Assert.Null(UIManager.GetUIComponent<LoginBonusView_UGUI>());
             Assert.Null(UIManager.GetUIComponent<ContinousLoginBonusView_UGUI>());
             Assert.Equal(1, User.currentLoginBonuses[1]);
@@ -167,7 +114,8 @@ namespace Hex4.Tests
             string server = System.IO.Path.Combine(GameSession.DataPath, "pitaya_server.json");
             System.IO.File.WriteAllText(server, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(server),
                 "\"check_in_day\": \"[0-9-]+\"", "\"check_in_day\": \"" + yesterday + "\""));
-            RestartGame(() => User.upLoginDay = yesterday);
+            Restart(true);
+            ToHomeMap(() => User.upLoginDay = yesterday);
             Assert.NotNull(UIManager.GetUIComponent<LoginBonusView_UGUI>());
             Assert.Equal(2, User.currentLoginBonuses[1]);
             Assert.Contains(User.localMail, m => m.StartsWith("login_bonus_heart&"));
@@ -181,7 +129,7 @@ namespace Hex4.Tests
         public void ReceivingAllMailsGrantsEveryRewardAfterConfirming()
         {
             // New-user gift (10 gems), daily bonus (100 coins), 7-day bonus (100 coins).
-            StartGame(() => ClearLevels(1));
+            BootToHomeMap(() => ClearLevels(1));
             GameSession.Click("LoginBonusView_UGUI.ClickCloseBt");
             Host.Wait(1f);
             GameSession.Click("ContinousLoginBonusView_UGUI.OnClickClose");
@@ -205,7 +153,7 @@ namespace Hex4.Tests
         [Fact]
         public void ChoosingAnotherOwnedAvatarMakesItCurrent()
         {
-            StartGame(() => ClearLevels(1));
+            BootToHomeMap(() => ClearLevels(1));
             GameSession.Click("MapScreenView_UGUI.OnClickAvatarBt");
             Host.Wait(1f);
             // Kiki and Lala are owned from the start, Sakura is not.
@@ -225,14 +173,15 @@ namespace Hex4.Tests
             // Leaving the view saves the choice.
             GameSession.Click("AvatarView_UGUI.OnClickClose");
             Host.Wait(1f);
-            RestartGame();
+            Restart(true);
+            ToHomeMap();
             Assert.Equal(2, User.GetCurrentAvatar());
         }
     
         [Fact]
         public void TheStoryBookOpensAndPages()
         {
-            StartGame(() => ClearLevels(1));
+            BootToHomeMap(() => ClearLevels(1));
             GameSession.Click("MapScreenView_UGUI.OnClickMenuBt");
             Host.Wait(1f);
             GameSession.Click("GameMenuView_UGUI.OnClickStoryBt");
@@ -259,7 +208,7 @@ namespace Hex4.Tests
         [Fact]
         public void TreasureBoxOpensAfterItsLevelAndPaysWhenAllStagesAreCleared()
         {
-            StartGame(() => ClearLevels(2));
+            BootToHomeMap(() => ClearLevels(2));
             // The treasure node in the slot of level 3, as a map holds it.
             GameObject slot = new GameObject("3");
             MissionMapItem node = Prefabs.Child(slot, "mission", typeof(MissionMapItem)).GetComponent<MissionMapItem>();
@@ -290,7 +239,8 @@ namespace Hex4.Tests
             }
             ModelInstance.Instance.saveUser.Dispatch(false);
             Host.Wait(0.5f);
-            RestartGame();
+            Restart(true);
+            ToHomeMap();
             Assert.True(User.HasGotAvatar(3));
             Assert.Contains(User.localMail, m => m.StartsWith("treasure_reward_1&"));
         }
@@ -298,7 +248,7 @@ namespace Hex4.Tests
         [Fact]
         public void AWinChecksTheAlbumTasksAndShowsTheEarnedPiece()
         {
-            StartGame(() => ClearLevels(2));
+            BootToHomeMap(() => ClearLevels(2));
             ModelInstance.Instance.levelListService.currentLevelIndex = 2;
             // What the victory view raises after level 2 was won with 6000 points.
             EventManagerExtensionsClass.InvokeEvent(this, new UIEventArgs.TaskRefshArg { isWin = true });
@@ -321,7 +271,7 @@ namespace Hex4.Tests
         [Fact]
         public void FeaturesStayLockedUntilTheFirstLevelIsCleared()
         {
-            StartGame();
+            BootToHomeMap();
             // No login bonus pops up before the first clear.
             Assert.Null(UIManager.GetUIComponent<LoginBonusView_UGUI>());
             Assert.Null(UIManager.GetUIComponent<ContinousLoginBonusView_UGUI>());

@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using Alsanor.Hex4;
-using Alsanor.Utils;
 using calmefen;
 using Entitas;
 using Hex4Example;
-using strange.extensions.context.impl;
-using strange.extensions.injector.api;
-using UnityEngine;
 using Xunit;
+using static Hex4.Tests.GameSession;
 
 namespace Hex4.Tests
 {
@@ -20,122 +15,6 @@ namespace Hex4.Tests
     /// </summary>
     public class PlayTests
     {
-        readonly List<string> _failures = new List<string>();
-        readonly List<PhaseType> _phases = new List<PhaseType>();
-        int _energyBefore;
-
-        /// <summary>
-        /// GameSession.Boot in a fresh process: the event bus listeners of an earlier boot and the
-        /// static table TaskMediator_UGUI fills when it registers (once per app start in Unity)
-        /// are dropped first, and the wait lasts until ModelInstance holds this boot's models.
-        /// </summary>
-        static void Boot()
-        {
-            ClearStatic(typeof(calmefen.Base.EventManager), "_mapListeners");
-            ClearStatic(typeof(TaskMediator_UGUI), "funcDic");
-            GameSession.Boot();
-            GameSession.WaitFor(() => Context.firstContext != null, 10f);
-            IInjectionBinder binder = ((CrossContext)Context.firstContext).injectionBinder;
-            GameSession.WaitFor(() => ModelInstance.Instance.levelListService == binder.GetInstance<ILevelList>() && binder.GetInstance<ILevelList>().levels.Count > 1, 10f);
-        }
-
-        static void ClearStatic(Type type, string field)
-        {
-            ((System.Collections.IDictionary)type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        }
-
-        /// <summary>
-        /// Boots to the home map, opens the level's pre-level pop-up as its map node does, starts
-        /// it and waits until the board takes input. Exceptions from then on are failures.
-        /// </summary>
-        GameMediator_UGUI StartLevel(int level, int seed = 1)
-        {
-            SeededRandom.SetSeed(seed);
-            Boot();
-            GameSession.Click("IntroView_UGUI.OnClickStart");
-            Host.Wait(1f);
-            GameSession.Click("GameTermsView_UGUI.OnClickOk");
-            Host.Wait(2f);
-            GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
-            GameSession.WaitFor(() => UIManager.GetUIComponent<MapScreenView_UGUI>(false) != null, 10f);
-            ModelInstance.Instance.levelListService.currentLevelIndex = level;
-            UIManager.OpenUI<MapLevelStartView_UGUI>(new UIViewArgs.OpenMapLevelSelectArgs { level = level });
-            Host.Wait(1f);
-            _energyBefore = ModelInstance.Instance.user.energy;
-            Engine.logListener = (type, message) =>
-            {
-                if (type == LogType.Exception || (type == LogType.Error && message.Contains("Exception")))
-                {
-                    _failures.Add(message);
-                }
-            };
-            GameSession.Click("MapLevelStartView_UGUI.EnterLevelConfirm");
-            GameMediator_UGUI game = GameMediator_UGUI.Instance;
-            GameSession.WaitFor(() => game.boardView != null && game.boardView.acceptingInput && game.gamePhases.currentType == PhaseType.ReceivingInput, 20f);
-            return game;
-        }
-
-        void Drag(GameMediator_UGUI game, int a, int b)
-        {
-            StringWriter output = new StringWriter();
-            Commands.Drag(a, b, output);
-            Assert.Equal("", output.ToString());
-            WaitForInput(game);
-        }
-
-        void Tap(GameMediator_UGUI game, int a)
-        {
-            StringWriter output = new StringWriter();
-            Commands.Tap(a, output);
-            Assert.Equal("", output.ToString());
-            Host.Wait(Host.FrameTime);
-        }
-
-        /// <summary>
-        /// Runs frames until the move has played out and the board takes input again, noting the
-        /// phases it passed.
-        /// </summary>
-        void WaitForInput(GameMediator_UGUI game)
-        {
-            _phases.Clear();
-            for (int i = 0; i < 900; i++)
-            {
-                Engine.Step(Host.FrameTime);
-                if (_phases.Count == 0 || _phases[_phases.Count - 1] != game.gamePhases.currentType)
-                {
-                    _phases.Add(game.gamePhases.currentType);
-                }
-                if (i > 3 && game.gamePhases.currentType == PhaseType.ReceivingInput && game.boardView.acceptingInput)
-                {
-                    break;
-                }
-            }
-            Assert.Empty(_failures);
-        }
-
-        static List<PossibleMove> PossibleMoves(GameMediator_UGUI game)
-        {
-            FindPossibleMovesHelper find = new FindPossibleMovesHelper
-            {
-                board = game.board,
-                itemHelper = game.itemHelper,
-                findCombosHelper = Prineza.LevelModelInstance.Instance.checkSwapping.findCombos
-            };
-            List<PossibleMove> moves = new List<PossibleMove>();
-            find.Execute(moves, game.board.allIndices, false, true);
-            return moves;
-        }
-
-        static Entity ItemAt(GameMediator_UGUI game, int index)
-        {
-            return game.board.GetItemAt(LayerId.Items, index);
-        }
-
-        static ItemTypeId TypeAt(GameMediator_UGUI game, int index)
-        {
-            return ItemAt(game, index).GetComponent<ItemType>(CId.ItemType).id;
-        }
-
         /// <summary>
         /// The cells of the board below the spawning row that hold no item after a refill.
         /// </summary>
@@ -152,20 +31,15 @@ namespace Hex4.Tests
             return empty;
         }
 
-        static string Screen()
-        {
-            StringWriter output = new StringWriter();
-            Commands.Screen(output);
-            return output.ToString();
-        }
-
         [Fact]
         public void LevelOneStartsFromItsPopUpAndADragScoresCostsAMoveAndRefills()
         {
-            GameMediator_UGUI game = StartLevel(1);
+            BootToHomeMap();
+            int energyBefore = ModelInstance.Instance.user.energy;
+            GameMediator_UGUI game = EnterLevel(1);
 
             int cost = ModelInstance.Instance.customLevelDic.GetItemByLevel(1).energy;
-            Assert.Equal(_energyBefore - cost, ModelInstance.Instance.user.energy);
+            Assert.Equal(energyBefore - cost, ModelInstance.Instance.user.energy);
             string hud = Screen();
             Assert.Contains("[GameHudView_UGUI]", hud);
             Assert.Contains("stepTx: 20", hud);
@@ -195,7 +69,7 @@ namespace Hex4.Tests
 
             Drag(game, 7, 8);
 
-            Assert.Contains(PhaseType.RenderSnappingBack, _phases);
+            Assert.Contains(PhaseType.RenderSnappingBack, Phases);
             Assert.Same(seven, ItemAt(game, 7));
             Assert.Same(eight, ItemAt(game, 8));
             Assert.Equal(0, game.round.moves);
@@ -249,9 +123,9 @@ namespace Hex4.Tests
             GameMediator_UGUI game = StartLevel(100002);
             Assert.Equal(ItemTypeId.RoundBomb, TypeAt(game, 38));
 
-            Tap(game, 38);
+            Tap(38);
             Assert.Equal(PhaseType.ReceivingInput, game.gamePhases.currentType);
-            Tap(game, 45);
+            Tap(45);
             WaitForInput(game);
 
             Assert.Null(game.board.FindFirstItemWithComponent(LayerId.Items, CId.AlwaysSwappable));
@@ -309,7 +183,7 @@ namespace Hex4.Tests
 
             Drag(game, 4, 3);
 
-            Assert.Contains(PhaseType.RenderResultingBoard, _phases);
+            Assert.Contains(PhaseType.RenderResultingBoard, Phases);
             Assert.NotEmpty(PossibleMoves(game));
             List<Combo> combos = new List<Combo>();
             Prineza.LevelModelInstance.Instance.checkSwapping.findCombos.Execute(combos, game.board.allIndices, false);

@@ -1,7 +1,4 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 using Alsanor.Hex4;
 using calmefen;
 using Hex4Example;
@@ -9,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static Hex4.Tests.GameSession;
 
 namespace Hex4.Tests
 {
@@ -17,7 +15,8 @@ namespace Hex4.Tests
         [Fact]
         public void GemPricedGoodsLowerTheGemsAndRaiseWhatWasBought()
         {
-            IUser user = BootToMap();
+            BootToHomeMap();
+            IUser user = ModelInstance.Instance.user;
             user.HandleCurrency(10);
             GameSession.Click("MapScreenTopView_UGUI.BuyCoin");
             Host.Wait(1f);
@@ -43,7 +42,8 @@ namespace Hex4.Tests
         [Fact]
         public void MoneyPricedGoodsFailAtTheStoreAndAtReceiptValidation()
         {
-            IUser user = BootToMap();
+            BootToHomeMap();
+            IUser user = ModelInstance.Instance.user;
             GameSession.Click("MapScreenTopView_UGUI.BuyJewl");
             Host.Wait(1f);
 
@@ -71,47 +71,41 @@ namespace Hex4.Tests
         [Fact]
         public void EnergyRecoversOverTimeUpToTheMaximumAndNotifiesWhenFull()
         {
-            IUser user = BootToMap();
+            BootToHomeMap();
+            IUser user = ModelInstance.Instance.user;
             ISettings settings = ModelInstance.Instance.settings;
-            var log = new List<string>();
-            Engine.logListener = (type, message) => log.Add(message);
-            try
-            {
-                // One heart was spent just now.
-                user.energy = settings.maxEnergy - 1;
-                user.upperEnergyRecoveryTime = GlobalUtility.GetCurDateTimeToStamp();
-                Host.Wait(1f);
-                Engine.SendMessageToAll("OnApplicationPause", true);
-                Assert.Contains(log, line => line.StartsWith("LocalNotification 1: '" + Localization.GetText("notification_title")));
-                Engine.SendMessageToAll("OnApplicationPause", false);
+            Capture();
+            // One heart was spent just now.
+            user.energy = settings.maxEnergy - 1;
+            user.upperEnergyRecoveryTime = GlobalUtility.GetCurDateTimeToStamp();
+            Host.Wait(1f);
+            Engine.SendMessageToAll("OnApplicationPause", true);
+            Assert.Contains(Logged, line => line.StartsWith("LocalNotification 1: '" + Localization.GetText("notification_title")));
+            Engine.SendMessageToAll("OnApplicationPause", false);
 
-                Host.Wait(settings.perEnergyRecoveryTime - 3);
-                Assert.Equal(settings.maxEnergy - 1, user.energy);
-                Host.Wait(3f);
-                Assert.Equal(settings.maxEnergy, user.energy);
-                MapScreenTopView_UGUI top = UIManager.GetUIComponent<MapScreenTopView_UGUI>();
-                Assert.Equal(settings.maxEnergy.ToString(), top.powerTx.text);
-                Assert.Equal(Localization.GetText("heart_full"), top.timeTx.text);
+            Host.Wait(settings.perEnergyRecoveryTime - 3);
+            Assert.Equal(settings.maxEnergy - 1, user.energy);
+            Host.Wait(3f);
+            Assert.Equal(settings.maxEnergy, user.energy);
+            MapScreenTopView_UGUI top = UIManager.GetUIComponent<MapScreenTopView_UGUI>();
+            Assert.Equal(settings.maxEnergy.ToString(), top.powerTx.text);
+            Assert.Equal(Localization.GetText("heart_full"), top.timeTx.text);
 
-                // Time away counts whole periods only, and never past the maximum.
-                user.energy = 1;
-                user.upperEnergyRecoveryTime = GlobalUtility.GetCurDateTimeToStamp() - settings.perEnergyRecoveryTime * 2 - 5;
-                Host.Wait(1f);
-                Assert.Equal(3, user.energy);
-                user.upperEnergyRecoveryTime -= settings.perEnergyRecoveryTime * 10;
-                Host.Wait(1f);
-                Assert.Equal(settings.maxEnergy, user.energy);
-            }
-            finally
-            {
-                Engine.logListener = null;
-            }
+            // Time away counts whole periods only, and never past the maximum.
+            user.energy = 1;
+            user.upperEnergyRecoveryTime = GlobalUtility.GetCurDateTimeToStamp() - settings.perEnergyRecoveryTime * 2 - 5;
+            Host.Wait(1f);
+            Assert.Equal(3, user.energy);
+            user.upperEnergyRecoveryTime -= settings.perEnergyRecoveryTime * 10;
+            Host.Wait(1f);
+            Assert.Equal(settings.maxEnergy, user.energy);
         }
 
         [Fact]
         public void AdRewardIsGrantedOncePerViewingAndRefusedPastTheDailyCap()
         {
-            IUser user = BootToMap();
+            BootToHomeMap();
+            IUser user = ModelInstance.Instance.user;
             Localization.language = "Japanese";
             IAdConfig config = ModelInstance.Instance.adConfigDic.GetAdConfig((int)AdBtnController.AD_ID_TYPE.SHOP_HEART);
             // Earlier today all but two of the day's ads were watched.
@@ -145,25 +139,6 @@ namespace Hex4.Tests
             GameSession.Click("PopupMessageView_UGUI.OnClickConfirmOK");
             Host.Wait(4f);
             UIManager.CloseUI<PopupMessageView_UGUI>();
-        }
-
-        /// <summary>
-        /// Boots and plays through the title, the terms and the opening movie to the home map.
-        /// </summary>
-        static IUser BootToMap()
-        {
-            GameSession.Boot();
-            // The start button shows once this boot has loaded the player, whose models replace
-            // those of an earlier boot.
-            GameSession.WaitFor(() => UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf, 10f);
-            GameSession.Click("IntroView_UGUI.OnClickStart");
-            GameSession.WaitFor(() => UIManager.GetUIComponent<GameTermsView_UGUI>() != null, 2f);
-            GameSession.Click("GameTermsView_UGUI.OnClickOk");
-            GameSession.WaitFor(() => UIManager.GetUIComponent<ShowOpeningMovie_UGUI>() != null, 3f);
-            GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
-            GameSession.WaitFor(() => UIManager.GetUIComponent<MapScreenTopView_UGUI>() != null, 3f);
-            Host.Wait(1f);
-            return ModelInstance.Instance.user;
         }
 
         static string PopupContent()

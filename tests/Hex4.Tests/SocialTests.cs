@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using Alsanor.Foundation.Json;
 using Alsanor.Hex4;
@@ -15,6 +14,7 @@ using Pitaya.Services;
 using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
+using static Hex4.Tests.GameSession;
 
 namespace Hex4.Tests
 {
@@ -22,7 +22,7 @@ namespace Hex4.Tests
     /// Friends, sign-in, options, notifications, tracking, saving and the app's life cycle, driven
     /// from the home map as the player would.
     /// </summary>
-    public class SocialTests : IDisposable
+    public class SocialTests
     {
         const string ServerFile = "{\"players\":{"
             + "\"100000001\":{\"user_id\":\"100000001\",\"invite_code\":\"MEPLAYER\",\"user_name\":\"Player\",\"friends\":[\"100000002\"]},"
@@ -31,13 +31,6 @@ namespace Hex4.Tests
             + "\"100000003\":{\"user_id\":\"100000003\",\"invite_code\":\"REN23456\",\"user_name\":\"Ren\",\"social\":{\"google_play\":\"local-player\"},"
             + "\"bucket\":{\"levelScores\":[0,3000,2500],\"levelStars\":[0,3,3],\"main_levels_data\":\"[{\\\"levelNum\\\":1,\\\"score\\\":3000,\\\"star\\\":3}]\"}}"
             + "}}";
-
-        readonly List<string> log = new List<string>();
-
-        public void Dispose()
-        {
-            Engine.logListener = null;
-        }
 
         [Fact]
         public void FriendViewListsTheServersFriendsAndAddsOneByInviteCode()
@@ -110,7 +103,7 @@ namespace Hex4.Tests
             Host.Wait(0.5f);
             Assert.Equal(MusicStreamId.Null, ModelInstance.Instance.audioService.GetCurrentMusicStreamID());
 
-            Restart();
+            Restart(false);
             IUser user = ModelInstance.Instance.user;
             Assert.False(user.isBgmOn);
             Assert.False(user.isSeOn);
@@ -176,12 +169,12 @@ namespace Hex4.Tests
             binder.GetInstance<AwakeFromBackgroundSignal>().AddListener(() => awake = true);
 
             Engine.SendMessageToAll("OnApplicationPause", true);
-            Assert.Contains(log, l => l.StartsWith("LocalNotification 1: '") && l.Contains("scheduled"));
+            Assert.Contains(Logged, l => l.StartsWith("LocalNotification 1: '") && l.Contains("scheduled"));
             Assert.True(background);
             Assert.Equal(LifeCycleService.State.Background, binder.GetInstance<ILifeCycleService>().state);
 
             Engine.SendMessageToAll("OnApplicationPause", false);
-            Assert.Contains("LocalNotification 1: cancelled", log);
+            Assert.Contains("LocalNotification 1: cancelled", Logged);
             Assert.True(awake);
         }
 
@@ -192,7 +185,7 @@ namespace Hex4.Tests
             var binder = ((CrossContext)Context.firstContext).injectionBinder;
             bool ended = false;
             binder.GetInstance<GameEndedSignal>().AddListener(() => ended = true);
-            log.Clear();
+            Logged.Clear();
 
             // As a level's end and its tutorial and boost steps dispatch them.
             binder.GetInstance<TrackFunnelSignal>().Dispatch(1, "tutorial_step");
@@ -201,7 +194,7 @@ namespace Hex4.Tests
 
             Assert.True(ended);
             Assert.Equal(RoundStats.Result.Won, binder.GetInstance<IRoundStats>().result);
-            Assert.DoesNotContain(log, l => l.Contains("Exception"));
+            Assert.DoesNotContain(Logged, l => l.Contains("Exception"));
         }
 
         [Fact]
@@ -285,7 +278,7 @@ namespace Hex4.Tests
             Host.Wait(Host.FrameTime);
             old.WriteToDisk(JSON.Deserialize("{\"levelScores\":[0,10,20,30,40,50,60],\"levelStars\":[0,1,2,3,1,2,3],\"userName\":\"Old\"}"));
 
-            Restart();
+            Restart(false);
 
             IUser user = ModelInstance.Instance.user;
             Assert.Equal("Old", user.userName);
@@ -313,45 +306,14 @@ namespace Hex4.Tests
                 File.WriteAllText(Path.Combine(GameSession.DataPath, "pitaya_server.json"), ServerFile);
                 File.WriteAllText(Path.Combine(GameSession.DataPath, "pitayaUserIDData"), "{\"user_id\":\"100000001\"}");
             }
-            StartHost();
-            ModelInstance.Instance.user.isShowTerms = false;
-            ModelInstance.Instance.user.isFirstVisit = false;
-            GameSession.Click("IntroView_UGUI.OnClickStart");
-            GameSession.WaitFor(() => UIManager.GetUIComponent<MapScreenView_UGUI>() != null, 5f);
-            Host.Wait(1f);
-        }
-
-        /// <summary>
-        /// A new session in a fresh data folder.
-        /// </summary>
-        static void Setup()
-        {
-            GameSession.Setup();
-        }
-
-        /// <summary>
-        /// Starts the program again on the same data.
-        /// </summary>
-        void Restart()
-        {
-            GameSession.Setup(GameSession.DataPath);
-            StartHost();
-        }
-
-        void StartHost()
-        {
-            Engine.logListener = (type, message) => log.Add(message);
+            Capture();
             Host.Start();
-            // The start button shows once the first sync, which asks for hot updates, is through.
-            WaitWhileRequestsTravel(() => UIManager.GetUIComponent<IntroView_UGUI>() != null && UIManager.GetUIComponent<IntroView_UGUI>().buttonStart.activeSelf);
-        }
-
-        static void OpenOptions()
-        {
-            GameSession.Click("MapScreenView_UGUI.OnClickMenuBt");
-            Host.Wait(0.5f);
-            GameSession.Click("GameMenuView_UGUI.OnClickSettingsBt");
-            Host.Wait(0.5f);
+            WaitForTitle();
+            ToHomeMap(() =>
+            {
+                ModelInstance.Instance.user.isShowTerms = false;
+                ModelInstance.Instance.user.isFirstVisit = false;
+            });
         }
 
         static IEnumerable<string> FriendNames()

@@ -1,15 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 using Alsanor.Hex4;
 using calmefen;
-using calmefen.Base;
 using Hex4Example;
-using strange.extensions.context.impl;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Hex4.Tests.GameSession;
 
 namespace Hex4.Tests
 {
@@ -17,18 +12,12 @@ namespace Hex4.Tests
     /// The program's start: title, terms and movie for a new player, the home map, the language
     /// choice, a level node and a second start on the same data.
     /// </summary>
-    public class StartTests : IDisposable
+    public class StartTests
     {
-        readonly List<string> errors = new List<string>();
-
-        public void Dispose()
-        {
-            Engine.logListener = null;
-        }
-
         [Fact]
         public void BootFromTheFirstSceneReachesTheHomeMapWithTheShippedDefaultUser()
         {
+            Capture(Errors);
             Boot();
             IntroView_UGUI intro = UIManager.GetUIComponent<IntroView_UGUI>();
             Assert.True(intro.buttonStart.activeSelf);
@@ -58,16 +47,16 @@ namespace Hex4.Tests
             Assert.Null(UIManager.GetUIComponent<ContinousLoginBonusView_UGUI>());
             // InitApp handed the gem products to the store, which took them.
             Assert.NotEmpty(Prineza.IAPService.Instance.GetAllLocalProductData());
-            Assert.Equal("", string.Join("\n", errors));
+            Assert.Equal("", string.Join("\n", Logged));
         }
 
         [Fact]
         public void ChoosingALanguageChangesTheShownTexts()
         {
+            Capture(Errors);
             Boot();
             ToHomeMap();
-            GameSession.Click("MapScreenView_UGUI.OnClickMenuBt");
-            GameSession.Click("GameMenuView_UGUI.OnClickSettingsBt");
+            OpenOptions();
             GameSession.Click("OptionView_UGUI.OnClickLanguage");
             Host.Wait(1f);
             Language_UGUI picker = UIManager.GetUIComponent<Language_UGUI>();
@@ -84,12 +73,13 @@ namespace Hex4.Tests
             Assert.Equal("Google Playと連携", option.text);
             Assert.Equal("スイートタウン", theme.text);
             Assert.Equal("Japanese", PlayerPrefs.GetString("language"));
-            Assert.Equal("", string.Join("\n", errors));
+            Assert.Equal("", string.Join("\n", Logged));
         }
 
         [Fact]
         public void LevelOneNodeOpensThePreLevelPopupWhileLevelTwoIsLocked()
         {
+            Capture(Errors);
             Boot();
             ToHomeMap();
 
@@ -103,21 +93,19 @@ namespace Hex4.Tests
             Assert.NotNull(popup);
             Assert.Equal(1, ModelInstance.Instance.levelListService.currentLevelIndex);
             Assert.Equal("Level 1", popup.levelTx.text);
-            Assert.Equal("", string.Join("\n", errors));
+            Assert.Equal("", string.Join("\n", Logged));
         }
 
         [Fact]
         public void ASecondStartFindsThePlayerSavedByTheFirst()
         {
+            Capture(Errors);
             Boot();
             ToHomeMap();
             string name = ModelInstance.Instance.user.userName;
-            Engine.SendMessageToAll("OnApplicationQuit");
 
             // The same data folder, as a second run of the program.
-            GameSession.Setup(GameSession.DataPath);
-            Host.Start();
-            WaitForTitle();
+            Restart(true);
             GameSession.Click("IntroView_UGUI.OnClickStart");
             Host.Wait(2f);
 
@@ -126,59 +114,7 @@ namespace Hex4.Tests
             Assert.NotNull(UIManager.GetUIComponent<MapScreenView_UGUI>());
             Assert.False(ModelInstance.Instance.user.isFirstVisit);
             Assert.Equal(name, ModelInstance.Instance.user.userName);
-            Assert.Equal("", string.Join("\n", errors));
-        }
-
-        /// <summary>
-        /// Starts the program and waits until the title offers its start button, noting every
-        /// error and exception logged from then on.
-        /// </summary>
-        void Boot()
-        {
-            GameSession.Setup();
-            Engine.logListener = (type, message) =>
-            {
-                if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
-                {
-                    errors.Add(message);
-                }
-            };
-            Host.Start();
-            WaitForTitle();
-        }
-
-        static void WaitForTitle()
-        {
-            GameSession.WaitFor(() =>
-            {
-                IntroView_UGUI intro = UIManager.GetUIComponent<IntroView_UGUI>();
-                return intro != null && intro.buttonStart.activeSelf;
-            }, 10f);
-        }
-
-        /// <summary>
-        /// A new player's way from the title to the home map.
-        /// </summary>
-        static void ToHomeMap()
-        {
-            GameSession.Click("IntroView_UGUI.OnClickStart");
-            Host.Wait(1f);
-            GameSession.Click("GameTermsView_UGUI.OnClickOk");
-            Host.Wait(1f);
-            GameSession.Click("ShowOpeningMovie_UGUI.CloseOP");
-            Host.Wait(3f);
-        }
-
-        static LevelItemEvent LevelNode(int level)
-        {
-            foreach (LevelItemEvent node in UIManager.GetUIComponent<MapScreenView_UGUI>().GetComponentsInChildren<LevelItemEvent>())
-            {
-                if (node.name == level.ToString())
-                {
-                    return node;
-                }
-            }
-            return null;
+            Assert.Equal("", string.Join("\n", Logged));
         }
     }
 }
