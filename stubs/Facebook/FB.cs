@@ -40,6 +40,8 @@ namespace Facebook.Unity
     /// </summary>
     public static class FB
     {
+        const string CallbackObject = "UnityFacebookSDKPlugin";
+
         static int s_LastRequestId;
 
         public static bool IsInitialized { get; private set; }
@@ -56,7 +58,7 @@ namespace Facebook.Unity
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
         {
-            FacebookBridge.Post(() =>
+            PluginCallbacks.Post(CallbackObject, () =>
             {
                 IsInitialized = true;
                 if (onInitComplete != null)
@@ -77,7 +79,7 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             var granted = new List<object>(permissions ?? new string[0]);
-            FacebookBridge.Post(() =>
+            PluginCallbacks.Post(CallbackObject, () =>
             {
                 AccessToken.CurrentAccessToken = new AccessToken(Guid.NewGuid().ToString("N"), LocalGraph.UserId);
                 var raw = new Dictionary<string, object>
@@ -97,7 +99,7 @@ namespace Facebook.Unity
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
-            FacebookBridge.Post(() => Answer(callback, LocalGraph.Answer(query, method)));
+            PluginCallbacks.Post(CallbackObject, () => Answer(callback, LocalGraph.Answer(query, method)));
         }
 
         /// <summary>
@@ -110,7 +112,7 @@ namespace Facebook.Unity
             var recipients = new List<object>(to ?? new string[0]);
             string requestId = (++s_LastRequestId).ToString();
             Debug.Log("FB.AppRequest: '" + title + "' to " + recipients.Count + " recipient(s), data " + data + " - nothing sent");
-            FacebookBridge.Post(() =>
+            PluginCallbacks.Post(CallbackObject, () =>
             {
                 var raw = new Dictionary<string, object> { { "request", requestId }, { "to", recipients } };
                 Answer(callback, FacebookResult.Success(raw));
@@ -124,7 +126,7 @@ namespace Facebook.Unity
             Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
         {
             Debug.Log("FB.ShareLink: " + contentURL + " - nothing posted");
-            FacebookBridge.Post(() => Answer(callback, FacebookResult.Success(new Dictionary<string, object> { { "didComplete", true } })));
+            PluginCallbacks.Post(CallbackObject, () => Answer(callback, FacebookResult.Success(new Dictionary<string, object> { { "didComplete", true } })));
         }
 
         public static class Mobile
@@ -132,7 +134,7 @@ namespace Facebook.Unity
             public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null)
             {
                 Debug.Log("FB.Mobile.AppInvite: " + appLinkUrl + " - nothing sent");
-                FacebookBridge.Post(() => Answer(callback, FacebookResult.Success(new Dictionary<string, object> { { "didComplete", true } })));
+                PluginCallbacks.Post(CallbackObject, () => Answer(callback, FacebookResult.Success(new Dictionary<string, object> { { "didComplete", true } })));
             }
         }
 
@@ -141,45 +143,6 @@ namespace Facebook.Unity
             if (callback != null)
             {
                 callback(result as T);
-            }
-        }
-    }
-
-    /// <summary>
-    /// The object the native plugin would call back into: what is posted runs in a later frame's
-    /// Update; a callback that throws is logged and the others still run.
-    /// </summary>
-    internal sealed class FacebookBridge : MonoBehaviour
-    {
-        static FacebookBridge s_Instance;
-
-        readonly List<KeyValuePair<int, Action>> m_Queue = new List<KeyValuePair<int, Action>>();
-
-        internal static void Post(Action action)
-        {
-            if (s_Instance == null)
-            {
-                var go = new GameObject("UnityFacebookSDKPlugin");
-                DontDestroyOnLoad(go);
-                s_Instance = go.AddComponent<FacebookBridge>();
-            }
-            s_Instance.m_Queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        void Update()
-        {
-            List<KeyValuePair<int, Action>> due = m_Queue.FindAll(a => a.Key < Time.frameCount);
-            m_Queue.RemoveAll(a => a.Key < Time.frameCount);
-            foreach (KeyValuePair<int, Action> a in due)
-            {
-                try
-                {
-                    a.Value();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
             }
         }
     }

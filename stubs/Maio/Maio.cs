@@ -25,6 +25,8 @@ public static class Maio
     /// </summary>
     const int VideoSeconds = 30;
 
+    const string CallbackObject = "MaioCallbacks";
+
     static bool s_Initialized;
     static readonly HashSet<string> s_Playing = new HashSet<string>();
 
@@ -38,7 +40,7 @@ public static class Maio
     /// </summary>
     public static void Start(string mediaId)
     {
-        MaioBridge.Post(() =>
+        PluginCallbacks.Post(CallbackObject, () =>
         {
             s_Initialized = true;
             if (OnInitialized != null)
@@ -64,7 +66,7 @@ public static class Maio
             return;
         }
         s_Playing.Add(zoneId);
-        MaioBridge.Post(() =>
+        PluginCallbacks.Post(CallbackObject, () =>
         {
             if (OnStartAd != null)
             {
@@ -80,44 +82,5 @@ public static class Maio
                 OnClosedAd(zoneId);
             }
         });
-    }
-
-    /// <summary>
-    /// The object the native plugin would call back into: what is posted runs in a later frame's
-    /// Update; a callback that throws is logged and the others still run.
-    /// </summary>
-    internal sealed class MaioBridge : MonoBehaviour
-    {
-        static MaioBridge s_Instance;
-
-        readonly List<KeyValuePair<int, Action>> m_Queue = new List<KeyValuePair<int, Action>>();
-
-        internal static void Post(Action action)
-        {
-            if (s_Instance == null)
-            {
-                var go = new GameObject("MaioCallbacks");
-                DontDestroyOnLoad(go);
-                s_Instance = go.AddComponent<MaioBridge>();
-            }
-            s_Instance.m_Queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        void Update()
-        {
-            List<KeyValuePair<int, Action>> due = m_Queue.FindAll(a => a.Key < Time.frameCount);
-            m_Queue.RemoveAll(a => a.Key < Time.frameCount);
-            foreach (KeyValuePair<int, Action> a in due)
-            {
-                try
-                {
-                    a.Value();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
-        }
     }
 }

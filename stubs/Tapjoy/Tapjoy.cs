@@ -1,6 +1,5 @@
 // Stand-in for the Tapjoy SDK (TapjoyUnity): always connected; every placement has a video ready that plays to the end when shown; purchases are only logged.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace TapjoyUnity
@@ -41,6 +40,8 @@ namespace TapjoyUnity
 
     public class TJPlacement
     {
+        const string CallbackObject = "TapjoyUnity";
+
         public static event Action<TJPlacement> OnRequestSuccess;
         public static event Action<TJPlacement, string> OnRequestFailure;
         public static event Action<TJPlacement> OnContentReady;
@@ -86,7 +87,7 @@ namespace TapjoyUnity
         /// </summary>
         public void RequestContent()
         {
-            TapjoyBridge.Post(() =>
+            PluginCallbacks.Post(CallbackObject, () =>
             {
                 m_ContentAvailable = true;
                 Raise(OnRequestSuccess);
@@ -108,7 +109,7 @@ namespace TapjoyUnity
             }
             m_ContentReady = false;
             m_ContentAvailable = false;
-            TapjoyBridge.Post(() =>
+            PluginCallbacks.Post(CallbackObject, () =>
             {
                 Raise(OnContentShow);
                 Raise(OnVideoStart);
@@ -130,45 +131,6 @@ namespace TapjoyUnity
     {
         public void Completed()
         {
-        }
-    }
-
-    /// <summary>
-    /// The object the native plugin would call back into: what is posted runs in a later frame's
-    /// Update; a callback that throws is logged and the others still run.
-    /// </summary>
-    internal sealed class TapjoyBridge : MonoBehaviour
-    {
-        static TapjoyBridge s_Instance;
-
-        readonly List<KeyValuePair<int, Action>> m_Queue = new List<KeyValuePair<int, Action>>();
-
-        internal static void Post(Action action)
-        {
-            if (s_Instance == null)
-            {
-                var go = new GameObject("TapjoyUnity");
-                DontDestroyOnLoad(go);
-                s_Instance = go.AddComponent<TapjoyBridge>();
-            }
-            s_Instance.m_Queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        void Update()
-        {
-            List<KeyValuePair<int, Action>> due = m_Queue.FindAll(a => a.Key < Time.frameCount);
-            m_Queue.RemoveAll(a => a.Key < Time.frameCount);
-            foreach (KeyValuePair<int, Action> a in due)
-            {
-                try
-                {
-                    a.Value();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (CoreModule): coroutines, yield instructions, AsyncOperation and Invoke timers.
+// Stand-in for UnityEngine (CoreModule): coroutines, yield instructions, AsyncOperation, Invoke timers and the objects native plugins call back into.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -400,6 +400,47 @@ namespace UnityEngine
             internal static void Clear()
             {
                 s_Entries.Clear();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The object a native plugin calls back into, under the name the plugin gives it: what is
+    /// posted runs in a later frame's Update; a callback that throws is logged and the others
+    /// still run.
+    /// </summary>
+    internal sealed class PluginCallbacks : MonoBehaviour
+    {
+        static readonly Dictionary<string, PluginCallbacks> s_Objects = new Dictionary<string, PluginCallbacks>();
+
+        readonly List<KeyValuePair<int, Action>> m_Queue = new List<KeyValuePair<int, Action>>();
+
+        internal static void Post(string objectName, Action action)
+        {
+            PluginCallbacks target;
+            if (!s_Objects.TryGetValue(objectName, out target) || target == null)
+            {
+                var go = new GameObject(objectName);
+                DontDestroyOnLoad(go);
+                s_Objects[objectName] = target = go.AddComponent<PluginCallbacks>();
+            }
+            target.m_Queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
+        }
+
+        void Update()
+        {
+            List<KeyValuePair<int, Action>> due = m_Queue.FindAll(a => a.Key < Time.frameCount);
+            m_Queue.RemoveAll(a => a.Key < Time.frameCount);
+            foreach (KeyValuePair<int, Action> a in due)
+            {
+                try
+                {
+                    a.Value();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
         }
     }

@@ -218,7 +218,6 @@ namespace UnityEngine.Purchasing
     {
         static bool s_ApproveNext;
         static int s_Transactions;
-        static Runner s_Runner;
 
         /// <summary>
         /// Test-only: the next InitiatePurchase of a known product is delivered to ProcessPurchase
@@ -231,28 +230,7 @@ namespace UnityEngine.Purchasing
 
         internal static void NextFrame(Action action)
         {
-            if (s_Runner == null)
-            {
-                var go = new GameObject("[UnityPurchasing]");
-                Object.DontDestroyOnLoad(go);
-                s_Runner = go.AddComponent<Runner>();
-            }
-            s_Runner.m_Queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        internal sealed class Runner : MonoBehaviour
-        {
-            internal readonly List<KeyValuePair<int, Action>> m_Queue = new List<KeyValuePair<int, Action>>();
-
-            void Update()
-            {
-                List<KeyValuePair<int, Action>> due = m_Queue.FindAll(a => a.Key < Time.frameCount);
-                m_Queue.RemoveAll(a => a.Key < Time.frameCount);
-                foreach (KeyValuePair<int, Action> a in due)
-                {
-                    a.Value();
-                }
-            }
+            PluginCallbacks.Post("[UnityPurchasing]", action);
         }
 
         internal sealed class Extensions : IExtensionProvider
