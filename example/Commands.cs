@@ -279,7 +279,13 @@ namespace Hex4Example
                 return ". ";
             }
             string name = type.id.ToString();
-            return name.StartsWith("Gem_Color") ? name.Substring(9) + " " : name.Substring(0, 2);
+            if (!name.StartsWith("Gem_Color"))
+            {
+                return name.Substring(0, 2);
+            }
+            // A refilled gem keeps the type it was made with; its colour is set afterwards.
+            Alsanor.Hex4.ItemColor color = item.GetComponent(Alsanor.Hex4.CId.ItemColor) as Alsanor.Hex4.ItemColor;
+            return (color != null ? (int)color.id : (int)char.GetNumericValue(name[9])) + " ";
         }
     }
 }

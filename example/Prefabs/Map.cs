@@ -23,6 +23,12 @@ namespace Hex4Example
             Engine.RegisterPrefab(ugui + "MapLevelStartView_UGUI", MapArea.MapLevelStartView);
             Engine.RegisterPrefab(ugui + "OptionView_UGUI", MapArea.OptionView);
             Engine.RegisterPrefab(ugui + "Language_UGUI", MapArea.LanguageView);
+            // The friends' heads on a map level.
+            Engine.RegisterPrefab(ugui + "map/LevelProgressTips", root =>
+            {
+                root.AddComponent<RectTransform>();
+                root.AddComponent<LevelProgressTips>().listviewFriend = ListOf(root, typeof(LevelProgressFriendHead));
+            });
         }
 
         /// <summary>
