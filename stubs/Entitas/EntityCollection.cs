@@ -20,10 +20,6 @@ namespace Entitas
             _matcher = matcher;
         }
 
-        public IEntityMatcher matcher { get { return _matcher; } }
-
-        public int Count { get { return _entities.Count; } }
-
         public bool isEmpty { get { return _entities.Count == 0; } }
 
         /// <summary>

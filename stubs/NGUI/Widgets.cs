@@ -133,11 +133,6 @@ public class UISpriteAnimation : MonoBehaviour
 
     public event Action onAnimationEnd;
 
-    public bool isPlaying
-    {
-        get { return enabled && mActive; }
-    }
-
     public void RebuildSpriteList()
     {
         if (mSprite == null)

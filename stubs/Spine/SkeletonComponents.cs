@@ -96,11 +96,6 @@ namespace Spine.Unity
 
         public Skeleton skeleton { get; private set; }
 
-        public Skeleton Skeleton
-        {
-            get { return skeleton; }
-        }
-
         /// <summary>
         /// The animation on track 0; setting a name starts it (with loop), setting null or an
         /// empty name clears the track.

@@ -25,11 +25,6 @@ namespace UnityEngine
             Engine.Write(LogType.Error, Text(message));
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Engine.Write(LogType.Log, string.Format(format, args));
-        }
-
         public static void LogException(Exception exception)
         {
             Engine.Write(LogType.Exception, exception.ToString());

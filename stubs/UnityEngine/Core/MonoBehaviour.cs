@@ -44,14 +44,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == this)
-            {
-                Engine.CoroutineRunner.Stop(routine);
-            }
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in m_Coroutines.ToArray())
@@ -76,11 +68,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Engine.InvokeRunner.Add(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.InvokeRunner.Cancel(this, null);
         }
 
         public void CancelInvoke(string methodName)

@@ -30,35 +30,26 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        byte[] m_Bytes;
         string m_Text;
 
         public TextAsset()
         {
-            m_Bytes = new byte[0];
             m_Text = "";
         }
 
         public TextAsset(string text)
         {
             m_Text = text;
-            m_Bytes = new UTF8Encoding(false).GetBytes(text);
         }
 
         internal TextAsset(byte[] bytes)
         {
-            m_Bytes = bytes;
             m_Text = new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF');
         }
 
         public string text
         {
             get { return m_Text; }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_Bytes; }
         }
 
         public override string ToString()

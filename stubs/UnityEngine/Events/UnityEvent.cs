@@ -23,17 +23,5 @@ namespace UnityEngine.Events
         {
             m_Calls.Clear();
         }
-
-        /// <summary>
-        /// Calls the listeners in the order they were added; listeners added or removed by a call
-        /// take effect from the next Invoke.
-        /// </summary>
-        public void Invoke()
-        {
-            foreach (UnityAction call in m_Calls.ToArray())
-            {
-                call();
-            }
-        }
     }
 }

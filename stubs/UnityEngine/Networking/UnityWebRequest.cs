@@ -55,11 +55,6 @@ namespace UnityEngine.Networking
             m_Request = request;
         }
 
-        public UnityWebRequest webRequest
-        {
-            get { return m_Request; }
-        }
-
         public override bool isDone
         {
             get { return m_Request.isDone; }

@@ -97,12 +97,6 @@ namespace UnityEngine
             _floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            float value;
-            return _floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
         public void SetVector(string name, Vector4 value)
         {
             _vectors[name] = value;
@@ -147,12 +141,6 @@ namespace UnityEngine
         {
             get { return (Vector2[])_uv.Clone(); }
             set { _uv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-        }
-
-        public Vector3[] normals
-        {
-            get { return (Vector3[])_normals.Clone(); }
-            set { _normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
         }
 
         // Each vertex normal is the normalised sum of the faces that use it.
@@ -203,11 +191,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
-        {
-            return new AssetBundleCreateRequest(LoadFromFile(path));
-        }
-
         public Object LoadAsset(string name, Type type)
         {
             Debug.LogWarning("AssetBundle.LoadAsset: bundle '" + this.name + "' holds no asset '" + name + "'");
@@ -218,23 +201,10 @@ namespace UnityEngine
         {
             return new AssetBundleRequest(LoadAsset(name, type));
         }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-        }
     }
 
     public class AssetBundleManifest : Object
     {
-        public string[] GetAllAssetBundles()
-        {
-            return new string[0];
-        }
-
-        public string[] GetAllDependencies(string assetBundleName)
-        {
-            return new string[0];
-        }
     }
 
     public class AssetBundleRequest : AsyncOperation
@@ -250,22 +220,6 @@ namespace UnityEngine
         public Object asset
         {
             get { return _asset; }
-        }
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        private readonly AssetBundle _assetBundle;
-
-        internal AssetBundleCreateRequest(AssetBundle assetBundle)
-        {
-            _assetBundle = assetBundle;
-            Complete();
-        }
-
-        public AssetBundle assetBundle
-        {
-            get { return _assetBundle; }
         }
     }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using UnityEngine.SocialPlatforms;
 
@@ -172,29 +171,9 @@ namespace UnityEngine
 
         public string url { get; private set; }
 
-        public bool isDone
-        {
-            get { return _done; }
-        }
-
-        public float progress
-        {
-            get { return _done ? 1f : 0f; }
-        }
-
         public byte[] bytes
         {
             get { return _done ? _bytes : new byte[0]; }
-        }
-
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(bytes); }
-        }
-
-        public string error
-        {
-            get { return _done ? _error : null; }
         }
 
         public override bool keepWaiting
@@ -214,7 +193,6 @@ namespace UnityEngine.SocialPlatforms
 
     public interface ILocalUser : IUserProfile
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 

@@ -8,13 +8,11 @@ namespace UnityEngine
         [SerializeField] private Material m_Material;
         [SerializeField] private bool m_Enabled = true;
         [SerializeField] private string m_SortingLayerName = "Default";
-        [SerializeField] private int m_SortingLayerID;
         [SerializeField] private int m_SortingOrder;
         private bool _ownsMaterial;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
-        public int sortingLayerID { get { return m_SortingLayerID; } set { m_SortingLayerID = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 
         // A renderer without a material asset gets a blank one, like missing art.
@@ -72,37 +70,13 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        [SerializeField] private Mesh m_Mesh;
-
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
-
-        public Mesh mesh
-        {
-            get
-            {
-                if (m_Mesh == null)
-                {
-                    m_Mesh = new Mesh();
-                }
-                return m_Mesh;
-            }
-            set
-            {
-                m_Mesh = value;
-            }
-        }
     }
 
-    // No particles are simulated: a system is alive while it plays, and nothing is left after Stop.
+    // No particles are simulated: a system is alive once it plays.
     public class ParticleSystem : Component
     {
         [SerializeField] private bool m_EnableEmission = true;
         private bool _playing;
-
-        public bool isPlaying
-        {
-            get { return _playing; }
-        }
 
         [Obsolete("enableEmission property is deprecated. Use emission.enabled instead.")]
         public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
@@ -113,18 +87,6 @@ namespace UnityEngine
             {
                 system._playing = true;
             }
-        }
-
-        public void Stop(bool withChildren = true)
-        {
-            foreach (ParticleSystem system in Systems(withChildren))
-            {
-                system._playing = false;
-            }
-        }
-
-        public void Clear(bool withChildren = true)
-        {
         }
 
         public new bool IsAlive(bool withChildren = true)
@@ -150,12 +112,10 @@ namespace UnityEngine
         [SerializeField] private bool m_OverrideSorting;
         [SerializeField] private int m_SortingOrder;
         [SerializeField] private int m_SortingLayerID;
-        [SerializeField] private string m_SortingLayerName = "Default";
 
         public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
         public int sortingLayerID { get { return m_SortingLayerID; } set { m_SortingLayerID = value; } }
-        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 
         // Set by whoever builds the canvas; a prefab placeholder must not invent a camera.
         public Camera worldCamera { get; set; }
@@ -164,11 +124,7 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         [SerializeField] private float m_Alpha = 1f;
-        [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private bool m_BlocksRaycasts = true;
 
         public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
     }
 }

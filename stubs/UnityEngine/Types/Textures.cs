@@ -100,25 +100,6 @@ namespace UnityEngine
             return p;
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            if (_width <= 0 || _height <= 0)
-            {
-                return Color.clear;
-            }
-            x = Mathf.Clamp(x, 0, _width - 1);
-            y = Mathf.Clamp(y, 0, _height - 1);
-            return pixels[y * _width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < _width && y < _height)
-            {
-                pixels[y * _width + x] = Store(color);
-            }
-        }
-
         public Color[] GetPixels()
         {
             Color32[] src = pixels;
@@ -128,11 +109,6 @@ namespace UnityEngine
                 result[i] = src[i];
             }
             return result;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            SetPixels(0, 0, _width, _height, colors);
         }
 
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
@@ -269,11 +245,6 @@ namespace UnityEngine
         public RenderTextureFormat format { get; set; }
         public bool isPowerOfTwo { get; set; }
         public bool useMipMap { get; set; }
-
-        public bool Create()
-        {
-            return pixels != null;
-        }
 
         public void Release()
         {

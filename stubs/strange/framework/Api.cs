@@ -1,5 +1,4 @@
 // Stand-in for StrangeIoC (strange.framework.api): binder and instance provider interfaces.
-using System;
 
 namespace strange.framework.api
 {
@@ -13,7 +12,5 @@ namespace strange.framework.api
     public interface IInstanceProvider
     {
         T GetInstance<T>();
-
-        object GetInstance(Type key);
     }
 }

@@ -150,16 +150,6 @@ namespace strange.extensions.signal.impl
             Dispatch(new object[] { t1, t2, t3, t4 });
         }
 
-        public void AddListener(Action<T1, T2, T3, T4> callback)
-        {
-            AddDelegate(callback);
-        }
-
-        public void RemoveListener(Action<T1, T2, T3, T4> callback)
-        {
-            RemoveDelegate(callback);
-        }
-
         public override List<Type> GetTypes()
         {
             return new List<Type> { typeof(T1), typeof(T2), typeof(T3), typeof(T4) };
