@@ -228,9 +228,9 @@ public class MailMediator_UGUI : IMediator_UGUI {
         SaveUserSignal saveUserSerivce = ModelInstance.Instance.saveUser;
 
         if (mailData.reward != null) {
-            // Friend mail IDs are dropped from the stored local mail list; new-user local mail IDs
+            // Local mail IDs are dropped from the stored local mail list; new-user local mail IDs
             // are appended with a trailing ';'.
-            if (mailData.isFriendMail) {
+            if (mailData.isLocalMail) {
                 userService.RemoveLocalMail(mailData.mid);
 
                 if (settingsService.IsNewUserLocalMail(mailData.mid)) {

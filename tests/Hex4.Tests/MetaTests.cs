@@ -84,6 +84,12 @@ namespace Hex4.Tests
             Assert.Empty(User.localMail);
             Assert.Empty(Items<MailItem_UGUI>());
             Assert.NotNull(UIManager.GetUIComponent<PopupMessageView_UGUI>());
+
+            // The gift is claimed once: a new start does not hand it out again.
+            Restart(true);
+            ToHomeMap();
+            Assert.Empty(User.localMail);
+            Assert.Equal(10, User.currency);
         }
     
         [Fact]

@@ -290,9 +290,9 @@ public class Settings : ISettings, IUpdateable
 
 	public bool IsNewUserLocalMail(string mid)
 	{
-		if (!string.IsNullOrEmpty(mid) && newUserLocalMails.Contains (mid)) {
+		if (!string.IsNullOrEmpty(mid) && newUserLocalMails.Contains (mid.Split('&')[0])) {
 						
-						return false;
+						return true;
 				}
 		return false;
 	}
