@@ -128,10 +128,10 @@ namespace Hex4.Tests
 
         /// <summary>
         /// Level 100017 has one move: after it the continue screen offers 5 more moves and shows
-        /// what the goal still lacks. The first offer of a level takes no gems (the player must
-        /// hold the next price, 10), the next takes 10 and the one after asks 15, more than the
-        /// player has: the not-enough notice opens and no moves are added. Giving up then shows
-        /// the defeat screen.
+        /// what the goal still lacks. The first offer of a level is free, even with no gems; the
+        /// next asks 10, and with fewer gems the not-enough notice opens and no moves are added;
+        /// with the gems it takes 10, and the one after asks 15. Giving up then shows the defeat
+        /// screen.
         /// </summary>
         [Fact]
         public void RunningOutOfMovesSellsMovesForGemsUntilThePlayerGivesUp()
@@ -143,18 +143,26 @@ namespace Hex4.Tests
             Assert.Equal("+5", offer.textPerBuyStepCount.text);
             Assert.Equal("Free", offer.textPerBuyStepDiamondCost.text);
             Assert.Contains("Value: " + (1000000 - game.score.amount), Screen());
-            User.HandleCurrency(12);
+            Assert.Equal(0, User.currency);
 
             GameSession.Click("ContinueView_UGUI.OnClickContinue");
             GameSession.WaitFor(() => UIManager.GetUIComponent<ContinueView_UGUI>(false) == null, 5f);
             Assert.Equal(PhaseType.ReceivingInput, game.gamePhases.currentType);
             Assert.Equal(0, game.round.moves);
             Assert.Equal(5, game.round.maxMoves);
-            Assert.Equal(12, User.currency);
+            Assert.Equal(0, User.currency);
 
             PlayBestMoves(game, 5);
             Assert.Equal(PhaseType.Losing, game.gamePhases.currentType);
             Assert.Equal("10", UIManager.GetUIComponent<ContinueView_UGUI>(false).textPerBuyStepDiamondCost.text);
+            GameSession.Click("ContinueView_UGUI.OnClickContinue");
+            Host.Wait(3f);
+            Assert.NotNull(UIManager.GetUIComponent<NotEnoughView_UGUI>(false));
+            Assert.Equal(PhaseType.Losing, game.gamePhases.currentType);
+            Assert.Equal(game.round.maxMoves, game.round.moves);
+
+            GameSession.Click("NotEnoughView_UGUI.OnClickClose");
+            User.HandleCurrency(12);
             GameSession.Click("ContinueView_UGUI.OnClickContinue");
             GameSession.WaitFor(() => UIManager.GetUIComponent<ContinueView_UGUI>(false) == null, 5f);
             Assert.Equal(2, User.currency);
@@ -162,15 +170,6 @@ namespace Hex4.Tests
 
             PlayBestMoves(game, 5);
             Assert.Equal("15", UIManager.GetUIComponent<ContinueView_UGUI>(false).textPerBuyStepDiamondCost.text);
-            GameSession.Click("ContinueView_UGUI.OnClickContinue");
-            Host.Wait(3f);
-            Assert.NotNull(UIManager.GetUIComponent<NotEnoughView_UGUI>(false));
-            Assert.NotNull(UIManager.GetUIComponent<ContinueView_UGUI>(false));
-            Assert.Equal(PhaseType.Losing, game.gamePhases.currentType);
-            Assert.Equal(game.round.maxMoves, game.round.moves);
-            Assert.Equal(2, User.currency);
-
-            GameSession.Click("NotEnoughView_UGUI.OnClickClose");
             GameSession.Click("ContinueView_UGUI.OnClickGiveUp");
             Host.Wait(2f);
             Assert.Null(UIManager.GetUIComponent<ContinueView_UGUI>(false));

@@ -538,7 +538,7 @@ namespace Alsanor.Hex4
 
 		/// <summary>
 		/// Price and move count of the next move purchase, taken from the settings tiers by
-		/// currentBuyStepTimes.
+		/// currentBuyStepTimes; the first purchase in a level costs nothing.
 		/// </summary>
 		int GetCurrentBuyStepDiamondCost();
 		int GetCurrentBuyStepCount();

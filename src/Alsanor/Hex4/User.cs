@@ -1664,7 +1664,7 @@ namespace Alsanor.Hex4
         public int GetCurrentBuyStepDiamondCost()
         {
             ISettings settings = ModelInstance.Instance.settings;
-            return settings != null ? GetBuyStepTier(settings.perStepNeedCurrency) : 0;
+            return settings != null && !isFirstBuyStepInLevel ? GetBuyStepTier(settings.perStepNeedCurrency) : 0;
         }
 
         public int GetCurrentBuyStepCount()
