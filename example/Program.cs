@@ -29,7 +29,9 @@ namespace Hex4Example
                 }
                 else if (args[i] == "--seed" && i + 1 < args.Length)
                 {
-                    Alsanor.Utils.SeededRandom.SetSeed(int.Parse(args[++i]));
+                    int seed = int.Parse(args[++i]);
+                    Alsanor.Utils.SeededRandom.SetSeed(seed);
+                    UnityEngine.Random.InitState(seed);
                 }
                 else
                 {

@@ -32,8 +32,7 @@ namespace Hex4.Tests
             Assert.NotEmpty(content.Keys);
             foreach (string key in content.Keys)
             {
-                string written = Write(Read(content[key]));
-                Assert.Equal(written, Write(Read(JSON.Deserialize(written))));
+                Assert.Equal(JSON.Serialize(content[key]), Write(Read(content[key])));
             }
         }
 

@@ -60,12 +60,13 @@ namespace Hex4.Tests
         }
 
         /// <summary>
-        /// Runs the scenes up to the title screen, with the game's random seeded as the example's
-        /// --seed does.
+        /// Runs the scenes up to the title screen, with the game's random and Unity's seeded as the
+        /// example's --seed does.
         /// </summary>
         public static void Boot(int seed = 1)
         {
             SeededRandom.SetSeed(seed);
+            UnityEngine.Random.InitState(seed);
             Setup();
             Host.Start();
             WaitForTitle();

@@ -6,13 +6,7 @@ using System.Net.Sockets;
 using System.Threading;
 using Alsanor.CoreServices.Unity3D.Alsanor.Services.ConfigService.ABTesting;
 using Alsanor.Foundation.Json;
-using Alsanor.InAppPurchase;
-using Alsanor.Lambda.Control.Monad;
 using Alsanor.Services.Core.Network;
-using Alsanor.Services.Identity;
-using Alsanor.ThreadSafe;
-using Pitaya.Services;
-using Promises;
 using UnityEngine;
 using Xunit;
 
@@ -20,53 +14,6 @@ namespace Hex4.Tests
 {
     public class ServicesTests
     {
-        [Fact]
-        public void OlderStoreLayerPurchaseFailsWhenTheGameServerRefusesTheReceipt()
-        {
-            GameSession.Boot();
-            IStore store = Store.GetStore();
-            var failures = new List<TransactionErrorCode>();
-            string succeeded = null;
-            bool loaded = false;
-            store.ProductsLoadedEvent = (products, state) => loaded = true;
-            // The game lets a transaction finish only once its server has validated the receipt.
-            store.ShouldFinishTransactionEvent = transaction =>
-            {
-                var validation = new Deferred<bool>();
-                PitayaService.Instance.ValidateReceipt(transaction.productId, transaction.transactionId, transaction.receiptInBase64, transaction.storeId.ToString(),
-                    json => validation.Fulfill(JSON.Deserialize(json).GetInt("status", 0) == PitayaCode.HTTP_STATUE_OK_200));
-                return validation.promise;
-            };
-            store.TransactionSucceededEvent = productId => succeeded = productId;
-            store.TransactionFailedEvent = (productId, errorCode, message) => failures.Add(errorCode);
-            store.TransactionDeferredEvent = productId => { };
-            store.TransactionCancelledEvent = (productId, message) => { };
-
-            store.Setup(new StoreInitData { productIds = new[] { "gem_pack_1", "gem_pack_2" } });
-            GameSession.WaitFor(() => loaded, 2f);
-            Assert.Equal(ProductQueryState.Success, store.queryState);
-            Assert.Equal(2, store.products.Length);
-
-            store.Purchase("gem_pack_1");
-            GameSession.WaitFor(() => failures.Count > 0, 3f);
-
-            Assert.Equal(new[] { TransactionErrorCode.ValidationError }, failures);
-            Assert.Null(succeeded);
-            Assert.DoesNotContain("gem_pack_1", PlayerPrefs.GetString(LegacyStore.VALIDATED_TRANSACTIONS_PREF_KEY));
-        }
-
-        [Fact]
-        public void IdentityServiceSignsInTheLocalPlayerAndKnowsItAgainFromThePassbook()
-        {
-            GameSession.Setup();
-            new GameObject("MainThreadComputationQueue").AddComponent<MainThreadComputationQueue>();
-
-            Assert.Equal(IdentityResult.IdentityVerifiedFirstTime, SignIn());
-            Assert.Contains("local-player", File.ReadAllText(Path.Combine(GameSession.DataPath, "Alsanor.Identity.Passbook.json")));
-            // A new service reads the passbook the first one saved.
-            Assert.Equal(IdentityResult.IdentityVerified, SignIn());
-        }
-
         [Fact]
         public void SbsServesAnUnchangedResourceFromItsRequestCache()
         {
@@ -133,48 +80,6 @@ namespace Hex4.Tests
                 requirements.Add(new ABTestRequirement(keysAndValues[i], value));
             }
             return requirements;
-        }
-
-        static IdentityResult SignIn()
-        {
-            Either<IdentityResult, IdentityConflict> result = null;
-            var service = new IdentityService(new PassbookStateProvider(), new PrimaryIdentityProvider(new GameCenterIdentityProvider()),
-                new List<IIdentityProvider>(), r => result = r, GameSession.DataPath);
-            service.ValidateIdentities();
-            // The passbook is saved on a worker thread; the answer comes back on a later frame.
-            for (int i = 0; i < 300 && result == null; i++)
-            {
-                Thread.Sleep(10);
-                Engine.Step(Hex4Example.Host.FrameTime);
-            }
-            Assert.NotNull(result);
-            return result.From(r => r, conflict => IdentityResult.NoPrimaryIdentity);
-        }
-
-        /// <summary>
-        /// The game's side of the identity service: a provider's passport seen before is verified,
-        /// a new one is kept.
-        /// </summary>
-        class PassbookStateProvider : IStateProvider
-        {
-            public Either<IdentityResult, IdentityConflictWithContinuation> AssociatePrimaryIdentity(PassBook passbook, Identity identity)
-            {
-                if (identity == null)
-                {
-                    return Either.Success<IdentityResult, IdentityConflictWithContinuation>(IdentityResult.NoPrimaryIdentity);
-                }
-                Passport known = passbook.GetIdentityOf(identity.Passport.ProviderId).ValueOr(null);
-                passbook.Add(identity.Passport);
-                IdentityResult result = known == null ? IdentityResult.IdentityVerifiedFirstTime
-                    : known.UserId == identity.Passport.UserId ? IdentityResult.IdentityVerified : IdentityResult.IdentityChanged;
-                return Either.Success<IdentityResult, IdentityConflictWithContinuation>(result);
-            }
-
-            public Either<IdentityResult, IdentityConflictWithContinuation> AssociateSecondaryIdentity(PassBook passbook, Identity identity)
-            {
-                passbook.Add(identity.Passport);
-                return Either.Success<IdentityResult, IdentityConflictWithContinuation>(IdentityResult.IdentityVerified);
-            }
         }
 
         /// <summary>

@@ -183,8 +183,9 @@ namespace Hex4.Tests
         {
             BootToMap(false);
             var binder = ((CrossContext)Context.firstContext).injectionBinder;
-            bool ended = false;
-            binder.GetInstance<GameEndedSignal>().AddListener(() => ended = true);
+            var order = new List<string>();
+            binder.GetInstance<TrackSignal>().AddListener(id => order.Add("track " + id));
+            binder.GetInstance<GameEndedSignal>().AddListener(() => order.Add("ended " + binder.GetInstance<IRoundStats>().result));
             Logged.Clear();
 
             // As a level's end and its tutorial and boost steps dispatch them.
@@ -192,8 +193,7 @@ namespace Hex4.Tests
             binder.GetInstance<TrackBoostSignalCrossContex>().Dispatch(new TrackBoosts.TrackBoostData { action_made = "used", boost_name = "hammer" });
             binder.GetInstance<HandleMatchEndSignal>().Dispatch(RoundStats.Result.Won);
 
-            Assert.True(ended);
-            Assert.Equal(RoundStats.Result.Won, binder.GetInstance<IRoundStats>().result);
+            Assert.Equal(new[] { "track " + TrackingCallId.EndOfRound, "ended " + RoundStats.Result.Won }, order);
             Assert.DoesNotContain(Logged, l => l.Contains("Exception"));
         }
 

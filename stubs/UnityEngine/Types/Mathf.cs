@@ -138,7 +138,12 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random _random = new System.Random();
+        private static System.Random _random = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            _random = new System.Random(seed);
+        }
 
         // Max is exclusive; an empty range gives min.
         public static int Range(int min, int max)
