@@ -150,7 +150,8 @@ namespace Hex4.Tests
 
             Dictionary<int, string> written = null;
             AppBinder().GetInstance<WriteLevelsToDiskSignal>().AddListener(() => written = Serialized(levels.levels));
-            DateTime before = DateTime.UtcNow;
+            // The file system stamps a write with a coarse clock, a few milliseconds behind.
+            DateTime before = DateTime.UtcNow.AddSeconds(-1);
             GameSession.Click("EditorHUDView.OnClickSave");
             Assert.True(IsShown("LevelListView"));
             Assert.Null(GameObject.FindGameObjectWithTag("Game"));
@@ -180,6 +181,31 @@ namespace Hex4.Tests
             Assert.Equal(written, Serialized(reread.levels));
             Assert.Equal("b", reread.GetLevelData(8).GetFromLayer("items", "types", 3, 1));
             Assert.Equal(added.id, reread.GetLevelData(8).id);
+        }
+
+        /// <summary>
+        /// The list read back after a save holds what was written, so a second save keeps the
+        /// first one's level.
+        /// </summary>
+        [Fact]
+        public void EditorSecondSaveKeepsTheLevelTheFirstSaveAdded()
+        {
+            string assets = StartEditor();
+            ILevelList levels = AppBinder().GetInstance<ILevelList>();
+            GameSession.Click("LevelListView.OnClickItem", "7");
+            GameSession.Click("LevelListView.OnClickNew");
+            EditLevel(8);
+            GameSession.Click("EditorHUDView.OnClickSave");
+            EditLevel(2);
+            GameSession.Click("EditorHUDView.OnClickSettings");
+            GameSession.Click("LevelSettingsView_UGUI.set_moves", "33");
+            GameSession.Click("EditorHUDView.OnClickSave");
+
+            Assert.Equal("8 ", Rows()[7]);
+            Assert.Equal(33, levels.GetLevelData(2).maxMoves);
+            JsonNode content = JsonNode.Parse(File.ReadAllText(Path.Combine(assets, "Resources", "Configuration", "normal_level_1.json")))["content"];
+            Assert.NotNull(content["8"]);
+            Assert.Equal(33, (int)content["2"]["maxMoves"]);
         }
 
         /// <summary>

@@ -55,7 +55,7 @@ namespace UnityEngine
                 path = Normalize(path);
                 string key = type.FullName + ":" + path;
                 Object asset;
-                if (s_Cache.TryGetValue(key, out asset) && asset)
+                if (s_Cache.TryGetValue(key, out asset) && asset && !(asset is TextAsset))
                 {
                     return asset;
                 }
