@@ -209,6 +209,22 @@ namespace Hex4.Tests
         }
 
         /// <summary>
+        /// Deleting an event level's row removes that level by its number.
+        /// </summary>
+        [Fact]
+        public void EditorDeletesTheEventLevelOfTheSelectedRow()
+        {
+            StartEditor();
+            ILevelList levels = AppBinder().GetInstance<ILevelList>();
+            int count = levels.levels.Count;
+            GameSession.Click("LevelListView.OnClickItem", "9");
+            GameSession.Click("LevelListView.OnClickDelete");
+            Assert.Equal(count - 1, levels.levels.Count);
+            Assert.False(levels.IsDuplicateLevelID(3002));
+            Assert.Equal(new[] { "3001 treasure_level_1", "> 3003 treasure_level_3" }, Rows().GetRange(7, 2));
+        }
+
+        /// <summary>
         /// A setting changed in the HUD's panel reaches the level played from the editor; leaving
         /// that level brings back the level list, and its level can be edited again.
         /// </summary>

@@ -157,7 +157,7 @@ namespace Alsanor.Hex4
 
         void OnDelete()
         {
-            levels.Delete(editor.selectedLevelNum);
+            levels.Delete(levels.levels[editor.selectedLevelNum].levelNum);
             ShowList();
         }
 
