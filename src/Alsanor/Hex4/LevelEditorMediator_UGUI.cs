@@ -164,7 +164,8 @@ namespace Alsanor.Hex4
 		/// <summary>
 		/// Only an open panel still holds the level's values: a hidden one has emptied its lists.
 		/// A goal set to 0 is dropped; combined colours make one goal of the colours that have an
-		/// amount.
+		/// amount. A typed level number renumbers the level, or with clone copies it there; a
+		/// number already taken is refused.
 		/// </summary>
 		private void SaveSettings()
 		{
@@ -237,6 +238,25 @@ namespace Alsanor.Hex4
 			SaveTable(level.itemSpawnMax, _spawnMax, view.GetSpawnItemMax);
 			SaveTable(level.itemTotalSpawnMin, _totalSpawnMin, view.GetSpawnTotalItemMin);
 			SaveTable(level.itemTotalSpawnMax, _totalSpawnMax, view.GetSpawnTotalItemMax);
+
+			if (view.levelNum != view.oldLevelNum)
+			{
+				int levelNum = int.Parse(view.levelNum);
+				if (levelList.IsDuplicateLevelID(levelNum))
+				{
+					calmefen.UIManager.OpenUI<PopupMessageView_UGUI>(new UIViewArgs.OpenPopupMessageViewArg() { content = "改变关卡id失败，已经存在的关卡id=" + levelNum });
+				}
+				else if (view.__shouldClone)
+				{
+					levelList.Clone(level.levelNum, levelNum);
+				}
+				else
+				{
+					levelList.ChangeLevelID(level.levelNum, levelNum);
+					levelList.currentLevelIndex = level.levelNum;
+				}
+				view.levelNum = view.oldLevelNum = level.levelNum.ToString();
+			}
 		}
 
 		private static void SetPrevented(ILevel level, ItemTypeId type, bool prevented)
