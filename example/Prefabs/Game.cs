@@ -92,11 +92,16 @@ namespace Hex4Example
         }
 
         /// <summary>
-        /// A board item: the piece whose first child holds the sprite layers.
+        /// A board item: the piece whose first child holds the sprite layers and plays the item's
+        /// clips; the hint clip loops until the item is set back to idle.
         /// </summary>
         static void BuildItem(GameObject go)
         {
-            Child(go, "Sprites");
+            Animation animation = Child(go, "Sprites", typeof(Animation), typeof(DefaultBoardItemAnimation)).GetComponent<Animation>();
+            foreach (string clip in ItemClips)
+            {
+                animation.AddClip(new AnimationClip { name = clip, wrapMode = clip == "onGem_hint" ? WrapMode.Loop : WrapMode.Default }, clip);
+            }
         }
 
         /// <summary>
@@ -107,6 +112,12 @@ namespace Hex4Example
             BuildItem(go);
             go.AddComponent<ComponentEffectView>();
         }
+
+        static readonly string[] ItemClips =
+        {
+            "onGem_bounce", "onGem_hint", "onGem_dissolve", "onGem_remove", "onGem_appear", "onGem_throw", "onGem_spiralIn",
+            "onGem_swap_active", "onGem_swap_passive", "onGem_hit", "onGem_clamp", "onGem_pipe_in", "onGem_pipe_out"
+        };
 
         static readonly string[] Bombs =
         {

@@ -134,6 +134,7 @@ namespace UnityEngine
     {
         [SerializeField] private AnimationClip m_Animation;
         [SerializeField] private WrapMode m_WrapMode;
+        [SerializeField] private List<AnimationClip> m_Animations = new List<AnimationClip>();
         private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip
@@ -167,13 +168,21 @@ namespace UnityEngine
                 AnimationState state;
                 if (!_states.TryGetValue(name, out state))
                 {
-                    bool known = m_Animation != null && m_Animation.name == name;
-                    AnimationClip source = known ? m_Animation : new AnimationClip { name = name };
+                    AnimationClip held = m_Animations.Find(c => c.name == name);
+                    bool known = held != null || (m_Animation != null && m_Animation.name == name);
+                    AnimationClip source = known ? held ?? m_Animation : new AnimationClip { name = name };
                     state = new AnimationState(this, source, name, !known);
                     _states[name] = state;
                 }
                 return state;
             }
+        }
+
+        // The clip itself is held, under newName (Unity holds a renamed copy).
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            clip.name = newName;
+            m_Animations.Add(clip);
         }
 
         public bool isPlaying
@@ -194,6 +203,7 @@ namespace UnityEngine
         public int GetClipCount()
         {
             int count = m_Animation != null && !_states.ContainsKey(m_Animation.name) ? 1 : 0;
+            count += m_Animations.FindAll(c => !_states.ContainsKey(c.name)).Count;
             foreach (AnimationState state in _states.Values)
             {
                 if (!state.madeForName)
