@@ -219,7 +219,7 @@ namespace Hex4Example
         /// What the screen shows: the open views, top one last, and the texts on them, then the
         /// shown views of the managed UI flow (the level editor's); during a level also the board,
         /// a row a line from the top, each cell its gem colour (0-5) or the first letters of its
-        /// item type, "." where nothing is.
+        /// item type, "." where nothing is, "*" before a cell whose item plays its hint animation.
         /// </summary>
         public static void Screen(TextWriter output)
         {
@@ -232,7 +232,8 @@ namespace Hex4Example
                     System.Text.StringBuilder row = new System.Text.StringBuilder(string.Format("{0,4}:", y * board.width));
                     for (int x = 0; x < board.width; x++)
                     {
-                        row.Append(' ').Append(Cell(board.GetItemAt(Alsanor.Hex4.LayerId.Items, y * board.width + x)));
+                        Entitas.Entity item = board.GetItemAt(Alsanor.Hex4.LayerId.Items, y * board.width + x);
+                        row.Append(Hinted(item) ? '*' : ' ').Append(Cell(item));
                     }
                     output.WriteLine(row);
                 }
@@ -269,6 +270,14 @@ namespace Hex4Example
                     }
                 }
             }
+        }
+
+        static bool Hinted(Entitas.Entity item)
+        {
+            Alsanor.Hex4.ViewComponent view = item != null ? item.GetComponent(Alsanor.Hex4.CId.ViewComponent) as Alsanor.Hex4.ViewComponent : null;
+            Component component = view != null ? view.view as Component : null;
+            Animation animation = component != null ? component.GetComponentInChildren<Animation>() : null;
+            return animation != null && animation.IsPlaying("onGem_hint");
         }
 
         static string Cell(Entitas.Entity item)

@@ -151,15 +151,43 @@ namespace Hex4.Tests
             Assert.NotNull(first);
             Assert.Contains(PossibleMoves(game), m => m.move.origin == first.move.origin && m.move.target == first.move.target);
             Assert.Equal(new[] { ItemAt(game, first.move.origin), ItemAt(game, first.move.target) }, hint.hintedItems);
-            Assert.Contains(ItemAt(game, first.move.origin).GetComponent<ItemEvents>(CId.ItemEvents).events, e => e.id == ItemEventId.Hint);
+            Host.Wait(4.5f);
+            Assert.Equal(new[] { Math.Min(first.move.origin, first.move.target), Math.Max(first.move.origin, first.move.target) }, HintMarks());
 
             Drag(game, first.move.origin, first.move.target);
 
             PossibleMove next = hint.suggestedMove;
             Assert.Equal(2, game.round.moves);
             Assert.NotSame(first, next);
+            Assert.Empty(HintMarks());
             Assert.Contains(PossibleMoves(game), m => m.move.origin == next.move.origin && m.move.target == next.move.target);
             Assert.Equal(new[] { ItemAt(game, next.move.origin), ItemAt(game, next.move.target) }, hint.hintedItems);
+            Host.Wait(4.5f);
+            Assert.Equal(new[] { Math.Min(next.move.origin, next.move.target), Math.Max(next.move.origin, next.move.target) }, HintMarks());
+        }
+
+        /// <summary>
+        /// The board cells the screen marks with "*", the items playing their hint.
+        /// </summary>
+        static List<int> HintMarks()
+        {
+            List<int> marked = new List<int>();
+            foreach (string line in Screen().Split('\n'))
+            {
+                int colon = line.IndexOf(':');
+                int first;
+                if (colon == 4 && int.TryParse(line.Substring(0, 4), out first))
+                {
+                    for (int x = 0; colon + 1 + 3 * x < line.Length; x++)
+                    {
+                        if (line[colon + 1 + 3 * x] == '*')
+                        {
+                            marked.Add(first + x);
+                        }
+                    }
+                }
+            }
+            return marked;
         }
 
         /// <summary>
