@@ -13,6 +13,7 @@ using Hex4Example;
 using Pitaya.Services;
 using strange.extensions.context.impl;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Hex4.Tests.GameSession;
 
@@ -30,7 +31,10 @@ namespace Hex4.Tests
             + "\"bucket\":{\"main_levels_data\":\"[{\\\"levelNum\\\":1,\\\"score\\\":1200,\\\"star\\\":2}]\"}},"
             + "\"100000003\":{\"user_id\":\"100000003\",\"invite_code\":\"REN23456\",\"user_name\":\"Ren\",\"social\":{\"google_play\":\"local-player\"},"
             + "\"bucket\":{\"levelScores\":[0,3000,2500],\"levelStars\":[0,3,3],\"main_levels_data\":\"[{\\\"levelNum\\\":1,\\\"score\\\":3000,\\\"star\\\":3}]\"}}"
-            + "}}";
+            + "},\"notices\":["
+            + "{\"id\":1,\"order\":2,\"title\":\"Spring festival\",\"content\":\"Sweets for all.\"},"
+            + "{\"id\":2,\"order\":1,\"title\":\"Maintenance\",\"content\":\"The server rests on Monday.\"}"
+            + "]}";
 
         [Fact]
         public void FriendViewListsTheServersFriendsAndAddsOneByInviteCode()
@@ -212,6 +216,42 @@ namespace Hex4.Tests
             Assert.Equal(new[] { "Mika", "Player" }, ranks.Select(r => GlobalUtility.DecodeBase64(r.name)));
             Assert.Equal(new[] { 1200, 800 }, ranks.Select(r => r.score));
             Assert.Equal(new[] { 1, 2 }, ranks.Select(r => r.rank));
+        }
+
+        [Fact]
+        public void NewsListsTheServersNoticesAndARowOpensItsDetail()
+        {
+            BootToMap(true);
+            GameSession.Click("MapScreenView_UGUI.OnClickMenuBt");
+            Host.Wait(0.5f);
+            GameSession.Click("GameMenuView_UGUI.OnClickNewsBt");
+            Host.Wait(0.5f);
+            ListView list = UIManager.GetUIComponent<NoticeView_UGUI>().listView;
+            Assert.Equal(new[] { "Spring festival", "Maintenance" }, Enumerable.Range(0, list.Count).Select(i => list.GetItem(i).GetComponentInChildren<Text>().text));
+
+            list.GetItem(1).GetComponent<Button>().onClick.Invoke();
+            Host.Wait(0.5f);
+            Assert.Equal("The server rests on Monday.", UIManager.GetUIComponent<NoticeDetailView_UGUI>().textContent.text);
+        }
+
+        [Fact]
+        public void AGiftHeadChosenInTheHeadSelectionStaysThePlayersHeadAfterARestart()
+        {
+            BootToMap(false);
+            // Reward 5 of reward_config: head icon 2.
+            EventManager.InvokeEvent(new GameDataEventArgs.RewardHandleArg { rewardInfo = RewardConfig.GetRewardInfoByID(5) });
+            OpenOptions();
+            GameSession.Click("OptionView_UGUI.OnClickSelectHead");
+            Host.Wait(0.5f);
+            Assert.Equal(new[] { 0, 2 }, UIManager.GetUIComponent<SelectHead_UGUI>().GetComponentsInChildren<HeadItem>().Select(h => h.headID));
+
+            GameSession.Click("HeadItem#2.onClick");
+            GameSession.Click("SelectHead_UGUI.OnClickOK");
+            Host.Wait(0.5f);
+            Assert.Equal(2, ModelInstance.Instance.user.head);
+
+            Restart(false);
+            Assert.Equal(2, ModelInstance.Instance.user.head);
         }
 
         [Fact]

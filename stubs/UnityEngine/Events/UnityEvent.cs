@@ -23,5 +23,13 @@ namespace UnityEngine.Events
         {
             m_Calls.Clear();
         }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in m_Calls.ToArray())
+            {
+                call();
+            }
+        }
     }
 }
