@@ -30,6 +30,12 @@ public class VictoryView_UGUI : MonoBehaviour
 
     public GameObject panelEventScoreUp;
     public GameObject panelEventCoinUp;
+    public calmefen.ListView rankListView;
+
+    public void OnUIInit(calmefen.Base.BaseEventArg arg)
+    {
+        gameObject.AddEvent<UIEventArgs.RefreshVictoryRankListArg>(OnRefreshRankListCallBack);
+    }
 
     public void OnUIOpen(calmefen.Base.BaseEventArg arg)
     {
@@ -317,6 +323,19 @@ public class VictoryView_UGUI : MonoBehaviour
         FunnelTrack();
         AppsFlyerTrackEvent();
         HideBackgroundUI();
+        // The level's ranking comes back as RefreshVictoryRankListArg.
+        gameObject.InvokeEvent(new UIEventArgs.RequestShowVictoryRankViewArg());
+    }
+
+    void OnRefreshRankListCallBack(object sender, calmefen.Base.BaseEventArg arg)
+    {
+        rankListView.ClearItem(false);
+        foreach (LevelRankData data in (arg as UIEventArgs.RefreshVictoryRankListArg).rankDatas)
+        {
+            GameObject item = rankListView.PopItemFromCacheOrCreateFromModel();
+            item.GetComponent<VictoryViewRankListItem_UGUI>().UpdateRankItem(data);
+            rankListView.AddItem(item);
+        }
     }
 
     private void CheckButtonActive()

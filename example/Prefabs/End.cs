@@ -23,7 +23,7 @@ namespace Hex4Example
 
         /// <summary>
         /// The victory screen: the first-clear reward and the event bonuses show their counts on
-        /// panels hidden when there is nothing to show.
+        /// panels hidden when there is nothing to show; the level's ranking is a list of rows.
         /// </summary>
         static void BuildVictory(GameObject go)
         {
@@ -35,6 +35,7 @@ namespace Hex4Example
             view.textScoreActiivtyUpPercent = Child(view.panelEventScoreUp, "textScoreActiivtyUpPercent", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
             view.panelEventCoinUp = Child(go, "panelEventCoinUp", typeof(RectTransform));
             view.textCoinActrivityUpPercent = Child(view.panelEventCoinUp, "textCoinActrivityUpPercent", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+            view.rankListView = ListOf(go, typeof(VictoryViewRankListItem_UGUI));
         }
 
         /// <summary>

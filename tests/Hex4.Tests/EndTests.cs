@@ -23,36 +23,6 @@ namespace Hex4.Tests
         }
 
         /// <summary>
-        /// Plays the possible move with the biggest combo, as often as given or until the level
-        /// ends.
-        /// </summary>
-        void PlayBestMoves(GameMediator_UGUI game, int count)
-        {
-            for (int i = 0; i < count && game.gamePhases.currentType == PhaseType.ReceivingInput; i++)
-            {
-                PossibleMove best = null;
-                foreach (PossibleMove move in PossibleMoves(game))
-                {
-                    if (best == null || Size(move) > Size(best))
-                    {
-                        best = move;
-                    }
-                }
-                Drag(game, best.move.origin, best.move.target);
-            }
-        }
-
-        static int Size(PossibleMove move)
-        {
-            int size = 0;
-            foreach (Combo combo in move.resultingCombos)
-            {
-                size += combo.items.Count;
-            }
-            return size;
-        }
-
-        /// <summary>
         /// Level 1 is won when its 20 moves have scored over 2500: the victory screen shows the
         /// stars of the score, the level's coins and first-clear coins are paid, and the result is
         /// saved. The next level's button leads to the map, where level 1 shows its stars, and

@@ -296,6 +296,36 @@ namespace Hex4.Tests
             Assert.Empty(Logged);
         }
 
+        /// <summary>
+        /// Plays the possible move with the biggest combo, as often as given or until the level
+        /// ends.
+        /// </summary>
+        public static void PlayBestMoves(GameMediator_UGUI game, int count)
+        {
+            for (int i = 0; i < count && game.gamePhases.currentType == PhaseType.ReceivingInput; i++)
+            {
+                PossibleMove best = null;
+                foreach (PossibleMove move in PossibleMoves(game))
+                {
+                    if (best == null || Size(move) > Size(best))
+                    {
+                        best = move;
+                    }
+                }
+                Drag(game, best.move.origin, best.move.target);
+            }
+        }
+
+        static int Size(PossibleMove move)
+        {
+            int size = 0;
+            foreach (Combo combo in move.resultingCombos)
+            {
+                size += combo.items.Count;
+            }
+            return size;
+        }
+
         public static List<PossibleMove> PossibleMoves(GameMediator_UGUI game)
         {
             FindPossibleMovesHelper find = new FindPossibleMovesHelper

@@ -202,20 +202,17 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void VictoryRankListsThePlayerAndFriendsByScoreWithTheirNames()
+        public void AfterAWinTheVictoryViewListsTheLevelsRankingOfThePlayerAndFriendsByScore()
         {
             BootToMap(true);
-            ModelInstance.Instance.levelListService.currentLevelIndex = 1;
-            ModelInstance.Instance.user.SetLevelData(1, new LevelData(1, 800, 1));
-            List<LevelRankData> ranks = null;
-            EventManager.AddEvent<UIEventArgs.RefreshVictoryRankListArg>(this, (sender, arg) => ranks = ((UIEventArgs.RefreshVictoryRankListArg)arg).rankDatas);
-
-            EventManager.InvokeEvent(new UIEventArgs.RequestShowVictoryRankViewArg());
+            GameMediator_UGUI game = EnterLevel(1);
+            PlayBestMoves(game, 20);
+            GameSession.WaitFor(() => UIManager.GetUIComponent<VictoryView_UGUI>(false) != null, 15f);
             Host.Wait(0.5f);
 
-            Assert.Equal(new[] { "Mika", "Player" }, ranks.Select(r => GlobalUtility.DecodeBase64(r.name)));
-            Assert.Equal(new[] { 1200, 800 }, ranks.Select(r => r.score));
-            Assert.Equal(new[] { 1, 2 }, ranks.Select(r => r.rank));
+            VictoryViewRankListItem_UGUI[] rows = UIManager.GetUIComponent<VictoryView_UGUI>().GetComponentsInChildren<VictoryViewRankListItem_UGUI>();
+            Assert.Equal(new[] { "Player", "Mika" }, rows.Select(r => r.textName.text));
+            Assert.Equal(new[] { game.score.amount.ToString(), "1200" }, rows.Select(r => r.textScore.text));
         }
 
         [Fact]
