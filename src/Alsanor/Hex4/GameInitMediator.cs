@@ -68,12 +68,13 @@ namespace Alsanor.Hex4
 
             ModelInstance.Instance.pitayaService.ReadFromPlayer();
 
+            ///Tutorial view
+            // Opened before the map, so that it hears the map open on the first visit too.
+            calmefen.UIManager.OpenUI<UITutorialView_UGUI>();
+
             calmefen.UIManager.OpenUI<MapScreenView_UGUI>();
 
             calmefen.UIManager.OpenUI<MapScreenTopView_UGUI>();
-
-            ///Tutorial view
-            calmefen.UIManager.OpenUI<UITutorialView_UGUI>();
 
             this.InvokeEvent(new UIViewArgs.UIAutoPopupArg ());
 
