@@ -16,6 +16,7 @@ namespace Hex4Example
             Engine.RegisterPrefab("Prefabs/UI/UGUI/GameHudView_UGUI", BuildHud);
             Engine.RegisterPrefab("Prefabs/UI/UGUI/GameSkillView_UGUI", BuildSkillView);
             Engine.RegisterPrefab("Prefabs/UI/UGUI/ShowLevelTarget_UGUI", BuildShowLevelTarget);
+            Engine.RegisterPrefab("Prefabs/UI/UGUI/TutorialGameView_UGUI", BuildTutorialGameView);
             Engine.RegisterPrefab("Prefabs/Game/Game", BuildGame);
             Engine.RegisterPrefab("Prefabs/Game/TouchCollider", go => go.AddComponent<TouchIndex>());
             Engine.RegisterPrefab("Prefabs/Game/BoardItemLayer", go => go.AddComponent<SpriteRenderer>());
@@ -75,9 +76,19 @@ namespace Hex4Example
         }
 
         /// <summary>
+        /// The in-level tutorial's text: the words, typed out, on their panel.
+        /// </summary>
+        static void BuildTutorialGameView(GameObject go)
+        {
+            TutorialGameView_UGUI view = go.AddComponent<TutorialGameView_UGUI>();
+            GameObject panel = Child(go, "panelWords", typeof(RectTransform));
+            view.words = Child(panel, "words", typeof(RectTransform), typeof(Text), typeof(calmefen.LimitVisibleCharacters), typeof(calmefen.Typewriter)).GetComponent<Text>();
+        }
+
+        /// <summary>
         /// The level's root: the context view and the explosion timings, the board the items and
-        /// touch colliders go under, the TmpGame pool holding the sprite layers, and the
-        /// registries the item views read.
+        /// touch colliders go under, the TmpGame pool holding the sprite layers, the registries
+        /// the item views read, and the tutorial's helping hand, hidden until a step shows it.
         /// </summary>
         static void BuildGame(GameObject go)
         {
@@ -89,6 +100,9 @@ namespace Hex4Example
             pool.AddComponent<PoolPrefabs>().prefabs = new[] { "Prefabs/Game/BoardItemLayer" };
             Child(go, "SpriteRegistry", typeof(SpriteRegistry)).tag = "SpriteRegistry";
             Child(go, "AnimationRegistry", typeof(EffectRegistry)).tag = "AnimationRegistry";
+            TutorialView tutorial = Child(go, "Tutorial").AddComponent<TutorialView>();
+            tutorial.helpingHand = Child(tutorial.gameObject, "helpingHand", typeof(SpriteRenderer), typeof(Animator)).GetComponent<SpriteRenderer>();
+            tutorial.helpingHand.gameObject.SetActive(false);
         }
 
         /// <summary>

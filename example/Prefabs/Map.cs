@@ -23,6 +23,12 @@ namespace Hex4Example
             Engine.RegisterPrefab(ugui + "MapLevelStartView_UGUI", MapArea.MapLevelStartView);
             Engine.RegisterPrefab(ugui + "OptionView_UGUI", MapArea.OptionView);
             Engine.RegisterPrefab(ugui + "Language_UGUI", MapArea.LanguageView);
+            Engine.RegisterPrefab(ugui + "UITutorialView_UGUI", MapArea.UITutorialView);
+            Engine.RegisterPrefab("Kikirara/Prefabs/TutorialHand", root =>
+            {
+                root.AddComponent<RectTransform>();
+                root.AddComponent<TutorialHandView_UGUI>();
+            });
             // The friends' heads on a map level.
             Engine.RegisterPrefab(ugui + "map/LevelProgressTips", root =>
             {
@@ -107,11 +113,25 @@ namespace Hex4Example
             }
 
             /// <summary>
-            /// The level button put into each slot: its number on the open, grey and
-            /// current-level faces, and three stars.
+            /// The UI tutorial: its words on a panel and the mask, both buttons, and the words'
+            /// place.
+            /// </summary>
+            internal static void UITutorialView(GameObject root)
+            {
+                UITutorialView_UGUI view = root.AddComponent<UITutorialView_UGUI>();
+                view.mask = Child(root, "mask", typeof(RectTransform), typeof(Image), typeof(Button));
+                view.panelWords = Child(root, "panelWords", typeof(RectTransform), typeof(Image), typeof(Button));
+                view.words = Child(view.panelWords, "words", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+                view.posList.Add(Child(root, "pos", typeof(RectTransform)).transform);
+            }
+
+            /// <summary>
+            /// The level button put into each slot, which a tutorial can point at: its number on
+            /// the open, grey and current-level faces, and three stars.
             /// </summary>
             internal static void LevelNode(GameObject root)
             {
+                root.tag = "Tutorial";
                 root.AddComponent<RectTransform>();
                 root.AddComponent<Image>();
                 root.AddComponent<Button>();

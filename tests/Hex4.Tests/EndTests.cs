@@ -64,6 +64,8 @@ namespace Hex4.Tests
             GameMediator_UGUI game = StartLevel(1);
             ICustomLevel custom = ModelInstance.Instance.customLevelDic.GetItemByLevel(1);
 
+            // The tutorial's move first, the only one it lets through.
+            Drag(game, 29, 36);
             PlayBestMoves(game, 20);
             Assert.Equal(PhaseType.Winning, game.gamePhases.currentType);
             Assert.NotNull(UIManager.GetUIComponent<VictoryClearView_UGUI>());

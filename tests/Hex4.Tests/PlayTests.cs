@@ -47,8 +47,8 @@ namespace Hex4.Tests
             Assert.Contains("targetTx0: 2500", hud);
             Assert.Null(UIManager.GetUIComponent<MapLevelStartView_UGUI>());
 
-            PossibleMove move = PossibleMoves(game)[0];
-            Drag(game, move.move.origin, move.move.target);
+            // The move level 1's tutorial guides; it holds the others back.
+            Drag(game, 29, 36);
 
             Assert.Equal(1, game.round.moves);
             Assert.True(game.score.amount > 0);
@@ -58,6 +58,51 @@ namespace Hex4.Tests
             Assert.Contains("stepTx: 19", hud);
             Assert.Contains("scoreTx: " + game.score.amount, hud);
             Assert.Contains("targetTx0: " + Math.Max(0, 2500 - game.score.amount), hud);
+        }
+
+        /// <summary>
+        /// A new player's first map points at level 1 until its node is tapped, and not again. In
+        /// level 1 the tutorial's first step shows its text and the helping hand and holds every
+        /// move but the guided one; that move brings the second step, the next move ends the
+        /// tutorial, and a replay shows none of it.
+        /// </summary>
+        [Fact]
+        public void TheMapAndLevelOneTutorialsGuideANewPlayerOnce()
+        {
+            BootToHomeMap();
+            UITutorialView_UGUI map = UIManager.GetUIComponent<UITutorialView_UGUI>();
+            Assert.Contains("words: Welcome to Sweet Town!", Screen());
+            Assert.NotNull(map.mask.GetComponentInChildren<TutorialHandView_UGUI>());
+            // What the node's button now does besides opening the level.
+            Click("UITutorialView_UGUI.CloseBt");
+            Assert.DoesNotContain("Welcome", Screen());
+
+            GameMediator_UGUI game = EnterLevel(1);
+            Assert.Contains("words: Swap these two pieces", Screen());
+            Assert.True(game.tutorialView.helpingHand.gameObject.activeSelf);
+            PossibleMove other = PossibleMoves(game).Find(m => m.move.origin % 7 != 1 && m.move.target % 7 != 1);
+            Drag(game, other.move.origin, other.move.target);
+            Assert.Equal(0, game.round.moves);
+            Drag(game, 29, 36);
+            Assert.Contains("words: Well done!", Screen());
+            Assert.False(game.tutorialView.helpingHand.gameObject.activeSelf);
+            PossibleMove next = PossibleMoves(game)[0];
+            Drag(game, next.move.origin, next.move.target);
+            Assert.DoesNotContain("Well done!", Screen());
+            Assert.Contains("level_1", ModelInstance.Instance.user.tutorials);
+
+            Click("GameSkillView_UGUI.GamePause");
+            Host.Wait(1f);
+            Click("GamePauseView_UGUI.QuiteGame");
+            Host.Wait(2f);
+            Click("DefeatView_UGUI.OnClickClose");
+            Host.Wait(2f);
+            Assert.DoesNotContain("Welcome", Screen());
+            game = EnterLevel(1);
+            Assert.DoesNotContain("TutorialGameView_UGUI", Screen());
+            other = PossibleMoves(game).Find(m => m.move.origin % 7 != 1 && m.move.target % 7 != 1);
+            Drag(game, other.move.origin, other.move.target);
+            Assert.Equal(1, game.round.moves);
         }
 
         [Fact]
