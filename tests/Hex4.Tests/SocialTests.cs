@@ -206,6 +206,8 @@ namespace Hex4.Tests
         {
             BootToMap(true);
             GameMediator_UGUI game = EnterLevel(1);
+            // The tutorial's move first, the only one it lets through.
+            Drag(game, 29, 36);
             PlayBestMoves(game, 20);
             GameSession.WaitFor(() => UIManager.GetUIComponent<VictoryView_UGUI>(false) != null, 15f);
             Host.Wait(0.5f);
