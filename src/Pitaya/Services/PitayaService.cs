@@ -5,6 +5,7 @@ using System;
  using Pitaya.Services;
  using UnityEngine;
  using UnityEngine.UI;
+ using PitayaUnity;
  using Alsanor.Foundation.Json;
  using SWorker;
 using System.CodeDom.Compiler;
