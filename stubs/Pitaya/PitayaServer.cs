@@ -415,6 +415,10 @@ namespace PitayaUnity
                 item["sender"] = mail.sender;
                 item["time"] = mail.time;
                 item["opened"] = mail.opened;
+                if (!string.IsNullOrEmpty(mail.local_mid))
+                {
+                    item["local_mid"] = mail.local_mid;
+                }
                 item["extra"] = extra;
                 list.Add(item);
             }
@@ -740,6 +744,7 @@ namespace PitayaUnity
             public int sender_head;
             public int time;
             public bool opened;
+            public string local_mid;
         }
 
         private class LevelScore

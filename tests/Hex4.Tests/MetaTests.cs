@@ -85,6 +85,29 @@ namespace Hex4.Tests
             Assert.Empty(Items<MailItem_UGUI>());
             Assert.NotNull(UIManager.GetUIComponent<PopupMessageView_UGUI>());
         }
+
+        [Fact]
+        public void ARewardMailTheServerHoldsIsListedAndClaimed()
+        {
+            // The server holds a reward mail for this account; its local_mid names the local mail
+            // (5 gems) it is built from.
+            Setup();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(GameSession.DataPath, "pitaya_server.json"), "{\"players\":{\"100000001\":{\"user_id\":\"100000001\","
+                + "\"mails\":[{\"mid\":\"1\",\"type\":\"reward\",\"sender\":\"0\",\"time\":1900000000,\"local_mid\":\"login_bonus_gem&1900000000&5\"}]}}}");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(GameSession.DataPath, "pitayaUserIDData"), "{\"user_id\":\"100000001\"}");
+            Host.Start();
+            WaitForTitle();
+            ToHomeMap();
+            GameSession.Click("MapScreenView_UGUI.OnClickMailBt");
+            Host.Wait(0.5f);
+            Assert.Equal("1", Items<MailItem_UGUI>()[0].mailData.mid);
+
+            GameSession.Click("MailItem_UGUI.OnClickReceiveReward");
+            Host.Wait(0.5f);
+
+            Assert.Equal(5, User.currency);
+            Assert.DoesNotContain(Items<MailItem_UGUI>(), i => i.mailData.mid == "1");
+        }
     
         [Fact]
         public void LoginBonusesPopUpOnceADayAndPayAsMails()
