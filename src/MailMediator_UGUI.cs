@@ -320,12 +320,13 @@ public class MailMediator_UGUI : IMediator_UGUI {
 
                         if ("reward" == mailType) {
                             // Reward mails are built from the local_mid string; an unknown keyword
-                            // drops the mail.
+                            // drops the mail. They stay server mails, deleted there when claimed.
                             tmpData = GetLocalMail(item.GetString("local_mid", "null"));
 
                             if (tmpData == null) {
                                 continue;
                             }
+                            tmpData.isLocalMail = false;
                         } else {
                             tmpData = new MailData();
                             tmpData.opened = item.GetBoolean("opened");

@@ -113,6 +113,14 @@ namespace Hex4.Tests
 
             Assert.Equal(5, User.currency);
             Assert.DoesNotContain(Items<MailItem_UGUI>(), i => i.mailData.mid == "1");
+
+            // Claimed once: the server no longer holds it.
+            Restart(true);
+            ToHomeMap();
+            GameSession.Click("MapScreenView_UGUI.OnClickMailBt");
+            Host.Wait(0.5f);
+            Assert.DoesNotContain(Items<MailItem_UGUI>(), i => i.mailData.mid == "1");
+            Assert.Equal(5, User.currency);
         }
     
         [Fact]
