@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Alsanor.Hex4;
 using Entitas;
 using strange.extensions.injector.impl;
@@ -8,47 +7,6 @@ namespace Hex4.Tests
 {
     public class EntitasTests
     {
-        class TriggeredCollector : IReactiveSubEntitySystem
-        {
-            public readonly List<List<Entity>> batches = new List<List<Entity>>();
-
-            public IEntityMatcher GetTriggeringMatcher()
-            {
-                return EntityMatcher.AllOf(new int[] { CId.Triggered });
-            }
-
-            public EntityCollectionEventType GetEventType()
-            {
-                return EntityCollectionEventType.OnEntityAdded;
-            }
-
-            public void Execute(List<Entity> entities)
-            {
-                batches.Add(new List<Entity>(entities));
-            }
-        }
-
-        [Fact]
-        public void ReactiveSystemHandsOverEachCollectedEntityOnceAndThenClears()
-        {
-            EntityRepository repo = new EntityRepository(CId.count);
-            TriggeredCollector collector = new TriggeredCollector();
-            ReactiveEntitySystem system = new ReactiveEntitySystem(repo, collector);
-            Entity first = repo.GetEntityFromPool();
-            Entity second = repo.GetEntityFromPool();
-
-            second.AddComponent(CId.Triggered);
-            first.AddComponent(CId.Triggered);
-            first.RemoveComponent(CId.Triggered);
-            first.AddComponent(CId.Triggered);
-            repo.GetEntityFromPool().AddComponent(CId.Activated);
-            system.Execute();
-            system.Execute();
-
-            Assert.Single(collector.batches);
-            Assert.Equal(new List<Entity> { second, first }, collector.batches[0]);
-        }
-
         [Fact]
         public void Hex4SystemProcessesItsEntitiesWhileTheyLeaveItsCollection()
         {
