@@ -9,8 +9,8 @@ using UnityEngine.UI;
 namespace Hex4Example
 {
     /// <summary>
-    /// The player's actions, one a line: wait S, click View.Method [args], drag A B, tap A, screen,
-    /// pause and resume (the app going to the background and back), quit.
+    /// The player's actions, one a line: wait S, click View.Method [args], press Type#N, drag A B,
+    /// tap A, screen, pause and resume (the app going to the background and back), quit.
     /// </summary>
     public static class Commands
     {
@@ -33,6 +33,9 @@ namespace Hex4Example
                         return true;
                     case "click":
                         Click(words[1], words, output);
+                        break;
+                    case "press":
+                        Press(words[1], output);
                         break;
                     case "drag":
                         Drag(int.Parse(words[1]), int.Parse(words[2]), output);
@@ -111,7 +114,26 @@ namespace Hex4Example
         }
 
         /// <summary>
-        /// "Type#N" is the N-th scene object of that type, such as a row of a list.
+        /// A touch on the Button of a scene object: runs every listener of its click.
+        /// </summary>
+        public static void Press(string target, TextWriter output)
+        {
+            Component found = FindComponent(target);
+            Button button = found != null ? found.GetComponent<Button>() : null;
+            if (button == null)
+            {
+                output.WriteLine("no button on " + target);
+                return;
+            }
+            if (button.interactable)
+            {
+                button.onClick.Invoke();
+            }
+        }
+
+        /// <summary>
+        /// "Type#N" is the N-th object of that type, such as a row of a list: on the top-most open
+        /// view holding one, else in the scene.
         /// </summary>
         public static Component FindComponent(string typeName)
         {
@@ -123,11 +145,16 @@ namespace Hex4Example
                 typeName = typeName.Substring(0, hash);
             }
             List<Component> open = calmefen.UIManager.GetOpenUIs();
-            for (int i = open.Count - 1; i >= 0 && hash < 0; i--)
+            for (int i = open.Count - 1; i >= 0; i--)
             {
-                if (open[i] != null && open[i].GetType().Name == typeName)
+                if (open[i] != null && hash < 0 && open[i].GetType().Name == typeName)
                 {
                     return open[i];
+                }
+                MonoBehaviour[] rows = open[i] != null && hash >= 0 ? Array.FindAll(open[i].GetComponentsInChildren<MonoBehaviour>(), b => b.GetType().Name == typeName) : new MonoBehaviour[0];
+                if (rows.Length > 0)
+                {
+                    return row <= rows.Length ? rows[row - 1] : null;
                 }
             }
             foreach (GameObject go in Engine.GetAllObjects())

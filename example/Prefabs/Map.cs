@@ -1,4 +1,5 @@
 using calmefen;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -126,16 +127,15 @@ namespace Hex4Example
             }
 
             /// <summary>
-            /// The level button put into each slot, which a tutorial can point at: its number on
-            /// the open, grey and current-level faces, and three stars.
+            /// The level button put into each slot, which a tutorial can point at: its click opens
+            /// the level, its number is on the open, grey and current-level faces, and three stars.
             /// </summary>
             internal static void LevelNode(GameObject root)
             {
                 root.tag = "Tutorial";
                 root.AddComponent<RectTransform>();
                 root.AddComponent<Image>();
-                root.AddComponent<Button>();
-                root.AddComponent<LevelItemEvent>();
+                UnityEventTools.AddPersistentListener(root.AddComponent<Button>().onClick, root.AddComponent<LevelItemEvent>().ClickEvent);
                 foreach (string face in new[] { "clickBt", "clickBtHui", "hungBt" })
                 {
                     GameObject button = Child(root, face, typeof(RectTransform), typeof(Image));

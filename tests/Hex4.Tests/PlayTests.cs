@@ -4,6 +4,7 @@ using Alsanor.Hex4;
 using calmefen;
 using Entitas;
 using Hex4Example;
+using UnityEngine.UI;
 using Xunit;
 using static Hex4.Tests.GameSession;
 
@@ -61,10 +62,10 @@ namespace Hex4.Tests
         }
 
         /// <summary>
-        /// A new player's first map points at level 1 until its node is tapped, and not again. In
-        /// level 1 the tutorial's first step shows its text and the helping hand and holds every
-        /// move but the guided one; that move brings the second step, the next move ends the
-        /// tutorial, and a replay shows none of it.
+        /// A new player's first map points at level 1 until its node is tapped, which opens the
+        /// level, and not again. In level 1 the tutorial's first step shows its text and the
+        /// helping hand and holds every move but the guided one; that move brings the second step,
+        /// the next move ends the tutorial, and a replay shows none of it.
         /// </summary>
         [Fact]
         public void TheMapAndLevelOneTutorialsGuideANewPlayerOnce()
@@ -73,11 +74,13 @@ namespace Hex4.Tests
             UITutorialView_UGUI map = UIManager.GetUIComponent<UITutorialView_UGUI>();
             Assert.Contains("words: Welcome to Sweet Town!", Screen());
             Assert.NotNull(map.mask.GetComponentInChildren<TutorialHandView_UGUI>());
-            // What the node's button now does besides opening the level.
-            Click("UITutorialView_UGUI.CloseBt");
+            LevelNode(1).GetComponent<Button>().onClick.Invoke();
+            Host.Wait(1f);
             Assert.DoesNotContain("Welcome", Screen());
+            Assert.Contains("[MapLevelStartView_UGUI]", Screen());
 
-            GameMediator_UGUI game = EnterLevel(1);
+            Capture(Exceptions);
+            GameMediator_UGUI game = EnterLevel();
             Assert.Contains("words: Swap these two pieces", Screen());
             Assert.True(game.tutorialView.helpingHand.gameObject.activeSelf);
             PossibleMove other = PossibleMoves(game).Find(m => m.move.origin % 7 != 1 && m.move.target % 7 != 1);
