@@ -209,19 +209,29 @@ namespace Hex4.Tests
         }
 
         /// <summary>
-        /// Deleting an event level's row removes that level by its number.
+        /// An event level's row does not move; deleting one removes that level by its number, and
+        /// a save keeps it deleted.
         /// </summary>
         [Fact]
-        public void EditorDeletesTheEventLevelOfTheSelectedRow()
+        public void EditorKeepsEventRowsInPlaceAndDeletesTheEventLevelOfTheSelectedRow()
         {
             StartEditor();
             ILevelList levels = AppBinder().GetInstance<ILevelList>();
             int count = levels.levels.Count;
+            GameSession.Click("LevelListView.OnClickItem", "8");
+            List<string> rows = Rows();
+            GameSession.Click("LevelListView.OnClickUp");
+            Assert.Equal(rows, Rows());
+
             GameSession.Click("LevelListView.OnClickItem", "9");
             GameSession.Click("LevelListView.OnClickDelete");
             Assert.Equal(count - 1, levels.levels.Count);
             Assert.False(levels.IsDuplicateLevelID(3002));
             Assert.Equal(new[] { "3001 treasure_level_1", "> 3003 treasure_level_3" }, Rows().GetRange(7, 2));
+            EditLevel(1);
+            GameSession.Click("EditorHUDView.OnClickSave");
+            Assert.False(levels.IsDuplicateLevelID(3002));
+            Assert.DoesNotContain("3002 treasure_level_2", Rows());
         }
 
         /// <summary>

@@ -241,10 +241,10 @@ namespace Alsanor.Hex4
 
 			if (view.levelNum != view.oldLevelNum)
 			{
-				int levelNum = int.Parse(view.levelNum);
-				if (levelList.IsDuplicateLevelID(levelNum))
+				int levelNum;
+				if (!int.TryParse(view.levelNum, out levelNum) || levelList.IsDuplicateLevelID(levelNum))
 				{
-					calmefen.UIManager.OpenUI<PopupMessageView_UGUI>(new UIViewArgs.OpenPopupMessageViewArg() { content = "改变关卡id失败，已经存在的关卡id=" + levelNum });
+					calmefen.UIManager.OpenUI<PopupMessageView_UGUI>(new UIViewArgs.OpenPopupMessageViewArg() { content = "改变关卡id失败，已经存在的关卡id=" + view.levelNum });
 				}
 				else if (view.__shouldClone)
 				{

@@ -172,7 +172,8 @@ namespace Alsanor.Hex4
 
         void OnClone()
         {
-            cloneLevel.Dispatch(editor.selectedLevelNum, editor.selectedLevelNum + 1);
+            int levelNum = levels.levels[editor.selectedLevelNum].levelNum;
+            cloneLevel.Dispatch(levelNum, levelNum + 1);
             ShowList();
         }
 
@@ -188,8 +189,14 @@ namespace Alsanor.Hex4
 
         private void MoveLevel(int dir)
         {
-            // MoveBy returns the new index, so the selection follows the moved level.
-            editor.selectedLevelNum = levels.MoveBy(editor.selectedLevelNum, dir);
+            // MoveBy returns a main level's new index, so the selection follows the moved level; an
+            // event level does not move and keeps the selection.
+            int levelNum = levels.levels[editor.selectedLevelNum].levelNum;
+            int index = levels.MoveBy(levelNum, dir);
+            if (levelNum < LevelType.TREASURE_BASE_LEVEL)
+            {
+                editor.selectedLevelNum = index;
+            }
             ShowList();
         }
 
