@@ -62,7 +62,10 @@ namespace Alsanor.Hex4
                 while (usableIndices.Count < amount && overflowNeighborIndices.Count > 0)
                 {
                     int overflowIndex = overflowNeighborIndices.Dequeue();
-                    FindUsableIndices(amount, overflowIndex, usableIndices);
+                    if (!usableIndices.Contains(overflowIndex))
+                    {
+                        FindUsableIndices(amount, overflowIndex, usableIndices);
+                    }
                 }
             }
 
