@@ -102,7 +102,8 @@ namespace Alsanor.Hex4
 
     public bool IsGotAvatar ( int avatarID )
     {
-      if (avatar_items.ContainsKey (avatarID)) {
+      var type = GetAvatarType (avatarID);
+      if (avatar_items.ContainsKey (type) && avatar_items [type].ContainsKey (avatarID)) {
         return true;
       }
 
