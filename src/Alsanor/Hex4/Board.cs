@@ -79,8 +79,8 @@ namespace Alsanor.Hex4
 				hitableIndices.AddRange(lowPriorityHitableIndices);
 
 			// The excluded cell is removed after the low-priority cells are added, so it is
-			// filtered from those too. The random fill below skips it only if it is still in the
-			// list. Remove drops just one occurrence.
+			// filtered from those too. The random fill below skips it as well. Remove drops just
+			// one occurrence.
 			if(excludeIndex >= 0 && hitableIndices.Contains(excludeIndex))
 				hitableIndices.Remove(excludeIndex);
 
@@ -89,11 +89,11 @@ namespace Alsanor.Hex4
 				//still not enough, then collect the random orders
 				List<int> tmp = new List<int>();
 				// Fallback over the whole Items layer. Any cell with hitpoints that is not already
-				// picked becomes a candidate in random order.
+				// picked or excluded becomes a candidate in random order.
 				for(int i = 0; i < count; ++i)
 				{
 					var gem = this.GetItemAt(LayerId.Items, i);
-					if(gem.HasComponent(CId.Hitpoints) && !hitableIndices.Contains(i))
+					if(gem.HasComponent(CId.Hitpoints) && !hitableIndices.Contains(i) && i != excludeIndex)
 					{
 						tmp.Add(i);
 					}
@@ -425,13 +425,13 @@ namespace Alsanor.Hex4
 			for(; index >= 0; index += 2)
 			{
 				allIndicesByScreenPositionBottomLeftToTop.Add(index);
-				if(index % width == width - even_pad)
+				if(index % width == (width - 1) - odd_pad)
 				{
 					index -= width - odd_pad;
 				}
 				else if(index % width == (width - 1) - even_pad)
 				{
-					index -= width * 2;
+					index -= width * 2 + odd_pad;
 				}
 			}
 		}
