@@ -99,9 +99,11 @@ namespace Alsanor.Hex4 {
 
         private void FindUsableIndices(int maxCount, int startIndex, IList<int> usableIndices)
         {
-             // The start cell is added without checks; the tapped cell and the overflow cells
-             // already pass the swappable and magnetic test.
-             usableIndices.Add(startIndex);
+             // The start cell is added unless already listed; the tapped cell and the overflow
+             // cells already pass the swappable and magnetic test.
+             if(!usableIndices.Contains(startIndex)) {
+                 usableIndices.Add(startIndex);
+             }
 
              Queue<int> queue = new Queue<int>();
              queue.Enqueue(startIndex);
