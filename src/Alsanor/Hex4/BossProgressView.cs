@@ -26,6 +26,7 @@ namespace Alsanor.Hex4
 				{
 					_currentProgress = newProgress;
 					newProgress = Mathf.Lerp(MIN_BAR_PROGRESS, 1, newProgress);
+					StopAllCoroutines();
 
                     // Only decreases are animated, and only while the object is active, because a
                     // coroutine cannot start on an inactive object. Increases are set directly.
@@ -67,13 +68,14 @@ namespace Alsanor.Hex4
 		{
 			var startTime = Time.time;
 
-			while(bossProgressBar.fillAmount != to)
+			while((Time.time - startTime) * 4f < 1f)
 			{
-                // Lerp clamps its factor, so with a speed of 4 the fill reaches exactly "to" after
-                // 0.25 s and the loop ends.
+                // With a speed of 4 the loop ends after 0.25 s and the fill is then set
+                // exactly to "to".
                 bossProgressBar.fillAmount = Mathf.Lerp(from, to, (Time.time - startTime) * 4f);
 				yield return new WaitForEndOfFrame();
 			}
+			bossProgressBar.fillAmount = to;
 		}
 	}
 }
