@@ -43,6 +43,8 @@ namespace Alsanor.Hex4
 
     private Spine.Unity.SkeletonAnimation currentSpineAnim;
 
+    private Coroutine containerRoutine;
+
     private void Start()
     {
       // Built in Start because it reads positionMapping; calls to SetCompanionChargePosition
@@ -198,10 +200,10 @@ namespace Alsanor.Hex4
 
     private void SetCharactersVerticalPosition(float time, float targetPosition, float delay = 0.0f)
     {
-        // Stopping by name only affects coroutines started by name; these start from an
-        // IEnumerator, so an earlier slide can keep running alongside.
-        base.StopCoroutine("AnimateContainer");
-        base.StartCoroutine(
+        // The earlier slide is stopped by its handle, so only one slide moves the container.
+        if (containerRoutine != null)
+            base.StopCoroutine(containerRoutine);
+        containerRoutine = base.StartCoroutine(
             AnimateContainer(time, _positionContainer.transform.localPosition.y, targetPosition, global::Alsanor.Utils.Equations.QuadEaseInOut, delay)
         );
     }

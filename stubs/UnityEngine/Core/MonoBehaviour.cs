@@ -44,6 +44,14 @@ namespace UnityEngine
             }
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null && routine.m_Owner == this)
+            {
+                Engine.CoroutineRunner.Stop(routine);
+            }
+        }
+
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in m_Coroutines.ToArray())
