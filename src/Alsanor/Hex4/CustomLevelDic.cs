@@ -91,6 +91,8 @@ namespace Alsanor.Hex4
         private int gold_all_percent = 0;
         private int silver_mini_percent = 0;
         private int gold_mini_percent = 0;
+        private int silver_mini_noboss_percent = 0;
+        private int gold_mini_noboss_percent = 0;
 
         public DiceBuffDic()
         {
@@ -118,10 +120,12 @@ namespace Alsanor.Hex4
         }
         public IDiceBuff GetBonusBuff(int percent)
         {
+            int count = 0;
             for (int i = 0; i < bonusBuffList.Count; i++)
             {
                 IDiceBuff item = bonusBuffList[i];
-                if (item.percent >= percent)
+                count += item.percent;
+                if (count >= percent)
                 {
                     return item;
                 }
@@ -136,7 +140,7 @@ namespace Alsanor.Hex4
             { 
                 // The int overload of Random.Range excludes the upper bound, so values run from 0
                 // to total - 1. With a total of 0 the result is always 0.
-                randomValue = UnityEngine.Random.Range(0, is_gold ? gold_mini_percent : silver_mini_percent);
+                randomValue = UnityEngine.Random.Range(0, is_gold ? (hasBoss ? gold_mini_percent : gold_mini_noboss_percent) : (hasBoss ? silver_mini_percent : silver_mini_noboss_percent));
             }
             else if (is_gold)
             {
@@ -206,6 +210,8 @@ namespace Alsanor.Hex4
             silver_all_percent = 0;
             gold_mini_percent = 0;
             silver_mini_percent = 0;
+            gold_mini_noboss_percent = 0;
+            silver_mini_noboss_percent = 0;
             foreach (JSONNode item in content)
             {
                 IDiceBuff buff = new DiceBuff();
@@ -218,6 +224,7 @@ namespace Alsanor.Hex4
                 silver_all_percent += buff.percent;
                 if (buff.flag == 1) { 
                     silver_mini_percent += buff.percent; 
+                    if (!buff.boss_only) silver_mini_noboss_percent += buff.percent;
                 }
                 // Gold totals are a subset of the silver totals, restricted to rarity GOLD_RARE or
                 // above.
@@ -230,6 +237,7 @@ namespace Alsanor.Hex4
                     gold_all_percent += buff.percent;
                     if (buff.flag == 1) { 
                         gold_mini_percent += buff.percent; 
+                        if (!buff.boss_only) gold_mini_noboss_percent += buff.percent;
                     }
                 }
 
