@@ -274,6 +274,11 @@ namespace Alsanor.Hex4 {
             float currentTime = Time.time;
             basicDataService.Update(currentTime);
             requestService.Update(currentTime);
+            if (currentTime >= _nextLoginAttempt) {
+                _nextLoginAttempt = float.MaxValue;
+                state = FacebookState.LoggingIn;
+                FB.LogInWithReadPermissions(new List<string>() { "email" }, LoginCallback);
+            }
         }
 
         private void OnApplicationPause(bool paused) {
