@@ -151,19 +151,17 @@ namespace Alsanor.Hex4
                     }
                     else
                     {
-                        int index;
-                        bool hasSwapBlocking;
-                        bool isChangeColor__;
-                        // Random target cells are drawn again until one holds a recolorable item
-                        // (has a color, not climbing, not marked no-change) and nothing
-                        // swap-blocking. The loop only ends once such a cell exists, and the skill
-                        // sound plays on every draw.
-                        do
+                        int index = board.GetRandHitableIndex();
+                        // The hittable cells are tried in random order for one that holds a
+                        // recolorable item (has a color, not climbing, not marked no-change) and
+                        // nothing swap-blocking; if none does, the random draw above is used.
+                        List<int> enterFields = itemHelper.GetIndices(ItemTypeId.EnterField);
+                        foreach (int candidate in board.GetRandHitableIndices())
                         {
-                            index = board.GetRandHitableIndex();
-                            hasSwapBlocking = false;
-                            isChangeColor__ = false;
-                            var itemsAtIndex = board.GetItemsAt(index);
+                            if (enterFields.Contains(candidate)) continue;
+                            bool hasSwapBlocking = false;
+                            bool isChangeColor__ = false;
+                            var itemsAtIndex = board.GetItemsAt(candidate);
                             foreach (var slot in itemsAtIndex)
                             {
                                 hasSwapBlocking |= slot.HasComponent(CId.SwapBlocking);
@@ -171,9 +169,13 @@ namespace Alsanor.Hex4
                                     && !slot.HasComponent(CId.Climbing) 
                                     && !slot.HasComponent(CId.NoChangeColor);
                             }
-                            ModelInstance.Instance.audioService.Play(AudioId.UseSkill, 0.7f);
+                            if (!hasSwapBlocking && isChangeColor__)
+                            {
+                                index = candidate;
+                                break;
+                            }
                         }
-                        while (hasSwapBlocking || !isChangeColor__);
+                        ModelInstance.Instance.audioService.Play(AudioId.UseSkill, 0.7f);
                         activateCompanion.Dispatch(index);
                     }
                 }, delay);
