@@ -464,6 +464,7 @@ namespace Alsanor.Hex4
                   if (neighborIndex < 0) return false;
                   neighbor = board.GetItemAt(LayerId.Items, neighborIndex);
                 }
+                if (_movedItems.Contains(neighbor)) return false;
 
                 // A spawning source is refilled with a new gem and signalled before it moves south
                 // into the gap.
