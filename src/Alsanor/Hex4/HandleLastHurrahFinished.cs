@@ -69,7 +69,7 @@ namespace Alsanor.Hex4
 
             var customLevelItem = ModelInstance.Instance.customLevelDic.GetItemByLevel( ModelInstance.Instance.levelListService.currentLevelIndex );
 
-            openViewParams.rewardCount = customLevelItem.coin_award;
+            openViewParams.rewardCount = handlewWinHelper.CheckCoinUpActivity(customLevelItem.coin_award);
             openViewParams.firstClearedRewardCount = uiState.victoryView.firstClearedRewardCount;
             // Moves left when the level was won, e.g. 20 max moves with 14 used gives 6.
             openViewParams.remainMoveTimesWinGame = round.maxMoves - round.moves;

@@ -86,12 +86,12 @@ namespace Alsanor.Hex4
 
             // Both the coin award and the first-clear reward are scaled by any active coin-up
             // activity before being granted together.
-            customLevel.coin_award = CheckCoinUpActivity(customLevel.coin_award);
+            int coinAward = CheckCoinUpActivity(customLevel.coin_award);
             uiState.victoryView.firstClearedRewardCount = CheckCoinUpActivity(uiState.victoryView.firstClearedRewardCount);
             this.InvokeEvent(new GameDataEventArgs.BaseRewardHandleArg()
             {
 				rewardType = RewardConfig.RewardType.Coin,
-				rewardCount = customLevel.coin_award + uiState.victoryView.firstClearedRewardCount
+				rewardCount = coinAward + uiState.victoryView.firstClearedRewardCount
 			});
 
             // UnlockRewardByLevelId returns -1 when this level unlocks no event reward.
@@ -170,7 +170,7 @@ namespace Alsanor.Hex4
 		}
 
 		// コイン増量Activityの拡張ラインを返す
-		private int CheckCoinUpActivity(int gameCoin)
+		public int CheckCoinUpActivity(int gameCoin)
 		{
 			if (activity.IsOpenedActivity(ActivityType.LevelCoinUp))
 			{
