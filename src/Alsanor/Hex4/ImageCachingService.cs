@@ -90,10 +90,12 @@ namespace Alsanor.Hex4
             // have the same pixel size.
             image.hash = hash;
             Color[] colors = tmpTexture.GetPixels();
+            Destroy (tmpTexture);
             Rect destRect = image.sprite.rect;
-            _texture.SetPixels((int)destRect.x, (int)destRect.y, (int)destRect.width, (int)destRect.height, colors);
+            Texture2D destTexture = image.sprite.texture;
+            destTexture.SetPixels((int)destRect.x, (int)destRect.y, (int)destRect.width, (int)destRect.height, colors);
             // Apply uploads the changed pixels; until then sprites show the old content.
-            _texture.Apply ();
+            destTexture.Apply ();
             return image;
         }
 
