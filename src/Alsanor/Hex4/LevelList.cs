@@ -292,6 +292,8 @@ namespace Alsanor.Hex4
 					}
 				}
 
+				UpdateNormalLevelNum (Mathf.Min (levelNum, nextIndex));
+
 				// The range check above already holds nextIndex within 0..maxIndex.
 				nextIndex = Mathf.Max (0, nextIndex);
 				nextIndex = Mathf.Min (maxIndex, nextIndex);
@@ -369,6 +371,12 @@ namespace Alsanor.Hex4
 						_eventLevelDic [oldLevelID] = _eventLevelDic [newLevelID];
 						_eventLevelDic [newLevelID] = tempLevelData;
 					} else {
+						if (newLevelID < LevelType.TREASURE_BASE_LEVEL) {
+							calmefen.UIManager.OpenUI<PopupMessageView_UGUI> (new UIViewArgs.OpenPopupMessageViewArg () {
+								content = "改变活动关卡id失败，当目标关卡是主线关卡的时候，范围必须是(0 ~ " + _levels.Count + ")，id=" + newLevelID
+							});
+							return;
+						}
 						_eventLevelDic [newLevelID] = _eventLevelDic [oldLevelID];
 						_eventLevelDic.Remove (oldLevelID);
 						_eventLevelDic [newLevelID].levelNum = newLevelID;
