@@ -275,7 +275,7 @@ namespace Alsanor.Hex4
             }
 
             this.themeName = data.GetString("name", null);
-            this.isVisible = (data.GetInt("is_hide", 0) > 0)?true:false;
+            this.isVisible = (data.GetInt("is_hide", 0) > 0)?false:true;
             this.themeBg = data.GetString("theme_bg", null);
         }
 
@@ -379,7 +379,7 @@ namespace Alsanor.Hex4
         /// <param name="levelID">level.</param>
         public int GetMapIndexByLevelID(int levelID)
         {
-            int mapIndex = (levelID / (int)ModelInstance.Instance.settings.perMapLevelNumbs) - 1;
+            int mapIndex = (levelID - 1) / (int)ModelInstance.Instance.settings.perMapLevelNumbs;
             mapIndex = (mapIndex < 0) ? 0 : mapIndex;
             return mapIndex;
         }
