@@ -197,6 +197,7 @@ namespace Alsanor.Hex4
 					if (param1 > 0 && companion.state != CompanionState.Ready) {
 						
 						float t = companion.requiredCharge * param1 / 100f;
+						companion.currentCharge = t;
 						companion.state = CompanionState.Charging;
 					}
 					break;
@@ -205,6 +206,7 @@ namespace Alsanor.Hex4
 					if (param1 > 0 && companion.state != CompanionState.Ready) {
 
 						float t = companion.requiredCharge * param1 / 100f;
+						companion.currentCharge += t;
 						companion.state = CompanionState.Charging;
 					}
 					break;
