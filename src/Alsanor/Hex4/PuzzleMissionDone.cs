@@ -27,7 +27,7 @@ namespace Alsanor.Hex4
 		private int newPicId;
 		private ILevel currLevel;
 		private int currLevelIndex;
-        private List<int> gotIds;
+        private List<int> gotIds = new List<int>();
         private int miniChar;
         private bool needSave;
 		public override void Execute()
@@ -278,8 +278,8 @@ namespace Alsanor.Hex4
 					return;
 				}
 				// Book award 1000 + book when the owned count equals picsOfBook. Books 8 to 50
-				// fall past the end of picsOfBook.
-				if(user.TotalPuzzlePicOfBook(book, 5) == picsOfBook[book])
+				// fall past the end of picsOfBook and get none.
+				if(book < picsOfBook.Length && user.TotalPuzzlePicOfBook(book, 5) == picsOfBook[book])
                 {
 					user.AddPuzzleAward(1000 + book);
 				}
