@@ -142,12 +142,14 @@ namespace Alsanor.Hex4
 				Debug.LogError ("activityConfig.Update Exception e=" + e);
 			}
 
-			// Any exception in RefreshConfigs is swallowed. The models after the failing step keep
+			// Any exception in RefreshConfigs is logged. The models after the failing step keep
 			// their previous data, and needRefresh stays unset.
 			try{
 				RefreshConfigs();
 				activityConfig.needRefresh = true;
-			}catch(Exception){}
+			}catch(Exception e){
+				Debug.LogError ("RefreshConfigs Exception e=" + e);
+			}
 			
 			// Runs a full collection to free the old config data that was just replaced.
 			System.GC.Collect();
