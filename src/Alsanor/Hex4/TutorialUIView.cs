@@ -45,6 +45,7 @@ namespace Alsanor.Hex4
 
 		private CharacterPosition lastPosition;
 		private string currentText = string.Empty;
+		private Coroutine animateRoutine;
 		#endregion
 
 		public TutorialUIView ()
@@ -113,10 +114,11 @@ namespace Alsanor.Hex4
 			if (!this.gameObject.activeInHierarchy) {
 				return;
 			}
-			// Stopping by name does not stop coroutines started from an IEnumerator, so an earlier
-			// animation may keep running.
-			this.StopCoroutine ("AnimateContainer");
-			this.StartCoroutine (this.AnimateContainer (time, targetPosition));
+			// Stops the earlier animation so only one drives the teacher's height.
+			if (animateRoutine != null) {
+				this.StopCoroutine (animateRoutine);
+			}
+			animateRoutine = this.StartCoroutine (this.AnimateContainer (time, targetPosition));
 		}
 
 		private IEnumerator AnimateContainer (float duration, float endValue)
