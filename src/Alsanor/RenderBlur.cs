@@ -137,9 +137,9 @@ namespace Alsanor
 					RenderTexture.ReleaseTemporary(rt1);
 					rt1 = rt2;
 				}
-				// The last rt1 is never released, so a temporary texture stays held after each
-				// frame.
+				// The last rt1 is released once it has been copied to the destination.
 				Graphics.Blit( rt1, destination );
+				RenderTexture.ReleaseTemporary(rt1);
 			}
 		}
 		
