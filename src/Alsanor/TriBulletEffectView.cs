@@ -38,6 +38,9 @@ namespace Alsanor
         }
 
         void ShootTriBullet(int dir, TriBullet triBullet, IDictionary<string, object> options, bool oppsite) {
+            foreach (var effect in triBullet.bulletEffects) {
+                effect.SetActive(true);
+            }
             triBullet.gameObject.SetActive (true);     
             List<int> exDirs = new List<int>();
             
