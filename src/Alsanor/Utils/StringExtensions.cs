@@ -46,7 +46,10 @@ namespace Alsanor.Utils
         public static int ToInteger(this string value, int defaultValue = 0)
         {
             int tmp = defaultValue;
-            int.TryParse(value, out tmp);
+            if (!int.TryParse(value, out tmp))
+            {
+                tmp = defaultValue;
+            }
             return tmp;
         }
     }
