@@ -162,7 +162,7 @@ public class ContinueView_UGUI : MonoBehaviour
 			if (progress.Count % 2 == 0) {
 				innerGroupMargin = i < groupLength ? -GroupMargin : GroupMargin;
 				innerGroupMargin /= 2;
-				if (i % 2 == 0)
+				if (i < groupLength)
 					groupOffset++;
 			}
 
