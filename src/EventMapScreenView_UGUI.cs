@@ -88,12 +88,13 @@ public class EventMapScreenView_UGUI : MonoBehaviour
             if (mapId == currentEventMapId)
             {
                 // The upper limit is one past the last level, so the marker can sit beyond the
-                // final level. If no map matches, the limit is 0 and Clamp(…, 1, 0) gives 0.
+                // final level. If no map matches, the limit and start level are 0 and the clamp
+                // gives 0.
                 eventMaxLevel = item.endLevelID + 1;
             }
         }
         
-        maxLevel = Mathf.Clamp(maxLevel, 1, eventMaxLevel);
+        maxLevel = Mathf.Clamp(maxLevel, curMapStartLevel, eventMaxLevel);
         
         if (index == maxLevel) {
             o_.SetActive (true);
