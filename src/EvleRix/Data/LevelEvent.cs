@@ -46,7 +46,7 @@ namespace EvleRix.Data
 		{
 			StringBuilder stringBuilder = new StringBuilder ();
             stringBuilder.Append(account).Append(level).Append(timestamp).Append(level_type);
-			return stringBuilder.GetHashCode ();
+			return stringBuilder.ToString ().GetHashCode ();
 		}
 	}
 	
