@@ -36,7 +36,7 @@ namespace EvleRix.Data
 		{
 			StringBuilder stringBuilder = new StringBuilder ();
 			stringBuilder.Append (account).Append (account_type).Append (gameserver).Append(timestamp);
-			return stringBuilder.GetHashCode();
+			return stringBuilder.ToString().GetHashCode();
 		}
 	}
 }
