@@ -12,7 +12,7 @@ namespace EvleRix.Data
     {
         /// <summary>
         /// Total of events held across all version lists. It goes up on add and on cache load, and
-        /// down as events are taken for sending.
+        /// down as events are evicted or taken for sending.
         /// </summary>
         private int m_CurrentEventCount;
 
@@ -114,10 +114,12 @@ namespace EvleRix.Data
                 if (sdkVersionTemp > 0 && sdkVersionTemp != int.MaxValue)
                 {
                     m_SdkVersionOfEvents[sdkVersionTemp].RemoveFirst();
+                    m_CurrentEventCount--;
                 }
                 else if(m_SdkVersionOfEvents[sdkVersion].Count > 0)
                 {
                     m_SdkVersionOfEvents[sdkVersion].RemoveFirst();
+                    m_CurrentEventCount--;
                 }
             }
         }
