@@ -48,7 +48,7 @@ namespace EvleRix.Data
 		{
 			StringBuilder stringBuilder = new StringBuilder ();
 			stringBuilder.Append (key).Append (timestamp).Append(deviceid);
-			return stringBuilder.GetHashCode ();
+			return stringBuilder.ToString ().GetHashCode ();
 		}
 	}
 }
