@@ -91,11 +91,11 @@ public class FriendMediator_UGUI : Alsanor.Hex4.IMediator_UGUI
 
                 foreach (var memId in tempAllFriendIds)
                 {
-                    // An id with no entry in "data" gives a null node. That throws here, and the
-                    // catch drops the whole rebuild after allFriends has already been cleared.
+                    // An id with no entry in "data" gives a null node. That friend is skipped
+                    // the same way as one whose user_name is missing.
                     JSONNode memberdata = jsondata.GetNode(memId, null);
 
-                    string nametmp = memberdata.GetString("user_name", null);
+                    string nametmp = memberdata == null ? null : memberdata.GetString("user_name", null);
                     // A friend whose user_name is missing is skipped altogether: no list entry and
                     // no map marker.
                     if (nametmp != null)
