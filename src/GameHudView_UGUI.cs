@@ -125,12 +125,19 @@ public class GameHudView_UGUI : MonoBehaviour{
         tutorialHandRT.localRotation = Quaternion.Euler(0, 180, 0);
 
         Canvas _cp;
-        // The Canvas, raycaster and button are added only once; later calls reuse the Canvas and
-        // just raise its sorting again.
+        // The Canvas and raycaster are added only once; later calls reuse the Canvas and just
+        // raise its sorting again. The button is added whenever it is missing.
         if (hudButton.GetComponent<Canvas>() == null)
         {
             _cp = hudButton.AddComponent<Canvas>();
             hudButton.AddComponent<GraphicRaycaster>();
+        }
+        else
+        {
+            _cp = hudButton.GetComponent<Canvas>();
+        }
+        if (hudButton.GetComponent<Button>() == null)
+        {
             var _button = hudButton.AddComponent<Button>();
             _button.onClick.AddListener(() =>
             {
@@ -140,10 +147,6 @@ public class GameHudView_UGUI : MonoBehaviour{
                 hudButton.GetComponent<Button>().onClick.RemoveAllListeners();
                 GameObject.Destroy(hudButton.GetComponent<Button>());
             });
-        }
-        else
-        {
-            _cp = hudButton.GetComponent<Canvas>();
         }
         // Override sorting lifts the HUD button above the dim layer so it can be tapped during the
         // tutorial.
@@ -290,9 +293,8 @@ public class GameHudView_UGUI : MonoBehaviour{
     private void CleanAvatarAnimation()
 	{
 		if (null != skeletonGraphic) {
-			// This destroys only the SkeletonGraphic component, not the avatar GameObject created
-			// in InitAvatarAnimation.
-			Destroy (skeletonGraphic);
+			// This destroys the avatar GameObject created in InitAvatarAnimation.
+			Destroy (skeletonGraphic.gameObject);
 			skeletonGraphic = null;
 		}
 	}
@@ -365,7 +367,8 @@ public class GameHudView_UGUI : MonoBehaviour{
 	void RefreshView()
 	{
 		InitDate();
-		// Every open or resume instantiates a new avatar under avatarAnimaTr.
+		// Every open or resume replaces the avatar under avatarAnimaTr with a new one.
+		CleanAvatarAnimation ();
 		InitAvatarAnimation ();
 	}
     /// <summary>
