@@ -171,14 +171,18 @@ void shareToTarget (ShareTarget target)
 
                 //圖片分享連結
                 //目前直接使用picture欄位當作分享圖片名稱，XXXX.png
-                var shareImageUrl = Alsanor.Hex4.ServiceConsts.GetResourceURL() + "/HotUpdate/static/task_share_images/" + taskopenArg.picture + ".png";
-                // For English this gives host + "/share/?share=" + image URL + "&icode=<invite
-                // id>&lang=English&desc=<text for picture + "_share">". The parts are joined
-                // without URL encoding.
-                var fbShareURL = Alsanor.Hex4.ServiceConsts.user_data_server_host + "/share/?share=" + shareImageUrl;
-                fbShareURL += "&icode=" + PitayaService.Instance.GetInviteID();
-                fbShareURL += "&lang=" + lan;
-                fbShareURL += "&desc=" + Localization.GetTextFormat(taskopenArg.picture + "_share");
+                var fbShareURL = shareHtmlUrl;
+                if (taskopenArg != null)
+                {
+                    var shareImageUrl = Alsanor.Hex4.ServiceConsts.GetResourceURL() + "/HotUpdate/static/task_share_images/" + taskopenArg.picture + ".png";
+                    // For English this gives host + "/share/?share=" + image URL + "&icode=<invite
+                    // id>&lang=English&desc=<text for picture + "_share">". The parts are joined
+                    // without URL encoding.
+                    fbShareURL = Alsanor.Hex4.ServiceConsts.user_data_server_host + "/share/?share=" + shareImageUrl;
+                    fbShareURL += "&icode=" + PitayaService.Instance.GetInviteID();
+                    fbShareURL += "&lang=" + lan;
+                    fbShareURL += "&desc=" + Localization.GetTextFormat(taskopenArg.picture + "_share");
+                }
 
                 var imageURL = resourceUrl + "images/share_facebook_256256.jpg";
                 FB.ShareLink(
