@@ -98,6 +98,7 @@ public class GameTaskView_UGUI : MonoBehaviour
         }
         else
         {
+            this._isFirstOpened = false;
             Alsanor.Hex4.ITask taskConfig = Alsanor.Hex4.ModelInstance.Instance.taskConfig.GetTask(args.taskId);
             if (taskConfig != null)
             {
@@ -632,7 +633,7 @@ public class GameTaskView_UGUI : MonoBehaviour
         Alsanor.Hex4.ITask taskConfig = Alsanor.Hex4.ModelInstance.Instance.taskConfig.GetTask(taskIds[pageDetailIndex]);
         UIViewArgs.OpenTaskShareViewArg args = new UIViewArgs.OpenTaskShareViewArg();
         args.picture = taskConfig.icoName;
-        args.currentTaskId = currentTaskID;
+        args.currentTaskId = taskConfig.id;
         calmefen.UIManager.OpenUI<GameTaskShareView_UGUI>(args);
     }
 
