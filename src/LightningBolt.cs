@@ -55,17 +55,15 @@ public class LightningBolt : MonoBehaviour
 	{
 		if(time < duration)
 		{
-			// Snaps to the target within one unit so the growing step cannot overshoot it for
-			// long.
+			// Snaps to the target within one unit so the step cannot overshoot it for long.
 			if (Vector3.Distance (this.transform.position,targePos) < 1f)
 			{
 				this.transform.position = targePos;
 			}
 			else
 			{
-                // The step grows with elapsed time, so the bolt speeds up instead of moving at a
-                // constant speed.
-                this.transform.position += speed * time * dir;
+                // The step scales with the frame time, so the bolt moves at a constant speed.
+                this.transform.position += speed * Time.deltaTime * dir;
 			}
 			time += Time.deltaTime;
 		}
