@@ -428,7 +428,7 @@ public class MailMediator_UGUI : IMediator_UGUI {
         }
 
         while (selectedMails.Count > max) {
-            MailData md = selectedMails[selectedMails.Count - 1];
+            MailData md = selectedMails[0];
             // System mails over the limit are collected for one comma-separated server delete;
             // friend mails are removed from the user's stored local mails.
             if (!md.isFriendMail) {
@@ -440,7 +440,7 @@ public class MailMediator_UGUI : IMediator_UGUI {
                 userService.RemoveLocalMail(md.mid);
             }
 
-            selectedMails.RemoveAt(selectedMails.Count - 1);
+            selectedMails.RemoveAt(0);
             pitayaService.mailDatas.Remove(md);
         }
 
