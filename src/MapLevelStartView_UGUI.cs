@@ -125,6 +125,8 @@ public class MapLevelStartView_UGUI : MonoBehaviour {
     //选择进入关卡
     public void EnterLevelConfirm()
     {
+        if (isEnteringLevel)
+            return;
         // Input stays locked for this many seconds so the heart animation can play without taps
         // reaching the popup.
         float delayEnterLv = 1.4f;
@@ -138,6 +140,7 @@ public class MapLevelStartView_UGUI : MonoBehaviour {
         }
         // The animation chain ends in EnterMap, so starting the level depends on every tween in it
         // completing.
+        isEnteringLevel = true;
         PlayHeartAnimation();
         if(_slectPropIndxList.Count > 0)
         {
@@ -149,6 +152,8 @@ public class MapLevelStartView_UGUI : MonoBehaviour {
         BlockInput.Instance.LockUI(delayEnterLv);
         ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, volume: 0.26f);
     }
+
+    private bool isEnteringLevel;
 
     private int GetRequiredEnergy()
     {
@@ -363,7 +368,7 @@ public class MapLevelStartView_UGUI : MonoBehaviour {
     /// </summary>
     void removeAllSelectedProp()
     {
-        for (int i = 0; i < this._slectPropIndxList.Count; ++i)
+        foreach (int i in this._propDic.Keys)
         {
             this._slectPropIndxList.Remove(this._propDic[i]);
             propActiveList[i].SetActive(false);
@@ -378,7 +383,7 @@ public class MapLevelStartView_UGUI : MonoBehaviour {
             }
         }
 
-        for (int i = 0; i < this._slectPropByIsAdFreeList.Count; ++i)
+        foreach (int i in this._propDic.Keys)
         {
             this._slectPropByIsAdFreeList.Remove(this._propDic[i]);
             propActiveList[i].SetActive(false);
@@ -493,6 +498,7 @@ public class MapLevelStartView_UGUI : MonoBehaviour {
 
     void RefashDate(BaseEventArg arg)
     {
+        isEnteringLevel = false;
         RefshLevelDate(arg);
         RefshStarDate();
         RefshPassLevelCondition();
