@@ -43,9 +43,9 @@ public class PictrueCamera : MonoBehaviour
         {
             // Camera.current is only set while a camera is rendering; the region starts at tr's
             // screen y measured from the top.
-            Vector3 pos = Camera.current.WorldToScreenPoint(ret_.position);
+            Vector3 pos = (Camera.current != null ? Camera.current : Camera.main).WorldToScreenPoint(ret_.position);
 
-            tex.ReadPixels(new Rect(0, Screen.height - pos.y, Screen.width, Screen.height - pos.y + height), 0, 0);
+            tex.ReadPixels(new Rect(0, Screen.height - pos.y, width, height), 0, 0);
         }
         tex.Apply();
 
