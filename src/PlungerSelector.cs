@@ -16,11 +16,12 @@ public class PlungerSelector : MonoBehaviour
 		{
 			if(i != arrowIndex)
 			{
-				// The chosen arrow is not activated here; it stays in whatever state it had.
+				// Every arrow other than the chosen one is hidden; the chosen one is activated below.
 				arrows[i].SetActive(false);
 			}
 		}
 
+        arrows[arrowIndex].SetActive(true);
         SpriteRenderer sprite = arrows[arrowIndex].GetComponent<SpriteRenderer>();
 		sprite.sortingOrder = index;
 	}
