@@ -119,8 +119,7 @@ public class ScrollPage : MonoBehaviour,IBeginDragHandler,IEndDragHandler
                     temp.transform.localPosition = new Vector3(Axis == SlidingDirection.LeftRight ? targetTr.transform.localPosition.x + (value ? offDis : -offDis) : targetTr.transform.localPosition.x,
                                    Axis == SlidingDirection.LeftRight ? targetTr.transform.localPosition.y : targetTr.transform.localPosition.y + (value ? offDis : -offDis),
                                    targetTr.transform.localPosition.z);
-                    if (Axis == SlidingDirection.LeftRight)
-                        RefshItemDate(index + 1);
+                    RefshItemDate(index + 1);
                     _posRtDic[key] = null;
                     _posRtDic[index] = temp;
                 
@@ -411,7 +410,11 @@ public class ScrollPage : MonoBehaviour,IBeginDragHandler,IEndDragHandler
         // Moving the pointer toward smaller coordinates counts as going to the next page.
         // _preScrollHandler can veto only that forward direction.
         var isPositive = _end < _pre;
-        if (isPositive && _preScrollHandler != null && !_preScrollHandler()) return;
+        if (isPositive && _preScrollHandler != null && !_preScrollHandler())
+        {
+            _isDrag = false;
+            return;
+        }
         // Clearing _isDrag is what lets MoveToTagetPosition run. A new drag sets it again and
         // stops the snap.
         _isDrag = false;
