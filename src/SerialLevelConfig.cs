@@ -185,8 +185,8 @@ public class SerialLevelConfig
                     info.levels.Add(tempLevels[j].ToInt(0, true));
                 }
             }
-            // Mail entries are not filtered, so an empty column gives one empty string.
-            info.mails = contents[i]["mail"].ToString().Split(',').ToArrayList();
+            // Empty mail entries are skipped, so an empty column gives no mails.
+            info.mails = contents[i]["mail"].ToString().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToArrayList();
             info.readyResource = contents[i]["ready_resource"].ToString();
             string[] tempClearedResources = contents[i]["cleared_resource"].ToString().Split(',');
             for (int k = 0; k < tempClearedResources.Length; k++)

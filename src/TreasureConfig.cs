@@ -133,7 +133,7 @@ public class TreasureConfig
                     info.levels.Add(tempLevels[j].ToInt(0, true));
                 }
             }
-            info.mails = contents[i]["mail"].ToString().Split(',').ToArrayList();
+            info.mails = contents[i]["mail"].ToString().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToArrayList();
             info.clearedResource = contents[i]["cleared_resource"].ToString();
             info.requireStarsCount = contents[i]["stars"].ToString().ToInt(0, true);
             info.unlockLevelID = contents[i]["unlock_level"].ToString().ToInt(0, true);
