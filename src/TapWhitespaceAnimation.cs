@@ -118,10 +118,14 @@ public class TapWhitespaceAnimation : MonoBehaviour
         {
             // The callback is delayed by one frame, and it is cleared 0.5 seconds later so Update
             // stays blocked until then.
+            System.Action callback = _onPlayAnimationEndCallBack_OnceShot;
             InvokeS.Run(() => {
-                _onPlayAnimationEndCallBack_OnceShot();
+                callback();
                 InvokeS.Run(() => {
-                    _onPlayAnimationEndCallBack_OnceShot = null;
+                    if (ReferenceEquals(_onPlayAnimationEndCallBack_OnceShot, callback))
+                    {
+                        _onPlayAnimationEndCallBack_OnceShot = null;
+                    }
                 }, 0.5f);
             }, Time.deltaTime);
         }
