@@ -116,8 +116,7 @@ public class UITutorialView_UGUI : MonoBehaviour
     {
         if (user.GetMaxCompleteTutorial() > levelId)
         {
-            user.AddTutorialId(_curTutorId);
-            EventManagerExtensionsClass.InvokeEvent(this, new GameDataEventArgs.DateChangeSaveArg());
+            CompleteTutorial();
             return;
         }
         {
