@@ -192,7 +192,7 @@ namespace calmefen
 			}
 			if (audioName.Contains(FileDefine.PATH_FLAG_SPLIT))
 			{
-				audioKey = FileHelper.GetLastFileNameLevel(audioName, FileDefine.PATH_FLAG_SPLIT, false, instance._iKeyPathLevel);
+				audioKey = GetAudioKey(audioName);
 			}
 			else
 			{
@@ -208,7 +208,7 @@ namespace calmefen
 					Log.Error("can't create AudioClip, please check path is valid, audioName=" + audioName);
 					return audioSource;
 				}
-				instance.AddAudioClip(loadTypeAudio, audioName);
+				audioKey = instance.AddAudioClip(loadTypeAudio, audioName);
 			}
 			// An empty key plays nothing and returns null.
 			if (string.IsNullOrEmpty(audioKey))
@@ -231,6 +231,7 @@ namespace calmefen
 				audioInfoDelegate = audioTarget.AddComponent<AudioInfoDelegate>();
 			}
 			audioInfoDelegate.isDestroyWhenEndOfPlay = isAutoDestroyWhenEndOfPlay;
+			audioInfoDelegate.CallfuncPlayEnd = null;
 			audioInfoDelegate.BindTarget = BindTarget;
 			audioInfoDelegate.isBindTarget = BindTarget != null;
 			maybeAudioSource.Stop(); //warnning: must call stop before play. or it will error when restarting these AudioSource
@@ -519,6 +520,7 @@ namespace calmefen
 			// Every clip entry is dropped along with the children, so later plays load clips
 			// again.
 			instance.clearAudioClips();
+			instance._isDirtyRemoveAllAudios = false;
 		}
 		/// <summary>
 		/// Adds or increments a "(n)" suffix until the key is free. For example, if "hit" is taken
