@@ -84,9 +84,9 @@ namespace calmefen
                 // up in the error log, not as an exception.
                 default:
                     Log.Error("UIJump error: unsupport view name=" + formName);
-                    break;
+                    return false;
             }
-            return false;
+            return true;
         }
     }
 }
