@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Hex4;
 
-using text2 = calmefen.Base.Localization;
 
 [UILayer(UILayer.AutoPlay)]
 public class AchievementHintView_UGUI : MonoBehaviour
@@ -69,7 +68,7 @@ public class AchievementHintView_UGUI : MonoBehaviour
 		RewardConfig.RewardInfo rewardInfo = RewardConfig.GetRewardInfoByID(achievementConfig.rewardId);
 		rewardIcon.sprite = ResourcesEx.LoadResourcesOrLocal<Sprite>("Kikirara/ItemImage/" + rewardInfo.icon); 
 		rewardNum.text = "x" + rewardInfo.amount.ToString();
-		desc.text = text2.GetTextFormat(achievementConfig.name,achievementConfig.count);
+		desc.text = Localization.GetTextFormat(achievementConfig.name,achievementConfig.count);
 		animation.Play("Achievement_Hint");
 
 		// Removed only after the hint is filled in, so a failed config lookup leaves the id at the

@@ -4,7 +4,6 @@ using calmefen;
 using calmefen.Base;
 using Alsanor.Hex4;
 
-using text2 = calmefen.Base.Localization;
 
 public class AchievementViewItem_UGUI : MonoBehaviour
 {
@@ -50,11 +49,11 @@ public class AchievementViewItem_UGUI : MonoBehaviour
 			int count=achievementConfig.count;
 			if(LevelType.IsTreasureLevel(count))
 				count=TreasureConfig.GetUnlockLevelID(count);
-			name.text = text2.GetTextFormat(achievementConfig.name, count);
+			name.text = Localization.GetTextFormat(achievementConfig.name, count);
 		}
 		else
 		{
-			name.text = text2.GetTextFormat(achievementConfig.name, achievementConfig.count);
+			name.text = Localization.GetTextFormat(achievementConfig.name, achievementConfig.count);
 		}
 
 		if (achievementConfig.JudgeComplete(achievementData.progressNum))

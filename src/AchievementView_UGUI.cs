@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Hex4;
 
-using text2 = calmefen.Base.Localization;
 
 public class AchievementView_UGUI : MonoBehaviour
 {
@@ -104,7 +103,7 @@ public class AchievementView_UGUI : MonoBehaviour
 				RewardConfig.RewardInfo rewardInfo = RewardConfig.GetRewardInfoByID(achievementConfig.rewardId);
 				GetRewardIcon.sprite = ResourcesEx.LoadResourcesOrLocal<Sprite>("Kikirara/ItemImage/" +  rewardInfo.icon); 
 				GetRewardNum.text = "x" + rewardInfo.amount.ToString();
-				GetRewardText.text = text2.GetTextFormat(rewardInfo.description);
+				GetRewardText.text = Localization.GetTextFormat(rewardInfo.description);
 			}
 		}
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alsanor.Hex4;
 
-using text2 = calmefen.Base.Localization;
 
 public class AvatarItemView_UGUI : MonoBehaviour
 {
@@ -30,7 +29,7 @@ public class AvatarItemView_UGUI : MonoBehaviour
 				imageIcon.sprite = ResourcesEx.LoadResourcesOrLocal<Sprite>("Kikirara/Avatar/AvatarIcon/" + avatarInfo.lockIcon);
 		}
 
-		textName.text = text2.GetText(avatarInfo.name);
+		textName.text = Localization.GetText(avatarInfo.name);
 		imageIconBg.sprite = ResourcesEx.LoadResourcesOrLocal<Sprite>("Kikirara/Avatar/AvatarBackground/" + avatarInfo.iconBg);
 	}
 	

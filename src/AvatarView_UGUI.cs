@@ -7,7 +7,6 @@ using Canvas = UnityEngine.Canvas;
 using UnityEngine.UI;
 using Alsanor.Hex4;
 
-using text2 = calmefen.Base.Localization;
 
 public class AvatarView_UGUI : MonoBehaviour
 {
@@ -283,8 +282,8 @@ public class AvatarView_UGUI : MonoBehaviour
 
 			imageAvatarBg.sprite = ResourcesEx.LoadResourcesOrLocal<Sprite>("Kikirara/Avatar/AvatarBackground/" + itemView.avatarInfo.animationBg);
 			UnityHelper.ChangeParentLocalPosition(avatarObj, panelHasGotAvatarAnimation);
-			textSelectAvatarName.text = text2.GetText(itemView.avatarInfo.name);
-			textSelectAvatarDescription.text = text2.GetText(itemView.avatarInfo.infor);
+			textSelectAvatarName.text = Localization.GetText(itemView.avatarInfo.name);
+			textSelectAvatarDescription.text = Localization.GetText(itemView.avatarInfo.infor);
 			// Only an owned avatar becomes current; selecting a locked one just shows its unlock
 			// text.
 			ModelInstance.Instance.user.SetCurrentAvatar(itemView.avatarInfo.id);
@@ -292,7 +291,7 @@ public class AvatarView_UGUI : MonoBehaviour
 		else
 		{
 			animationNotGotAvatar.Play();
-			textNotGotAvatarDescription.text = text2.GetText(itemView.avatarInfo.lockInfor);
+			textNotGotAvatarDescription.text = Localization.GetText(itemView.avatarInfo.lockInfor);
 		}
 	}
 }
