@@ -116,7 +116,7 @@ public class AdBtnController {
         // is ready.
         long lastTime = Int64.Parse(ModelInstance.Instance.user.adWatchRecord[ad_watch_last_date]) + adConfig.interval;
         //间隔剩余时间
-        long interval = (long)(lastTime - currentTime);
+        long interval = lastTime - currentTime;
         //UI
         GameObject deadTimeTxt = _adBtn.transform.Find ("DeadTimeTxt").gameObject;
         GameObject mask = _adBtn.transform.Find ("Mask").gameObject;
@@ -155,7 +155,7 @@ public class AdBtnController {
                 BlockInput.Instance.LockUI(0.5f);
                 ModelInstance.Instance.audioService.Play(AudioId.NeutralButton, 0.26f, true);
                 
-                string ad_watch_count = preAdWatchCountKey + (int)_adid;
+                string ad_watch_count = preAdWatchCountKey + _adid;
                 string ad_watch_last_date = preAdWatchLastDateKey + _adid;
 
                 // The count and timestamp are stored and saved before the ad plays, so they are

@@ -33,7 +33,7 @@ public class PictrueCamera : MonoBehaviour
         int width = tr == null ? Screen.width : (int)tr.GetComponent<RectTransform>().rect.width;//图片大小  
         int height = tr == null ? Screen.height : (int)tr.GetComponent<RectTransform>().rect.height;
 
-        var tex = new Texture2D((int)width, (int)height, TextureFormat.RGB24, false);
+        var tex = new Texture2D(width, height, TextureFormat.RGB24, false);
         if (null == ret_)
         {
             tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);

@@ -352,7 +352,7 @@ public class ShowLevelTarget_UGUI : MonoBehaviour
             IItem itemConfig = ModelInstance.Instance.itemConfig.GetItemByID(itemIDs[0]);
             this.gridTransform.enabled = true;
 
-            yield return StartCoroutine(PlayItemSpineAnimation(itemIDs.Count > 1 ? ItemConstants.ITEM_EFFECT_ID.CompositeItems : (ItemConstants.ITEM_EFFECT_ID)itemConfig.effect_id));
+            yield return StartCoroutine(PlayItemSpineAnimation(itemIDs.Count > 1 ? ItemConstants.ITEM_EFFECT_ID.CompositeItems : itemConfig.effect_id));
             yield return StartCoroutine(PlayItemFlyAnimation(itemIcons));
 
 

@@ -70,7 +70,7 @@ public class StoryPopupView_UGUI : MonoBehaviour
         // ReadPixels must run after the frame is rendered, so the capture waits for end of frame.
         yield return new WaitForEndOfFrame();
 
-        Texture2D tex = new Texture2D((int)width, (int)height, TextureFormat.RGB24, false);
+        Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
 

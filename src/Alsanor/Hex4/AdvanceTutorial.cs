@@ -217,7 +217,7 @@ namespace Alsanor.Hex4
                 // A negative swap colour means the companion colour is left unchanged.
                 if (step.companionSwapColor >= 0)
                 {
-                    companion.currentColor = (ColorId)Alsanor.Utils.EnumUtils.ParseEnum<ColorId>(step.companionSwapColor.ToString());
+                    companion.currentColor = Alsanor.Utils.EnumUtils.ParseEnum<ColorId>(step.companionSwapColor.ToString());
                 }
 
                 showBoostBar.Dispatch(step.showBoostBar);

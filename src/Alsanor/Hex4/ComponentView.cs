@@ -118,7 +118,7 @@ namespace Alsanor.Hex4 {
 		}
 
 		GameObject CreateLayer(int index) {
-			GameObject go = (GameObject)PathologicalGames.PoolManager.Pools["TmpGame"].Spawn ("BoardItemLayer", transform).gameObject;
+			GameObject go = PathologicalGames.PoolManager.Pools["TmpGame"].Spawn ("BoardItemLayer", transform).gameObject;
 			go.transform.parent = transform.GetChild (0).transform;
 			go.transform.localPosition = Vector3.zero;
 

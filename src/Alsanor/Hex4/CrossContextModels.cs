@@ -379,7 +379,7 @@ namespace Alsanor.Hex4
         /// <param name="levelID">level.</param>
         public int GetMapIndexByLevelID(int levelID)
         {
-            int mapIndex = (levelID - 1) / (int)ModelInstance.Instance.settings.perMapLevelNumbs;
+            int mapIndex = (levelID - 1) / ModelInstance.Instance.settings.perMapLevelNumbs;
             mapIndex = (mapIndex < 0) ? 0 : mapIndex;
             return mapIndex;
         }
@@ -426,7 +426,7 @@ namespace Alsanor.Hex4
                     maxMapID = themeLevel.maps[i];
                 }
             }
-            return maxMapID * (int)ModelInstance.Instance.settings.perMapLevelNumbs;
+            return maxMapID * ModelInstance.Instance.settings.perMapLevelNumbs;
         }
 
         /// <summary>

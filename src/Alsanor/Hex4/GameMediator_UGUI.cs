@@ -271,7 +271,7 @@ namespace Alsanor.Hex4
 				IItem itemItem = ModelInstance.Instance.itemConfig.GetItemByID(_currentUseProp.propId);
 				BoostType boostType = Alsanor.Utils.EnumUtils.ParseEnum<BoostType>(itemItem.effect_id.ToString());
 				BoostData bdata = user.boosts[boostType];
-                int receiveProp = (int)(bdata.amount);
+                int receiveProp = bdata.amount;
 				IItem item = ModelInstance.Instance.itemConfig.GetItemByID(_currentUseProp.propId);
 				TrackBoosts.TrackBoostData data = new TrackBoosts.TrackBoostData { action_made = "use", boost_name = boostType.ToString(), price = item.price, currency_type = "diamonds" };
                 trackBoostSignal.Dispatch(data);

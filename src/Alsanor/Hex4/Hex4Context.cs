@@ -42,7 +42,7 @@ namespace Alsanor.Hex4
         protected override void instantiateCoreComponents()
         {
             base.instantiateCoreComponents();
-            commandBinder = this.injectionBinder.GetInstance<ICommandBinder>() as ICommandBinder;
+            commandBinder = this.injectionBinder.GetInstance<ICommandBinder>();
         }
 
         public override void Launch ()

@@ -563,7 +563,7 @@ namespace Alsanor.Hex4 {
             // The lock colour is the numeric "options" value cast to ColorId, and it is stored
             // under Lock_Color rather than ItemColor. GetIntFromLevel turns a missing value into
             // 0, so the lock then takes ColorId 0.
-            itemColor.id = (ColorId)AddColorFromOption(LayerId.Covers);
+            itemColor.id = AddColorFromOption(LayerId.Covers);
 
             string spriteId = colors.GetSpriteId(itemColor.id);
 
@@ -1029,7 +1029,7 @@ namespace Alsanor.Hex4 {
             AddScreenPosition();
 
             var itemColor = item.AddComponent<ItemColor>(CId.Lock_Color);
-            itemColor.id = (ColorId)AddColorFromOption(LayerId.Fields);
+            itemColor.id = AddColorFromOption(LayerId.Fields);
 
             AddSerialization("colors", colors.GetColorCode(itemColor.id));
             string spriteId = colors.GetSpriteId(itemColor.id);

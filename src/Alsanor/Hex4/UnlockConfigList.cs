@@ -69,7 +69,7 @@ namespace Alsanor.Hex4 {
 				JSONArray collection = data.GetCollection("content", null);
 				foreach (JSONNode jsonNode in collection) {
 					IUnlockConfig config = new UnlockConfig();
-					config.Update((JSONNode)jsonNode);
+					config.Update(jsonNode);
 						// Rows with an id of 400 or above go into no level map, but they are still
 						// recorded in _unlockDic. Duplicate levelNO values in the same range
 						// overwrite earlier rows.
