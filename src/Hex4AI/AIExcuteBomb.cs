@@ -122,10 +122,10 @@ namespace Hex4AI
 					// the blast direction plus the two adjacent directions.
 					if (neighborItem.HasComponent (CId.BlockShootingAndExplosions) && i == 0) {
 						int bulletDirection = board.GetDirection (index, neighborIndex);
-						// Adding 6 keeps the modulo non-negative. For example, direction 0 shades
+						// Adding COUNT keeps the modulo non-negative. For example, direction 0 shades
 						// directions 0, 5 and 1.
-						int oppsiteDirection1 = (bulletDirection - 1 + 6) % 6;
-						int oppsiteDirection2 = (bulletDirection + 1) % 6;
+						int oppsiteDirection1 = (bulletDirection - 1 + BoardNeighbors.COUNT) % BoardNeighbors.COUNT;
+						int oppsiteDirection2 = (bulletDirection + 1) % BoardNeighbors.COUNT;
 						indexOfBeingHiden.Add (board.GetNeighborIndex(neighborIndex, bulletDirection));
 						indexOfBeingHiden.Add (board.GetNeighborIndex(neighborIndex, oppsiteDirection1));
 						indexOfBeingHiden.Add (board.GetNeighborIndex(neighborIndex, oppsiteDirection2));
@@ -172,7 +172,7 @@ namespace Hex4AI
 			int startIndex = -1;
 			for (int i = 0; startIndex < 0 && i < indices.Count; ++i)
 			{			
-				int neighborsDirection = (direction + offset + 6) % 6;
+				int neighborsDirection = (direction + offset + BoardNeighbors.COUNT) % BoardNeighbors.COUNT;
 				startIndex = board.GetNeighborIndex(indices[i], neighborsDirection);
 			}
 			if (startIndex >= 0)

@@ -120,9 +120,9 @@ namespace Alsanor.Hex4 {
             int neighborIndex = -1;
 
             for (int i = 0; neighborIndex < 0 && i < indices.Count; i++) {
-                // Adding 6 keeps the sum non-negative before % 6: direction 0 with offset -1 gives
-                // 5, and direction 5 with offset 1 gives 0.
-                int checkDirection = (direction + offset + 6) % 6;
+                // Adding COUNT keeps the sum non-negative before % COUNT: direction 0 with offset -1
+                // gives 5, and direction 5 with offset 1 gives 0.
+                int checkDirection = (direction + offset + BoardNeighbors.COUNT) % BoardNeighbors.COUNT;
                 neighborIndex = board.GetNeighborIndex(indices[i], checkDirection);
             }
 

@@ -79,8 +79,8 @@ namespace Alsanor.Hex4
                         if(i==0)
                         {
 							int hitDir = this.board.GetDirection(index,indexIn);
-							int shootDirectionLeft = (hitDir - 1 + 6) % 6;
-							int shootDirectionRight = (hitDir + 1) % 6;
+							int shootDirectionLeft = (hitDir - 1 + BoardNeighbors.COUNT) % BoardNeighbors.COUNT;
+							int shootDirectionRight = (hitDir + 1) % BoardNeighbors.COUNT;
                             blockedIndex.Add(board.GetNeighborIndex(indexIn, hitDir));
                             blockedIndex.Add(board.GetNeighborIndex(indexIn, shootDirectionLeft));
                             blockedIndex.Add(board.GetNeighborIndex(indexIn, shootDirectionRight));
