@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Alsanor.Hex4;
 using calmefen;
 using Entitas;
@@ -183,6 +184,33 @@ namespace Hex4.Tests
         }
 
         /// <summary>
+        /// The magnet loses no gem when its search restarts from a cell a restart already took.
+        /// </summary>
+        [Fact]
+        public void MagnetPropLosesNoGemWhenItsSearchRestartsFromATakenCell()
+        {
+            BootToHomeMap();
+            GameMediator_UGUI game = EnterLevel(100001);
+            // Only the tapped cell and the adjacent gems 10 and 11, two rings out, take a gem: the
+            // search restarts from 10, which takes 11 too, and then from 11.
+            for (int i = 0; i < game.board.count; i++)
+            {
+                if (i != 24 && i != 10 && i != 11)
+                {
+                    ItemAt(game, i).RemoveComponent(CId.Magnetic);
+                }
+            }
+            ColorId color = ColorAt(game, 24);
+            int gems = Enumerable.Range(0, game.board.count).Count(i => ColorAt(game, i) == color);
+
+            GameSession.Click("GameSkillView_UGUI.UseInLevelProp", "2");
+            Tap(24);
+            WaitForEffect(game);
+
+            Assert.Equal(gems, Enumerable.Range(0, game.board.count).Count(i => ColorAt(game, i) == color));
+        }
+
+        /// <summary>
         /// The paint needs no target: the auto button picks one, and the gems of two colours take
         /// a third colour.
         /// </summary>
@@ -285,6 +313,42 @@ namespace Hex4.Tests
             WaitForInput(game);
             Assert.False(SkillBar._isEnergStorageComplete);
             Assert.NotEqual(CompanionState.Ready, game.companion.state);
+        }
+
+        /// <summary>
+        /// Releasing the companion without a chosen cell ends even when no cell can be its target.
+        /// </summary>
+        [Fact]
+        public void CompanionReleasedWithNoCellThatQualifiesDoesNotHang()
+        {
+            BootToHomeMap();
+            for (int level = 1; level <= 5; level++)
+            {
+                User.SetLevelData(level, new LevelData(level, 3000, 1));
+            }
+            GameMediator_UGUI game = EnterLevel(100015);
+            Tap(38);
+            Tap(45);
+            WaitForInput(game);
+            Assert.Equal(CompanionState.Ready, game.companion.state);
+            foreach (Entity item in Items(game))
+            {
+                if (item.HasComponent(CId.ItemColor))
+                {
+                    item.EnsureComponent(CId.SwapBlocking);
+                }
+            }
+
+            // The release runs on another thread, so a search that never ends fails the wait.
+            System.Threading.Tasks.Task release = System.Threading.Tasks.Task.Run(() =>
+            {
+                GameSession.Click("GameSkillView_UGUI.ReleaseEnergStorageSkill");
+                for (int i = 0; i < 90; i++)
+                {
+                    Engine.Step(Host.FrameTime);
+                }
+            });
+            Assert.True(release.Wait(20000));
         }
 
         /// <summary>

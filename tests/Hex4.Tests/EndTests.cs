@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Alsanor.Foundation.Json;
 using Alsanor.Hex4;
 using calmefen;
 using Entitas;
@@ -71,6 +72,27 @@ namespace Hex4.Tests
             Assert.Contains("starNum: " + stars + "/", Screen());
             Assert.Equal(stars, User.GetLevelData(1).star);
             Assert.Equal(score, User.GetLevelData(1).score);
+        }
+
+        /// <summary>
+        /// A coin-up win pays and shows the boosted coins; the level's configured coins stay.
+        /// </summary>
+        [Fact]
+        public void AWinDuringTheCoinUpActivityPaysAndShowsTheBoostedCoinsAndKeepsTheConfiguredOnes()
+        {
+            GameMediator_UGUI game = StartLevel(1);
+            ICustomLevel custom = ModelInstance.Instance.customLevelDic.GetItemByLevel(1);
+            // Coins up by 50%: level 1's 25 coins become 37, its 50 first-clear coins 75.
+            ModelInstance.Instance.activityConfigService.Update(JSON.Deserialize("[{\"id\":5,\"start_time\":\"2020-01-01 00:00:00\","
+                + "\"end_time\":\"2099-12-31 23:59:59\",\"enabled\":true,\"extra\":\"50,1,100\"}]"));
+
+            Drag(game, 29, 36);
+            PlayBestMoves(game, 20);
+            GameSession.WaitFor(() => UIManager.GetUIComponent<VictoryView_UGUI>(false) != null, 15f);
+
+            Assert.Equal(25, custom.coin_award);
+            Assert.Equal(37 + 75, User.coin);
+            Assert.Equal("37", UIManager.GetUIComponent<VictoryView_UGUI>().textRewardCount.text);
         }
 
         /// <summary>

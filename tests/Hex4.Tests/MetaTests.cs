@@ -187,6 +187,26 @@ namespace Hex4.Tests
             Assert.Equal(200, User.coin);
         }
     
+        /// <summary>
+        /// Over the mail cap the oldest mails go and the newest stay.
+        /// </summary>
+        [Fact]
+        public void OverTheMailCapTheOldestMailsGo()
+        {
+            BootToHomeMap();
+            User.localMail.Clear();
+            for (int i = 1; i <= 100; i++)
+            {
+                User.localMail.Add("new_user_gift&" + (1000000 + i) + "&1&&");
+            }
+            EventManagerExtensionsClass.InvokeEvent(this, new GameDataEventArgs.RefreshMailsDataArg());
+            Host.Wait(1f);
+            List<MailData> mails = ModelInstance.Instance.pitayaService.mailDatas;
+            Assert.Equal(GlobalConstants.MAX_SYSTEM_MAIL_COUNT, mails.Count);
+            Assert.Equal("new_user_gift&1000100&1&&", mails[0].mid);
+            Assert.DoesNotContain(mails, m => m.mid == "new_user_gift&1000001&1&&");
+        }
+    
         [Fact]
         public void ChoosingAnotherOwnedAvatarMakesItCurrent()
         {
@@ -240,6 +260,28 @@ namespace Hex4.Tests
             Host.Wait(4f);
             Assert.Null(UIManager.GetUIComponent<StoryPopupView_UGUI>());
             Assert.NotNull(UIManager.GetUIComponent<StoryView_UGUI>());
+        }
+    
+        /// <summary>
+        /// Sharing a picture book to Facebook starts the share and closes the share view.
+        /// </summary>
+        [Fact]
+        public void APictureBookShareToFacebookStartsAndCloses()
+        {
+            BootToHomeMap(() => ClearLevels(1));
+            GameSession.Click("MapScreenView_UGUI.OnClickMenuBt");
+            Host.Wait(1f);
+            GameSession.Click("GameMenuView_UGUI.OnClickStoryBt");
+            Host.Wait(1f);
+            GameSession.Click("StoryCatalogItemView_UGUI.OnClickCatalog");
+            Host.Wait(4f);
+            GameSession.Click("StoryPopupView_UGUI.OnClickShareButton");
+            Host.Wait(1f);
+            Capture(Exceptions);
+            GameSession.Click("GameTaskShareView_UGUI.FacebookBt");
+            Host.Wait(2f);
+            Assert.Null(UIManager.GetUIComponent<GameTaskShareView_UGUI>());
+            Assert.Empty(Logged);
         }
     
         [Fact]

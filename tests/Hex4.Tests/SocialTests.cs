@@ -9,6 +9,7 @@ using Alsanor.Foundation.Json;
 using Alsanor.Hex4;
 using calmefen;
 using calmefen.Base;
+using Facebook.Unity;
 using Hex4Example;
 using Pitaya.Services;
 using strange.extensions.context.impl;
@@ -95,6 +96,28 @@ namespace Hex4.Tests
             Assert.Equal(FacebookState.LoggedIn, FacebookService.Instance.state);
             Assert.Equal("Player", FacebookService.Instance.userName);
             Assert.Equal("Player", UIManager.GetUIComponent<OptionView_UGUI>().facebookName.text);
+        }
+
+        /// <summary>
+        /// A silent Facebook login that failed at start is tried again a minute later.
+        /// </summary>
+        [Fact]
+        public void ASilentFacebookLoginThatFailedAtStartIsRetried()
+        {
+            BootToMap(false);
+            OpenOptions();
+            GameSession.Click("OptionView_UGUI.OnClickFacebook");
+            Host.Wait(1f);
+            // A new process: the SDK is not set up and its session is gone, the saved data says
+            // logged in.
+            FB.LogOut();
+            typeof(FB).GetProperty("IsInitialized").SetValue(null, false);
+
+            Restart(false);
+            ToHomeMap();
+            Assert.False(FB.IsLoggedIn);
+            Host.Wait(61f);
+            Assert.True(FB.IsLoggedIn);
         }
 
         [Fact]

@@ -96,6 +96,31 @@ namespace Hex4.Tests
             Assert.Equal("", string.Join("\n", Logged));
         }
 
+        /// <summary>
+        /// Confirming the start again while the heart flies to the start button takes one energy.
+        /// </summary>
+        [Fact]
+        public void ConfirmingAgainDuringTheHeartFlightTakesTheEnergyOnce()
+        {
+            Capture(Errors);
+            Boot();
+            ToHomeMap();
+            LevelNode(1).ClickEvent();
+            Host.Wait(1f);
+            IUser user = ModelInstance.Instance.user;
+            int energy = user.energy;
+
+            // The input lock ends after 1.4 s, the heart's flight into the start button after
+            // about 2 s.
+            GameSession.Click("MapLevelStartView_UGUI.EnterLevelConfirm");
+            Host.Wait(1.5f);
+            GameSession.Click("MapLevelStartView_UGUI.EnterLevelConfirm");
+            Host.Wait(3f);
+
+            Assert.Equal(energy - 1, user.energy);
+            Assert.Equal("", string.Join("\n", Logged));
+        }
+
         [Fact]
         public void ASecondStartFindsThePlayerSavedByTheFirst()
         {

@@ -305,6 +305,24 @@ namespace Hex4.Tests
             Assert.Equal("", levels.GetLevelData(1).bossName);
         }
 
+        /// <summary>
+        /// An event level renumbered to a free main number past the list is refused and kept.
+        /// </summary>
+        [Fact]
+        public void EditorRefusesToRenumberAnEventLevelPastTheMainLevels()
+        {
+            StartEditor();
+            ILevelList levels = AppBinder().GetInstance<ILevelList>();
+            EditLevel(levels.levels.IndexOf(levels.GetLevelData(3001)));
+            GameSession.Click("EditorHUDView.OnClickSettings");
+            GameSession.Click("LevelSettingsView_UGUI.set_levelNum", "50");
+            GameSession.Click("EditorHUDView.OnClickSave");
+
+            Assert.NotNull(UIManager.GetUIComponent<PopupMessageView_UGUI>(false));
+            Assert.True(levels.IsDuplicateLevelID(3001));
+            Assert.Equal("> 3001 treasure_level_1", Rows()[7]);
+        }
+
         [Fact]
         public void AIPlaysARoundAndWritesItsRowToTheTrackFileInTheDataFolder()
         {
