@@ -278,6 +278,22 @@ namespace Hex4.Tests
         }
 
         /// <summary>
+        /// Cannon and question gems that take a random colour may take any of the six.
+        /// </summary>
+        [Fact]
+        public void RandomGemColourCanBeAnyOfTheSix()
+        {
+            UnityEngine.Random.InitState(1);
+            IColors colors = new Colors();
+            HashSet<ColorId> drawn = new HashSet<ColorId>();
+            for (int i = 0; i < 200; i++)
+            {
+                drawn.Add(colors.GetRandColor());
+            }
+            Assert.True(drawn.SetEquals(colors.allColors));
+        }
+
+        /// <summary>
         /// The obstacles of the shipped levels are hit by the matches next to them and count
         /// towards the level's goal on the HUD.
         /// </summary>

@@ -71,9 +71,15 @@ namespace Hex4.Tests
         [Fact]
         public void EnergyRecoversOverTimeUpToTheMaximumAndNotifiesWhenFull()
         {
-            BootToHomeMap();
+            // A saved player short of energy, with no recovery start time yet, gets none back for it.
+            BootToHomeMap(() =>
+            {
+                ModelInstance.Instance.user.energy = 1;
+                ModelInstance.Instance.user.upperEnergyRecoveryTime = 0;
+            });
             IUser user = ModelInstance.Instance.user;
             ISettings settings = ModelInstance.Instance.settings;
+            Assert.Equal(1, user.energy);
             Capture();
             // One heart was spent just now.
             user.energy = settings.maxEnergy - 1;

@@ -26,6 +26,7 @@ namespace Alsanor.Hex4
 			BindSignal<ResumeGameSafelySignal>();
 			BindSignal<CancelGameSignal>();
 			BindSignal<PauseGameSignal>();
+			BindSignal<AddMovesSignal>();
 			BindSignal<RestartLevelSignal>();
 			BindSignal<RemoveGameSignal>();
 			BindSignal<BoostInputSignal> ();

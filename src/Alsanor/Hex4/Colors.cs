@@ -109,9 +109,7 @@ namespace Alsanor.Hex4
         /// </summary>
         public ColorId GetRandColor()
         {
-            // Random.Range with ints excludes the upper bound, so this picks from the first five
-            // colours only; Color5 is never returned.
-            int count = allColors.Count - 1;
+            int count = allColors.Count;
             int index = UnityEngine.Random.Range(0, count);
             return allColors[index];
         }

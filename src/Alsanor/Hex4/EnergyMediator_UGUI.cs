@@ -97,12 +97,12 @@ namespace Alsanor.Hex4 {
             // Applies offline recovery once a minute and saves every pass.
             while (true) {
                 var currentTime = GlobalUtility.GetCurDateTimeToStamp();
-                var intervalTime = currentTime - user.upperEnergyRecoveryTime;
                 // A value of zero or less means there is no recovery start time yet, so it is set
                 // to now.
                 if (user.upperEnergyRecoveryTime <= 0) {
                     user.upperEnergyRecoveryTime = currentTime;
                 }
+                var intervalTime = currentTime - user.upperEnergyRecoveryTime;
 
                 if (user.unlimitEnergyTime > 0) {
                     // While unlimited time runs, energy is kept at least at the maximum.
